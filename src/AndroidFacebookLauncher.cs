@@ -1,0 +1,90 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Opens a link through an installed Android app that can show it.
+/// </summary>
+public class AndroidFacebookLauncher
+{
+	public AndroidFacebookLauncher ()
+	{
+	}
+	
+	/// <summary>
+	/// Returns false on every platform other than Android, without trying.
+	/// </summary>
+	public static bool OpenUrl(string url) {
+		bool isSuccess = false;
+		
+		if(Application.platform == RuntimePlatform.Android) {
+			isSuccess = StartViewForFacebookAppUrl(url);
+		}
+		
+		
+		return isSuccess;
+	}
+	
+	private static bool StartViewForFacebookAppUrl(string url) {
+		
+		bool isSucess = false;
+		
+		AndroidJavaObject uri = 
+			CreateUriFromUriString(url);
+		AndroidJavaObject intentForData = 
+			GetViewForData(uri);
+		
+		AndroidJavaObject unityPlayerActivity = GetUnityPlayerActivity();
+
+
+		AndroidJavaObject packageManager = unityPlayerActivity.Call<AndroidJavaObject>(
+			"getPackageManager");
+		
+		// Checks first that some activity can handle the view intent, because calling
+		// startActivity with no handler throws on Android.
+		int intentActivitiesSize = GetIntentActivitiesSize(packageManager,intentForData);
+		
+		
+		if(intentActivitiesSize > 0) {
+			unityPlayerActivity.Call("startActivity",intentForData);
+			isSucess = true;
+		}
+		
+		return isSucess;
+	}
+	
+	private static int GetIntentActivitiesSize(AndroidJavaObject packageManager, AndroidJavaObject intentObject) {
+		AndroidJavaObject activities = 
+			packageManager.Call<AndroidJavaObject>(
+			"queryIntentActivities", intentObject, 0);
+		
+		int intentActivitiesSize = 
+			activities.Call<int>("size");
+		
+		return intentActivitiesSize;
+	}
+	
+	private static AndroidJavaObject CreateUriFromUriString(string uriString) {
+		AndroidJavaObject uriObject = 
+			new AndroidJavaClass("android.net.Uri").CallStatic<AndroidJavaObject>(
+					"parse" , uriString);
+		
+		return uriObject;
+	}
+	
+	private static AndroidJavaObject GetViewForData(AndroidJavaObject data) {
+		AndroidJavaObject viewForData = 
+			new AndroidJavaObject("android.content.Intent","android.intent.action.VIEW",data);
+		
+		return viewForData;
+	}
+
+
+
+    private static AndroidJavaObject GetUnityPlayerActivity() {
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject unityPlayerActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        return unityPlayerActivity;
+    }
+
+
+}

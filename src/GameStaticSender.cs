@@ -1,0 +1,116 @@
+using UnityEngine;
+using LitJson;
+using System;
+
+/// <summary>
+/// A self-destructing object that carries one request across scene loads and lives until that
+/// request completes.
+/// </summary>
+public class GameStaticSender: MonoBehaviour { 
+
+	WWW																		www;
+
+	public class GameInfo
+	{	
+		public string															minigameName;
+		public string															playTimes;
+		public string															cancelled;
+		public string															platform;
+		public string															timestamp;
+		public string															gameId;
+	}
+
+	void Awake()
+	{
+		DontDestroyOnLoad (this.gameObject);
+	}
+
+	void Start () {
+	}
+	
+	void Update () {
+
+		if (www == null) {
+			return;
+		}  
+		if (www.isDone)
+		{    
+			if (www.error == null)
+			{
+				Debug.Log ("MiniGame Tracker Successfully!");  
+				Debug.Log ("MiniGame Tracker!!!" + www.text);
+				// On success the queued backlog is cleared. On failure it stays stored and is
+				// resent with the next report.
+				PlayerPrefs.SetString ("playerJsonData", string.Empty);
+			}
+			else 
+			{
+				Debug.Log ("MiniGame Tracker Error: " + www.error);
+			}  
+			www = null;
+			// Each sender handles only one request and then removes itself.
+			Destroy (this.gameObject);
+
+		} 
+	}
+
+	/// <summary>
+	/// Appends this record to the JSON backlog in PlayerPrefs and sends the whole backlog as a JSON
+	/// array in the query string. If any of the three strings is empty, nothing is sent.
+	/// </summary>
+	public void Sender (string minigameName, string playTime, string isCancel, string url)
+	{
+		if (minigameName.Length > 0 && playTime.Length > 0 && isCancel.Length > 0) {
+			GameInfo gi = new GameInfo ();
+			gi.minigameName = minigameName;
+			gi.playTimes = playTime;
+			gi.cancelled = isCancel;
+			gi.gameId = CrossPromotionScript2.gameId.ToString ();
+			gi.platform = PlatformChecker.GetPlatform ().ToString ();
+			gi.timestamp = DateTime.Now.ToString ("yyyy-MM-dd");
+			string jsonBase = JsonMapper.ToJson (gi);
+			www = new WWW (url);
+
+			string leftObject = "[";
+			string rightObject = "]";
+			string totalJsonData = string.Empty;
+			if (PlayerPrefs.HasKey ("playerJsonData")) 
+			{
+				string prevJsonData = PlayerPrefs.GetString ("playerJsonData");
+				string newJsonData = string.Empty;
+
+				if (prevJsonData.Length > 0) {
+						// Records are joined with commas, and the brackets are added only when the
+						// URL is built, so the stored value is never a full array.
+						newJsonData = prevJsonData + "," + jsonBase;
+				} else {
+						newJsonData = jsonBase;
+				}
+				totalJsonData = newJsonData;
+				try{
+					PlayerPrefs.SetString ("playerJsonData", newJsonData);
+				} catch (PlayerPrefsException e) {
+					Debug.Log (e);
+				}
+			} else {
+					PlayerPrefs.SetString ("playerJsonData", jsonBase);
+				
+				totalJsonData = jsonBase;
+
+			}
+					
+			string reclosureObject = leftObject + totalJsonData + rightObject;
+					
+			string minigameData = "&minigamedata=" + reclosureObject;
+
+			string urlToSever = url + minigameData;
+			// Escapes the whole URL, so the JSON braces and quotes become query-safe.
+			urlToSever = Uri.EscapeUriString (urlToSever);
+			www = new WWW (urlToSever);
+			Debug.Log ("%%%%%%%%%%%%JsonData:" + reclosureObject);
+			Debug.Log ("&&&&&&&&&&&&&&&&& " + urlToSever);
+		}
+
+	}
+
+}

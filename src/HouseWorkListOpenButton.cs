@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Dispatches "OnWorkListOpenButtonPressed" when pressed.
+/// </summary>
+public class HouseWorkListOpenButton : PositionedButton
+{
+	protected override void ButtonAction()
+	{
+		DispatchMessage("OnWorkListOpenButtonPressed", this);
+	}
+}

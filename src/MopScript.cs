@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MopScript : MonoBehaviour
+{
+	public Transform mopPoint;
+}

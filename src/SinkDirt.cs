@@ -1,0 +1,7 @@
+using UnityEngine;
+public class SinkDirt : MonoBehaviour {
+	/// <summary>
+	/// Holds a texture reference only.
+	/// </summary>
+	public Texture2D mainTex;
+}
