@@ -107,6 +107,9 @@ public class OBBDownloader : DispatchingMonoBehaviour
 	{
 		switch (testMode) 
 		{
+			case TestMode.OBBPresent:
+				FakeComplete();
+				break;
 			case TestMode.OBBDownload:
 			{
 				SetText(downloadingText);

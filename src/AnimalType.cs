@@ -1,0 +1,9 @@
+public enum AnimalType
+{
+	None = 0,
+	Elephant,
+	ElephantFemale,
+	Monkey,
+	Pig,
+	Raccoon
+}

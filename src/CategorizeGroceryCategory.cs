@@ -1,0 +1,9 @@
+public enum CategorizeGroceryCategory
+{
+	Fridge,
+	Bottles,
+	FruitVeggies,
+	Cleaning,
+	Dark,
+	Table
+}

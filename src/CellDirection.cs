@@ -1,0 +1,8 @@
+public enum CellDirection
+{
+	UP,
+	DOWN,
+	LEFT,
+	RIGHT,
+	MAX
+}

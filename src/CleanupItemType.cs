@@ -1,0 +1,7 @@
+public enum CleanupItemType
+{
+	Shelf,
+	Toybox,
+	Trash,
+	Wardrobe
+}

@@ -1,0 +1,7 @@
+public enum ClothType
+{
+	White,
+	Colored,
+	CleanWhite,
+	CleanColored
+}

@@ -1,0 +1,5 @@
+public enum FeedRabbitsFoodState
+{
+	OnTheGround,
+	InHand
+}

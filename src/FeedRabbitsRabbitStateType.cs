@@ -1,0 +1,12 @@
+public enum FeedRabbitsRabbitStateType
+{
+	NULL,
+	Waiting,
+	Moving,
+	Drinking,
+	Eating,
+	EnjoyWind,
+	Dragged,
+	Sleeping,
+	Sequence
+}

@@ -1,0 +1,5 @@
+public enum HayType
+{
+	Clean,
+	Dirty
+}

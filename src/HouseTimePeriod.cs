@@ -1,0 +1,8 @@
+public enum HouseTimePeriod
+{
+	None = 0,
+	Morning,
+	Noon,
+	Afternoon,
+	Evening
+}

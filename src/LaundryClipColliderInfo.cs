@@ -1,0 +1,5 @@
+public enum LaundryClipColliderInfo
+{
+	Single,
+	Double
+}

@@ -1,0 +1,5 @@
+public enum LaundryLinePartType
+{
+	Part1,
+	Part2
+}

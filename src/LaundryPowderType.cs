@@ -1,0 +1,5 @@
+public enum LaundryPowderType
+{
+	White,
+	Colored
+}

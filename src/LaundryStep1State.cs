@@ -1,0 +1,6 @@
+public enum LaundryStep1State
+{
+	AnimalPopOut,
+	Sorting,
+	WashingMachineOpeningDoor
+}

@@ -1,0 +1,6 @@
+public enum LaundryStep3State
+{
+	Hanging,
+	MovingLine,
+	End
+}

@@ -1,0 +1,7 @@
+public enum RecycleTrashCategory
+{
+	Glass,
+	Paper,
+	Plastic,
+	Food
+}

@@ -1,0 +1,7 @@
+public enum StuffType
+{
+	WaterBottle,
+	Food,
+	Package,
+	Hay
+}

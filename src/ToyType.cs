@@ -1,0 +1,23 @@
+public enum ToyType
+{
+	FootBall,
+	BasketBall,
+	PinWheel,
+	PlushToy1,
+	PlushToy2,
+	BuildingBlocks,
+	AlphabetsBlock,
+	PlushToy3,
+	KidsInstrument1,
+	PlushToy4,
+	KidsInstrument2,
+	ToyCar1,
+	KidsInstrument3,
+	ToyCar2,
+	ToyCar3,
+	KidsInstrument4,
+	Rocket,
+	ToyCar4,
+	RubberDuck,
+	MobilePhone
+}

@@ -1,0 +1,6 @@
+public enum UtencilsType
+{
+	Plates,
+	Cups,
+	Glasses
+}

@@ -1,0 +1,7 @@
+public enum WashingMachineGameState
+{
+	Dragging,
+	CameraMoving,
+	CloseWashingMachine,
+	End
+}

@@ -1,0 +1,72 @@
+// Stand-in for the engine's Material and Shader: plain holders. A material keeps its properties in
+// dictionaries by name; Shader.Find gives one shader object per name (no shader code exists).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class Shader : Object
+	{
+		static readonly Dictionary<string, Shader> byName = new Dictionary<string, Shader>();
+		Shader() { }
+		public static Shader Find(string name)
+		{
+			Shader s;
+			if (!byName.TryGetValue(name, out s)) byName[name] = s = new Shader { name = name };
+			return s;
+		}
+	}
+
+	public sealed class Material : Object
+	{
+		Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		Dictionary<string, float> floats = new Dictionary<string, float>();
+		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
+
+		/// <summary>Blank material, with the default shader.</summary>
+		Material() : this(Shader.Find("Diffuse")) { }
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source)
+		{
+			name = source.name;
+			shader = source.shader;
+			renderQueue = source.renderQueue;
+			CopyFrom(source);
+		}
+		void CopyFrom(Material m)
+		{
+			colors = new Dictionary<string, Color>(m.colors);
+			floats = new Dictionary<string, float>(m.floats);
+			textures = new Dictionary<string, Texture>(m.textures);
+			offsets = new Dictionary<string, Vector2>(m.offsets);
+			scales = new Dictionary<string, Vector2>(m.scales);
+		}
+		protected internal override void OnInstantiated() { CopyFrom(this); }
+
+		public Shader shader { get; set; }
+		public int renderQueue { get; set; } = 2000;
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset {
+			get { Vector2 v; return offsets.TryGetValue("_MainTex", out v) ? v : new Vector2(0f, 0f); }
+			set { offsets["_MainTex"] = value; }
+		}
+		public Vector2 mainTextureScale {
+			get { Vector2 v; return scales.TryGetValue("_MainTex", out v) ? v : new Vector2(1f, 1f); }
+			set { scales["_MainTex"] = value; }
+		}
+
+		/// <summary>An unset colour reads as white.</summary>
+		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : new Color(1f, 1f, 1f, 1f); }
+		public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
+		public float GetFloat(string propertyName) { float f; return floats.TryGetValue(propertyName, out f) ? f : 0f; }
+		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
+		public Texture GetTexture(string propertyName) { Texture t; return textures.TryGetValue(propertyName, out t) ? t : null; }
+		public void SetTexture(string propertyName, Texture texture) { textures[propertyName] = texture; }
+		public bool HasProperty(string propertyName)
+		{
+			return colors.ContainsKey(propertyName) || floats.ContainsKey(propertyName) || textures.ContainsKey(propertyName);
+		}
+	}
+}

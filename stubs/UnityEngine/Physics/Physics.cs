@@ -1,0 +1,178 @@
+// Stand-in for the engine's Physics (ray casts, gravity, and the per-frame step the host runs), RaycastHit
+// and Collision. Contacts are simple: world AABBs (spheres exact), no friction, bounce or joints.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine {
+	public struct RaycastHit {
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Vector3 barycentricCoordinate { get; set; }
+		public int triangleIndex { get; set; }
+		public Vector2 textureCoord { get; set; }
+		public Collider collider { get; set; }
+		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
+		// The rigidbody's object when there is one, else the collider's.
+		public Transform transform { get { Rigidbody r = rigidbody; return r != null ? r.transform : collider != null ? collider.transform : null; } }
+	}
+
+	public class Collision {
+		public Collider collider { get; internal set; }
+		public Rigidbody rigidbody { get; internal set; }
+		public Vector3 relativeVelocity { get; internal set; }
+		// The other side's rigidbody object when it has one, else its collider's object.
+		public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
+		public GameObject gameObject => transform.gameObject;
+	}
+
+	public static class Physics {
+		public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = ~IgnoreRaycastLayer, AllLayers = -1;
+		static readonly Vector3 defaultGravity = new Vector3(0f, -9.81f, 0f);
+		public static Vector3 gravity = defaultGravity;
+
+		// Enabled colliders on active objects.
+		static Collider[] Live() => Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
+
+		// Hits of every enabled collider on an active object in the mask, nearest first (one per collider).
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
+			var hits = new List<RaycastHit>();
+			if (ray.direction.sqrMagnitude < 0.5f) return hits.ToArray();
+			foreach (Collider c in Live()) {
+				RaycastHit h;
+				if (((1 << c.gameObject.layer) & layerMask) != 0 && c.Cast(ray, maxDistance, out h)) hits.Add(h);
+			}
+			return hits.OrderBy(h => h.distance).ToArray();
+		}
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+			RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
+			RaycastHit[] all = RaycastAll(ray, maxDistance, layerMask);
+			hitInfo = all.Length > 0 ? all[0] : default(RaycastHit);
+			return all.Length > 0;
+		}
+		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+			RaycastAll(ray, maxDistance, layerMask).Length > 0;
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+			Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+			Raycast(new Ray(origin, direction), maxDistance, layerMask);
+
+		// Touching pairs of the last step, by the two instance ids (lower first): the colliders and whether a trigger pair.
+		static Dictionary<(int, int), (Collider a, Collider b, bool trigger)> pairs = new Dictionary<(int, int), (Collider, Collider, bool)>();
+
+		// Host reset: default gravity, no remembered contacts.
+		internal static void Reset() { gravity = defaultGravity; pairs.Clear(); }
+
+		// Host hook for a mouse press: OnMouseDown to the object of the nearest collider under the pointer,
+		// trying cameras from the highest depth down.
+		internal static void SendMouseDown(Vector3 mousePosition) {
+			foreach (Camera cam in Camera.allCameras.Reverse()) {
+				if (!cam.pixelRect.Contains(mousePosition)) continue;
+				RaycastHit hit;
+				if (Raycast(cam.ScreenPointToRay(mousePosition), out hit, cam.farClipPlane, cam.cullingMask & DefaultRaycastLayers)) {
+					hit.collider.gameObject.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+					return;
+				}
+			}
+		}
+
+		// One step: rigidbodies move, then enter/stay/exit messages for touching pairs.
+		internal static void Simulate(float dt) {
+			Collider[] cols = Live();
+			var body = new Dictionary<Collider, Rigidbody>(ReferenceEqualityComparer.Instance);
+			foreach (Collider c in cols) body[c] = c.attachedRigidbody;
+			foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>()) {
+				Vector3 acc = rb.pendingAcceleration; rb.pendingAcceleration = Vector3.zero;
+				if (rb.isKinematic || rb.sleeping || dt <= 0f) continue;
+				if (rb.useGravity) acc += gravity;
+				foreach (ConstantForce cf in rb.GetComponents<ConstantForce>())
+					if (cf.enabled) acc += (cf.force + rb.transform.rotation * cf.relativeForce) / (rb.mass > 0f ? rb.mass : 1f);
+				Vector3 v = (rb.velocity + acc * dt) * Math.Max(0f, 1f - rb.drag * dt), w = rb.angularVelocity * Math.Max(0f, 1f - rb.angularDrag * dt);
+				for (int i = 0; i < 3; i++) {
+					if ((rb.constraints & (RigidbodyConstraints)(2 << i)) != 0) v[i] = 0f;
+					if ((rb.constraints & (RigidbodyConstraints)(16 << i)) != 0) w[i] = 0f;
+				}
+				if (w.sqrMagnitude > 1e-12f) rb.transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * rb.transform.rotation;
+				rb.velocity = Move(rb, v, dt, cols, body); rb.angularVelocity = w;
+			}
+			Contacts(Live(), body);
+		}
+
+		// Moves axis by axis; a move into a solid collider it was clear of stops at its face and zeroes that velocity component.
+		static Vector3 Move(Rigidbody rb, Vector3 v, float dt, Collider[] cols, Dictionary<Collider, Rigidbody> body) {
+			Collider[] own = cols.Where(c => !c.isTrigger && Body(c, body) == rb).ToArray();
+			Collider[] solid = rb.detectCollisions && own.Length > 0
+				? cols.Where(c => !c.isTrigger && Body(c, body) != rb && (Body(c, body) == null || Body(c, body).detectCollisions)).ToArray() : new Collider[0];
+			Bounds[] solidBounds = solid.Select(c => c.bounds).ToArray();
+			for (int i = 0; i < 3; i++) {
+				float step = v[i] * dt; if (step == 0f) continue;
+				Bounds before = Union(own);
+				Vector3 p = rb.transform.position; p[i] += step; rb.transform.position = p;
+				Bounds after = Union(own);
+				foreach (Bounds ob in solidBounds) {
+					if (!Overlap(after, ob, -1e-4f) || Overlap(before, ob, -1e-4f)) continue;
+					float back = step > 0f ? after.max[i] - ob.min[i] : after.min[i] - ob.max[i];
+					p[i] -= back; rb.transform.position = p; Vector3 c = after.center; c[i] -= back; after.center = c; v[i] = 0f;
+				}
+			}
+			return v;
+		}
+		static Rigidbody Body(Collider c, Dictionary<Collider, Rigidbody> body) { Rigidbody r; return body.TryGetValue(c, out r) ? r : c.attachedRigidbody; }
+		static Bounds Union(Collider[] cs) { Bounds b = cs[0].bounds; foreach (Collider c in cs) b.Encapsulate(c.bounds); return b; }
+		// Overlap of the boxes grown by margin on every side (negative: must overlap by more than -margin).
+		static bool Overlap(Bounds a, Bounds b, float margin) {
+			for (int i = 0; i < 3; i++) if (a.min[i] > b.max[i] + margin || b.min[i] > a.max[i] + margin) return false;
+			return true;
+		}
+		static bool Touching(Collider a, Collider b, Bounds ab, Bounds bb) {
+			var sa = a as SphereCollider; var sb = b as SphereCollider;
+			if (sa == null && sb == null) return Overlap(ab, bb, 1e-3f);
+			if (sa == null) { sa = sb; b = a; bb = ab; }
+			Vector3 c = sa.worldCenter; float r = sa.WorldRadius + 1e-3f;
+			if (b is SphereCollider s2) { float rr = r + s2.WorldRadius; return (s2.worldCenter - c).sqrMagnitude <= rr * rr; }
+			Vector3 q = Vector3.Max(bb.min, Vector3.Min(bb.max, c));
+			return (q - c).sqrMagnitude <= r * r;
+		}
+		static bool Alive(Collider c) => c != null && c.enabled && c.gameObject.activeInHierarchy;
+
+		static void Contacts(Collider[] cols, Dictionary<Collider, Rigidbody> body) {
+			var now = new Dictionary<(int, int), (Collider a, Collider b, bool trigger)>();
+			Bounds[] bs = cols.Select(c => c.bounds).ToArray();
+			for (int i = 0; i < cols.Length; i++)
+				for (int j = i + 1; j < cols.Length; j++) {
+					Collider a = cols[i], b = cols[j]; Rigidbody ra = Body(a, body), rb = Body(b, body);
+					if ((ra != null && ra == rb) || (ra != null && !ra.detectCollisions) || (rb != null && !rb.detectCollisions)) continue;
+					bool trig = a.isTrigger || b.isTrigger;
+					if (trig ? ra == null && rb == null : !(ra != null && !ra.isKinematic) && !(rb != null && !rb.isKinematic)) continue;
+					if (!Touching(a, b, bs[i], bs[j])) continue;
+					if (a.GetInstanceID() > b.GetInstanceID()) { Collider t = a; a = b; b = t; }
+					now[(a.GetInstanceID(), b.GetInstanceID())] = (a, b, trig);
+				}
+			var events = new List<(string phase, Collider a, Collider b, bool trigger)>();
+			foreach (var kv in now) {
+				(Collider, Collider, bool) old;
+				bool had = pairs.TryGetValue(kv.Key, out old) && old.Item3 == kv.Value.trigger;
+				events.Add((had ? "Stay" : "Enter", kv.Value.a, kv.Value.b, kv.Value.trigger));
+			}
+			foreach (var kv in pairs)
+				if (!now.ContainsKey(kv.Key) && Alive(kv.Value.a) && Alive(kv.Value.b)) events.Add(("Exit", kv.Value.a, kv.Value.b, kv.Value.trigger));
+			pairs = now;
+			foreach (var e in events) {
+				Send(e.a, e.b, e.phase, e.trigger, body);
+				Send(e.b, e.a, e.phase, e.trigger, body);
+			}
+		}
+		// To the collider's object and to its rigidbody's object when that is another one.
+		static void Send(Collider self, Collider other, string phase, bool trigger, Dictionary<Collider, Rigidbody> body) {
+			if (self == null || other == null) return;
+			Rigidbody mine = Body(self, body), theirs = Body(other, body);
+			object arg = trigger ? (object)other : new Collision { collider = other, rigidbody = theirs,
+				relativeVelocity = (theirs != null ? theirs.velocity : Vector3.zero) - (mine != null ? mine.velocity : Vector3.zero) };
+			string msg = (trigger ? "OnTrigger" : "OnCollision") + phase;
+			self.gameObject.SendMessage(msg, arg, SendMessageOptions.DontRequireReceiver);
+			if (mine != null && mine.gameObject != self.gameObject) mine.gameObject.SendMessage(msg, arg, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}
