@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class LanguageManager
 {
-	private static Dictionary<string, string> snippets = new Dictionary<string, string>();
+	private static Dictionary<string, string> snippets;
 	
 	public static void Load(SystemLanguage language)
 	{
@@ -17,7 +17,7 @@ public class LanguageManager
 		{
 			file = Resources.Load("languages/" + SystemLanguage.English) as TextAsset;
 		}
-		snippets.Clear();
+		snippets = new Dictionary<string, string>();
 		foreach(string line in file.text.Split('\n'))
 		{
 			int separator = line.IndexOf('=');

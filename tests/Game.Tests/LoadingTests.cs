@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,24 +17,19 @@ public class LoadingTests : IDisposable
 	{
 		Restart();
 		Host.Log = log.Add;
-		PlatformChecker.buildPlatform = PlatformChecker.Platform.Android;
-		GooglePlayDownloader.ExpansionFilePath = GooglePlayDownloader.MainOBBPath = null;
-		GooglePlayDownloader.FetchCount = 0;
 	}
 
 	public void Dispose()
 	{
 		Host.Log = Console.WriteLine;
 		PlatformChecker.buildPlatform = PlatformChecker.Platform.Android;
-		GooglePlayDownloader.ExpansionFilePath = GooglePlayDownloader.MainOBBPath = null;
 		if (Directory.Exists(prefs)) Directory.Delete(prefs, true);
 	}
 
-	// A new process on the same preferences: the world and HouseManager's instance are gone.
+	// A new process on the same preferences (the script statics start afresh).
 	void Restart()
 	{
 		Host.Reset(prefs);
-		typeof(HouseManager).GetField("manager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Program.RegisterScenes(Tracker);
 	}
 

@@ -57,14 +57,14 @@ namespace UnityEngine {
 		// session with fresh statics, as after a domain reload: fields cleared, static initializers run again.
 		static readonly string[] scriptAssemblies = { "Game", "Plugins" };
 
-		static void ReloadScriptStatics() {
+		static unsafe void ReloadScriptStatics() {
 			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
 				if (Array.IndexOf(scriptAssemblies, a.GetName().Name) < 0) continue;
 				foreach (Type t in a.GetTypes()) {
 					if (t.ContainsGenericParameters || t.Name.StartsWith("<")) continue;
 					foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
 						if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-					if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+					if (t.TypeInitializer != null) ((delegate*<void>)t.TypeInitializer.MethodHandle.GetFunctionPointer())();
 				}
 			}
 		}

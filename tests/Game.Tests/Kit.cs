@@ -1,0 +1,184 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Shared scaffolding for the tests: a fresh world on its own PlayerPrefs folder with the start's scenes
+// (loader, intro...), the additive scenes a minigame loads (its animal, backbutton, completebutton),
+// scene-building shorthands and the player's touches. Every test class that uses it is in [Collection("Host")].
+public static class Kit
+{
+	public const string Tracker = "http://127.0.0.1:9/game-client/trackminigame";
+	public static List<string> Log = new List<string>();
+	public static string Prefs;
+	// Clips the minigame's animal gets through HouseAnimalAnimationsHolder (set before Play).
+	public static List<AnimationClip> AnimalClips = new List<AnimationClip>();
+
+	// A new world: a new process with an empty PlayerPrefs folder.
+	public static void NewWorld()
+	{
+		Prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		AnimalClips = new List<AnimationClip>();
+		Restart();
+	}
+
+	// A new process on the same PlayerPrefs folder.
+	public static void Restart()
+	{
+		Host.Reset(Prefs);
+		Log = new List<string>();
+		Host.Log = Log.Add;
+		Program.RegisterScenes(Tracker);
+		foreach (AnimalType type in Enum.GetValues(typeof(AnimalType)))
+		{
+			AnimalType animalType = type;
+			if (type != AnimalType.None) Host.RegisterScene(type.ToString().ToLower(), () => Animal(animalType));
+		}
+		Host.RegisterScene("backbutton", () => Button<BackButton>("BackButton", new Vector3(-30, 10, 0)));
+		Host.RegisterScene("completebutton", () => Button<CompleteButton>("CompleteButton", new Vector3(30, 10, 0)));
+	}
+
+	// Loads the minigame as the house screen does and lets the loading sequence end.
+	public static void Play(MinigameType minigame, AnimalType animal, Action scene)
+	{
+		Host.RegisterScene(minigame.ToString(), scene);
+		Host.Step();
+		HouseLoader.LoadGameForAnimal(minigame, animal);
+		Host.Run(2);
+		Assert.Equal(minigame.ToString(), Application.loadedLevelName);
+	}
+
+	// The minigame's end: back on main, and the completion read back by a new process.
+	public static void AssertCompleted(MinigameType minigame, float seconds = 10)
+	{
+		for (float t = 0; t < seconds && Application.loadedLevelName != HouseLevelName.main; t += 0.1f) Host.Run(0.1f);
+		Assert.Equal(HouseLevelName.main, Application.loadedLevelName);
+		Restart();
+		Assert.Equal(minigame.ToString(), PersistentData.GetData().lastCompletedMinigame);
+	}
+
+	public static Camera MainCamera(Vector3 position, bool orthographic = true)
+	{
+		Camera camera = Add<Camera>("Main Camera", null, position);
+		camera.orthographic = orthographic;
+		camera.gameObject.tag = "MainCamera";
+		return camera;
+	}
+
+	// A step object: GameStepInfo with the camera and the step script.
+	public static T Step<T>(string name, Camera camera) where T : Component
+	{
+		GameObject step = new GameObject(name);
+		step.AddComponent<GameStepInfo>().camera = camera;
+		return step.AddComponent<T>();
+	}
+
+	public static T Add<T>(string name, Transform parent = null, Vector3 position = default(Vector3)) where T : Component
+	{
+		return Point(name, parent, position).gameObject.AddComponent<T>();
+	}
+
+	public static Transform Point(string name, Transform parent, Vector3 position)
+	{
+		Transform t = new GameObject(name).transform;
+		t.parent = parent;
+		t.position = position;
+		return t;
+	}
+
+	public static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size)
+	{
+		GameObject box = Point(name, parent, position).gameObject;
+		box.AddComponent<BoxCollider>().size = size;
+		return box;
+	}
+
+	public static AnimationClip Clip(string name, float length, params object[] timeAndFunction)
+	{
+		AnimationClip clip = new AnimationClip { name = name, length = length };
+		for (int i = 0; i + 1 < timeAndFunction.Length; i += 2)
+			clip.AddEvent(new AnimationEvent { time = Convert.ToSingle(timeAndFunction[i]), functionName = (string)timeAndFunction[i + 1] });
+		return clip;
+	}
+
+	// A clip event that the animal's model passes on as HouseAnimal's message (HouseAnimalModel.Dispatch).
+	public static AnimationClip AnimalClip(string name, float length, float time, string message)
+	{
+		AnimationClip clip = Clip(name, length);
+		clip.AddEvent(new AnimationEvent { time = time, functionName = "Dispatch", stringParameter = message });
+		return clip;
+	}
+
+	public static Vector3 Screen(Vector3 world, Camera camera = null)
+	{
+		return (camera ?? Camera.main).WorldToScreenPoint(world);
+	}
+
+	public static void Tap(Vector3 world, Camera camera = null)
+	{
+		Vector3 p = Screen(world, camera);
+		Program.Touch(p.x, p.y, p.x, p.y);
+	}
+
+	public static void Tap(GameObject target, Camera camera = null) { Tap(target.transform.position, camera); }
+
+	public static void Drag(Vector3 from, Vector3 to, Camera camera = null)
+	{
+		Vector3 a = Screen(from, camera), b = Screen(to, camera);
+		Program.Touch(a.x, a.y, b.x, b.y);
+	}
+
+	public static void Drag(GameObject body, Vector3 to, Camera camera = null) { Drag(body.transform.position, to, camera); }
+
+	// The animal scene that a minigame loads additively: HouseAnimal with its model, the points the games
+	// ask for, eyes, sound, and the clips of AnimalClips in the animations holder.
+	static void Animal(AnimalType type)
+	{
+		HouseAnimal animal = Add<HouseAnimal>(type.ToString().ToLower(), null, new Vector3(0, 0, 5));
+		animal.animalType = type;
+		animal.gameObject.AddComponent<CapsuleCollider>();
+		animal.animalModel = Add<HouseAnimalModel>("Model", animal.transform, animal.transform.position);
+		animal.animalModel.animal = animal;
+		animal.animalModel.gameObject.AddComponent<Animation>();
+		Transform t = animal.transform;
+		animal.head = Point("Head", t, new Vector3(0, 3, 5));
+		animal.mouth = Point("Mouth", animal.head, new Vector3(0, 2.5f, 4.5f));
+		animal.mouth.gameObject.AddComponent<SphereCollider>().radius = 0.4f;
+		foreach (string side in new[] { "Left", "Right" })
+		{
+			float x = side == "Left" ? -1 : 1;
+			Transform hand = Point("Hand" + side, t, new Vector3(x, 1.5f, 5));
+			Transform point = Point("HandPoint" + side, hand, new Vector3(x * 1.2f, 1.5f, 5));
+			Transform mopping = Point("HandMoppingPoint" + side, hand, new Vector3(x * 1.2f, 1, 5));
+			if (side == "Left") { animal.handLeft = hand; animal.handPointLeft = point; animal.handMoppingPointLeft = mopping; }
+			else { animal.handRight = hand; animal.handPointRight = point; animal.handMoppingPointRight = mopping; }
+		}
+		animal.footLeft = Point("FootLeft", t, new Vector3(-0.5f, 0, 5));
+		animal.footRight = Point("FootRight", t, new Vector3(0.5f, 0, 5));
+		animal.thinkingCloudPoint = Point("ThinkingCloudPoint", t, new Vector3(2, 4, 5));
+		animal.lawnMowerPoint = Point("LawnMowerPoint", t, new Vector3(1, 0, 5));
+		HouseAnimalEyes eyes = animal.gameObject.AddComponent<HouseAnimalEyes>();
+		eyes.leftEyeBone = Point("EyeLeft", animal.head, new Vector3(-0.3f, 3.3f, 4.6f));
+		eyes.rightEyeBone = Point("EyeRight", animal.head, new Vector3(0.3f, 3.3f, 4.6f));
+		animal.animalSound = animal.gameObject.AddComponent<HouseAnimalSound>();
+		HouseAnimalAnimationsContainer container = Add<HouseAnimalAnimationsContainer>("Clips", Add<HouseAnimalAnimationsHolder>("AnimationsHolder").transform);
+		container.gameObject.AddComponent<MeshRenderer>();
+		container.animalType = type;
+		container.animalAnimations.AddRange(AnimalClips);
+	}
+
+	// A positioned button as the button scenes hold it: "Button" (collider, detector), "ButtonCamera", sounds.
+	static void Button<T>(string name, Vector3 position) where T : PositionedButton
+	{
+		T button = Add<T>(name, null, position);
+		Camera camera = Add<Camera>("ButtonCamera", button.transform, position + new Vector3(0, 0, -10));
+		camera.orthographic = true;
+		camera.depth = 10;
+		GameObject b = Box("Button", button.transform, position, new Vector3(1, 1, 0.1f));
+		b.AddComponent<UnityInputDetectorBehaviour>();
+		Transform sound = Add<ButtonSound>("ButtonSound", button.transform, position).transform;
+		Add<AudioSource>("Click", sound);
+		Add<AudioSource>("Pop", sound);
+	}
+}
