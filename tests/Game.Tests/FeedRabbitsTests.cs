@@ -1,0 +1,192 @@
+using UnityEngine;
+using Xunit;
+
+// Minigame 15, feed the rabbits, seen from the front: two rabbits on the floor, the hand above them
+// that brings the food (two carrots), a new hay, bottle or package; the water bottle slot and the hay
+// slot behind the rabbits, two pieces of waste on the floor.
+[Collection("Host")]
+public class FeedRabbitsTests
+{
+	public enum Route { Bottle, Hay, Waste }
+
+	static readonly Vector3 HandAt = new Vector3(0, 5.5f, -2), BottleSlotAt = new Vector3(-4.5f, 2.5f, 3), HaySlotAt = new Vector3(4.5f, 2.5f, 3);
+
+	static T Stuff<T>(string name, Transform parent, Vector3 at, StuffType type, bool dragged) where T : FeedRabbitsStuff
+	{
+		T stuff = Kit.Box(name, parent, at, new Vector3(0.4f, 0.4f, 0.4f)).AddComponent<T>();
+		stuff.type = type;
+		if (dragged) stuff.gameObject.AddComponent<FeedRabbitsDrag>();
+		return stuff;
+	}
+
+	// A bottle with its glass and its water (the step and surface clips).
+	static void Bottle(string name, Transform parent, Vector3 at, bool dragged)
+	{
+		FeedRasbbitsWaterBottle bottle = Stuff<FeedRasbbitsWaterBottle>(name, parent, at, StuffType.WaterBottle, dragged);
+		bottle.bottle = Kit.Point("Glass", bottle.transform, at).gameObject;
+		FeedRabbitsWaterAnimation water = Kit.Add<FeedRabbitsWaterAnimation>("Water", bottle.transform, at);
+		water.bubbleColliderPlaneAttachPoint = Kit.Point("BubblePoint", water.transform, at);
+		Animation animation = water.gameObject.AddComponent<Animation>();
+		for (int i = 1; i < 6; i++)
+			foreach (string clip in new[] { "step0" + i, "surface0" + i }) animation.AddClip(Kit.Clip(clip, 1), clip);
+	}
+
+	// Added after what the slot holds, so that its Awake comes after theirs.
+	static T Slot<T>(GameObject box, StuffType type) where T : FeedRabbitsSlot
+	{
+		T slot = box.AddComponent<T>();
+		slot.type = type;
+		slot.changeCollider = box.GetComponent<BoxCollider>();
+		return slot;
+	}
+
+	static AreaSparks Sparks(string name, Transform parent)
+	{
+		AreaSparks sparks = Kit.Add<AreaSparks>(name, parent);
+		Kit.Add<AudioSource>("Sound", sparks.transform);
+		Kit.Add<ParticleSystem>("Particles", sparks.transform);
+		return sparks;
+	}
+
+	// A rabbit stands on its feet (its pivot) and is dragged over the plane through the rabbits.
+	static void Rabbit(string name, Transform parent, Vector3 at, Transform plane)
+	{
+		GameObject body = Kit.Box(name, parent, at, Vector3.one);
+		body.GetComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
+		body.AddComponent<Rigidbody>();
+		body.AddComponent<PhysicDrag3d>().planeTransform = plane;
+		FeedRabbitsRabbit rabbit = body.AddComponent<FeedRabbitsRabbit>();
+		rabbit.targetAnimation = body.AddComponent<Animation>();
+		foreach (string clip in new[] { "idle", "run", "drink", "feed", "sleep", "dragged", "fan" })
+			rabbit.targetAnimation.AddClip(Kit.Clip(clip, 1), clip);
+		rabbit.foodAttachPoint = Kit.Point("Mouth", body.transform, at + new Vector3(0, 0.5f, -0.5f));
+		rabbit.eatingParticle = Kit.Add<ParticleSystem>("Crumbs", body.transform, at);
+		rabbit.drinkingAudioSource = rabbit.eatingAudioSource = rabbit.sleepingAudioSource = rabbit.sleepOnHayAudioSource = body.AddComponent<AudioSource>();
+	}
+
+	static void Scene()
+	{
+		Camera camera = Kit.MainCamera(new Vector3(0, 2, -10));
+		Kit.Box("HouseColliderDown", null, new Vector3(0, -1, 0), new Vector3(16, 1, 8)).layer = LayerMask.NameToLayer("Ground");
+		Game15Step1 step = Kit.Step<Game15Step1>("Step1", camera);
+		Transform root = step.transform;
+		step.animal = Kit.Add<FeedRabbitsAnimal>("FeedRabbitsAnimal", root, new Vector3(20, 0, 5));
+		step.animal.animalStayingPosition = Kit.Point("StayingPosition", root, new Vector3(20, 1, 5));
+		step.lightSwitch = Kit.Add<FeedRabbitsLightSwitch>("LightSwitch", root);
+
+		FeedRabbitsAnimalHand hand = Kit.Add<FeedRabbitsAnimalHand>("AnimalHand", root, HandAt);
+		Kit.Point("Anchor", Kit.Add<tk2dSprite>("Sprite", hand.transform, HandAt).transform, HandAt);
+		Kit.Add<AudioSource>("HandInSound", hand.transform);
+		Kit.Add<AudioSource>("HandOverSound", hand.transform);
+		Animation handAnimation = hand.gameObject.AddComponent<Animation>();
+		handAnimation.playAutomatically = false;
+		handAnimation.clip = Kit.Clip("HandIn", 1, 0.5f, "OnHandIn", 1f, "OnHandOver");
+
+		// What the hand brings, out of sight until then.
+		Transform handStuff = Kit.Point("HandStuff", root, new Vector3(0, 12, -2));
+		FeedRabbitsStuff food = Stuff<FeedRabbitsStuff>("Food", handStuff, handStuff.position, StuffType.Food, false);
+		foreach (float x in new[] { -0.6f, 0.6f })
+			Stuff<FeedRabbitsFood>("Carrot", food.transform, handStuff.position + new Vector3(x, 0, 0), StuffType.Food, true).gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		Stuff<FeedRabbitsHay>("NewHay", handStuff, handStuff.position, StuffType.Hay, true);
+		Bottle("NewBottle", handStuff, handStuff.position, true);
+		FeedRabbitsStuff package = Stuff<FeedRabbitsStuff>("Package", handStuff, handStuff.position, StuffType.Package, false);
+		package.packagePoint = Kit.Point("PackagePoint", package.transform, handStuff.position);
+
+		Transform plane = Kit.Point("RabbitPlane", root, Vector3.zero), rabbits = Kit.Point("Rabbits", root, Vector3.zero);
+		Rabbit("RabbitA", rabbits, new Vector3(-2, -0.5f, 0), plane);
+		Rabbit("RabbitB", rabbits, new Vector3(1.5f, -0.5f, 0), plane);
+
+		Transform slots = Kit.Point("Slots", root, Vector3.zero);
+		GameObject bottleSlotBox = Kit.Box("WaterBottleSlot", slots, BottleSlotAt, new Vector3(1.5f, 2, 1));
+		Bottle("WaterBottle", bottleSlotBox.transform, BottleSlotAt, false);
+		FeedRabbitsWaterBottleSlot bottleSlot = Slot<FeedRabbitsWaterBottleSlot>(bottleSlotBox, StuffType.WaterBottle);
+		bottleSlot.bubbles = Kit.Add<ParticleSystem>("Bubbles", bottleSlotBox.transform, BottleSlotAt);
+		bottleSlot.bubbleColliderPlane = Kit.Point("BubbleColliderPlane", bottleSlotBox.transform, BottleSlotAt);
+		GameObject haySlotBox = Kit.Box("HaySlot", slots, HaySlotAt, new Vector3(2, 1.5f, 1));
+		Stuff<FeedRabbitsHay>("Hay", haySlotBox.transform, HaySlotAt, StuffType.Hay, false);
+		FeedRabbitsHaySlot haySlot = Slot<FeedRabbitsHaySlot>(haySlotBox, StuffType.Hay);
+		haySlot.hayPointsParent = Kit.Point("HayPoints", haySlotBox.transform, HaySlotAt);
+		Kit.Point("HayPoint1", haySlot.hayPointsParent, new Vector3(4, -0.5f, 2));
+		Kit.Point("HayPoint2", haySlot.hayPointsParent, new Vector3(5, -0.5f, 2));
+
+		FeedRabbitsFeedingRabbits feeding = step.feedingRabbits = Kit.Add<FeedRabbitsFeedingRabbits>("FeedingRabbits", root);
+		FeedRabbitsChangeStuff change = step.changeStuff = Kit.Add<FeedRabbitsChangeStuff>("ChangeStuff", root);
+		FeedRabbitsCleanWaste clean = step.cleanWaste = Kit.Add<FeedRabbitsCleanWaste>("CleanWaste", root);
+		feeding.animalHand = change.animalHand = hand;
+		feeding.changeStuff = clean.changeStuff = change;
+		change.feedingRabbits = clean.feedingRabbits = feeding;
+		feeding.rabbitsParent = rabbits;
+		feeding.foodParent = food.transform;
+		feeding.slotsParent = change.slotsParent = slots;
+		feeding.haySlot = haySlot;
+		feeding.waterBottlePoint = Kit.Point("WaterBottlePoint", root, new Vector3(-4.5f, -0.5f, 2));
+		change.handStuffParent = handStuff;
+		change.bottleSparks = Sparks("BottleSparks", root);
+		change.haySparks = Sparks("HaySparks", root);
+		clean.package = package;
+		clean.wasteParent = Kit.Point("Waste", clean.transform, Vector3.zero);
+		Stuff<FeedRabbitsWaste>("Waste1", clean.wasteParent, new Vector3(-5, -0.3f, -1), StuffType.Package, true);
+		Stuff<FeedRabbitsWaste>("Waste2", clean.wasteParent, new Vector3(5, -0.3f, -1), StuffType.Package, true);
+	}
+
+	static Vector3 Middle(string name) { return GameObject.Find(name).collider.bounds.center; }
+
+	static Transform CompleteButton() { return UnityObjectHelper.FindObjectByType<CompleteButton>().transform; }
+
+	static bool ButtonShown() { return CompleteButton().Find("Button").localScale.x > 0.9f; }
+
+	[Theory]
+	[InlineData(Route.Bottle)]
+	[InlineData(Route.Hay)]
+	[InlineData(Route.Waste)]
+	public void FeedAllThenChangeTheBottleOrTheHayOrCleanTheWaste_TheCompleteButtonEndsTheGame(Route route)
+	{
+		Kit.NewWorld();
+		Kit.Play(MinigameType.Minigame15FeedRabbits, AnimalType.Pig, Scene);
+		Host.Run(1);
+		FeedRabbitsFeedingRabbits feeding = UnityObjectHelper.FindObjectByType<FeedRabbitsFeedingRabbits>();
+		FeedRabbitsFood[] carrots = feeding.foodParent.GetComponentsInChildren<FeedRabbitsFood>();
+		Kit.Drag(carrots[0].gameObject, Middle("RabbitA"));
+		Kit.Drag(carrots[1].gameObject, Middle("RabbitA"));   // RabbitA is eating: the carrot falls to the floor
+		Host.Run(1);
+		Assert.False(feeding.AllFoodFeed());
+		Kit.Drag(carrots[1].gameObject, Middle("RabbitB"));
+		Assert.True(feeding.AllFoodFeed());
+		Host.Run(4);
+		Assert.False(ButtonShown());
+
+		FeedRabbitsChangeStuff change = feeding.changeStuff;
+		if (route == Route.Bottle)
+		{
+			Kit.Drag(Middle("RabbitA"), BottleSlotAt);   // the bottle is empty: the hand brings a new one
+			Host.Run(1);
+			Kit.Drag(GameObject.Find("NewBottle"), new Vector3(0, 2, -2));   // dropped off the slot
+			Host.Run(1);
+			Assert.False(change.BottleChanged);
+			Kit.Drag(GameObject.Find("NewBottle"), BottleSlotAt);
+		}
+		else if (route == Route.Hay)
+		{
+			Kit.Drag(Middle("RabbitB"), HaySlotAt);   // the hay is old: the hand brings a new one
+			Host.Run(1);
+			Kit.Drag(GameObject.Find("NewHay"), HaySlotAt);
+			Host.Run(1);
+			Assert.True(change.HayChanged);
+		}
+		else
+		{
+			FeedRabbitsCleanWaste clean = UnityObjectHelper.FindObjectByType<FeedRabbitsCleanWaste>();
+			Kit.Drag(GameObject.Find("Waste1"), new Vector3(-2, 2, -1));   // not into the package: it goes back
+			Host.Run(1);
+			Kit.Drag(GameObject.Find("Waste1"), HandAt);
+			Host.Run(1);
+			Assert.False(clean.AllWasteCleaned());
+			Kit.Drag(GameObject.Find("Waste2"), HandAt);
+			Assert.True(clean.AllWasteCleaned());
+		}
+		Host.Run(1);
+		Assert.True(ButtonShown());
+		Kit.Tap(CompleteButton().Find("Button").gameObject, CompleteButton().Find("ButtonCamera").camera);
+		Kit.AssertCompleted(MinigameType.Minigame15FeedRabbits);
+	}
+}
