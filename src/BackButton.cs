@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Also reacts to the Android hardware back key; both paths record a cancelled minigame and return
-/// to main.
+/// to main, or elsewhere (the toy shop) leave it to the listeners of OnBackButtonPressed.
 /// </summary>
 public class BackButton : PositionedButton
 {
@@ -31,7 +31,7 @@ public class BackButton : PositionedButton
 		if(HouseLoader.IsMinigameLoaded())
 		{
 			MinigameStatistics.GetInstance().OnMinigameCancelled();
+			HouseLoader.LoadMain();
 		}
-		HouseLoader.LoadMain();
 	}
 }

@@ -213,7 +213,7 @@ public class FeedRabbitsChangeStuff : MonoBehaviour
         // The moved object is passed to the completion handler as its sender.
         par.onCompleteParams = selectedStuff.gameObject;
         selectedStuff.gameObject.collider.enabled = false;
-        if(selectedStuff.type == StuffType.Food)
+        if(selectedStuff.type == StuffType.Hay)
         {          
             par.onComplete = "OnHayMovedToSlot";
             // Hay scale grows to one over the same half second as the move.

@@ -18,12 +18,11 @@ public class HouseAnimalSound : MonoBehaviour
     private bool delaySoundIsPlaying = false;
 
     /// <summary>
-    /// Registers with the first HouseAnimal found in the scene, which need not be the one this
-    /// component sits on.
+    /// Registers with the HouseAnimal this component belongs to (on this object or above it).
     /// </summary>
     void Awake()
     {
-        HouseAnimal animal = UnityObjectHelper.FindObjectByType<HouseAnimal>();
+        HouseAnimal animal = GetComponentInParent<HouseAnimal>();
         animal.AddEventListener(gameObject);
     }
 

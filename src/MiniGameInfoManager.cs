@@ -90,12 +90,10 @@ public class MiniGameInfoManager {
 		return urlToServer;
 	}
 
-	/// <summary>
-	/// uuid is set only in GetRequestUrlToServer, so here it holds whatever value that method last
-	/// set.
-	/// </summary>
 	private void SendParams (bool cancelled) {
 				string urlToServer = string.Empty;
+				
+				uuid = SystemInfo.deviceUniqueIdentifier;
 				
 				string uuidInfo = "?uuid=" + uuid;
 				

@@ -20,8 +20,8 @@ public class RecycleTrashBinScript : DispatchingMonoBehaviour {
 		
 		binAnimation = GetComponentInChildren<Animation>();
 		
-		openSound = GameObject.Find("CloseBinSound").audio;
-		closeSound = GameObject.Find("OpenBinSound").audio;
+		openSound = GameObject.Find("OpenBinSound").audio;
+		closeSound = GameObject.Find("CloseBinSound").audio;
 	}
 
 	public void OpenBin () {

@@ -217,6 +217,8 @@ public class UnloadUtensilDrag : DispatchingMonoBehaviour {
 		}
 
 		ToggleUntensilsCollider(true);
+		// A placed utensil is not picked up again, so its container counts it once.
+		Destroy(this);
 	}
 	
 	public void StopDragging() {

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -12,9 +11,7 @@ public class BreakfastTests
 	public BreakfastTests()
 	{
 		Kit.NewWorld();
-		Kit.AnimalClips.Add(Kit.Clip("Idle", 1));
-		Kit.AnimalClips.Add(Kit.Clip("Eat", 1));
-		Kit.AnimalClips.Add(Kit.Clip("Drink", 1));
+		foreach (string clip in new[] { "Idle", "Eat", "Drink", "HappyOnce" }) Kit.AnimalClips.Add(Kit.Clip(clip, 1));
 	}
 
 	// A draggable on the kitchen plane: box, rigidbody, PhysicDrag and a TouchPoint child with its detector.
@@ -132,6 +129,22 @@ public class BreakfastTests
 		Sprites<tk2dSprite>(apple.transform, "AppleSprite");
 	}
 
+	// A drag that rests a moment at its end before the finger lifts, as feeding the animal takes.
+	static void Carry(GameObject body, Vector3 to)
+	{
+		Vector2 a = Kit.Screen(body.transform.position), b = Kit.Screen(to);
+		Host.TouchDown(a);
+		Host.Step();
+		for (int i = 1; i <= 10; i++)
+		{
+			Host.TouchMove(Vector2.Lerp(a, b, i / 10f));
+			Host.Step();
+		}
+		Host.Run(0.2f);
+		Host.TouchUp(b);
+		Host.Step();
+	}
+
 	static HouseAnimal Animal() { return UnityObjectHelper.FindObjectByType<HouseAnimal>(); }
 
 	static bool ButtonShown() { return UnityObjectHelper.FindObjectByType<CompleteButton>().transform.Find("Button").localScale != Vector3.zero; }
@@ -139,8 +152,7 @@ public class BreakfastTests
 	static void PressComplete()
 	{
 		Host.Run(0.6f);   // the button scales in
-		CompleteButton complete = UnityObjectHelper.FindObjectByType<CompleteButton>();
-		Kit.Tap(complete.transform.Find("Button").gameObject, complete.transform.Find("ButtonCamera").camera);
+		Kit.TapButton<CompleteButton>();
 	}
 
 	[Fact]
@@ -157,7 +169,7 @@ public class BreakfastTests
 		Assert.True(apple.collider.enabled);
 		Assert.False(ButtonShown());
 
-		Kit.Drag(apple, Mouth);
+		Carry(apple, Mouth);
 		Assert.True(Animal().IsPlayingAnimation("Eat"));
 		Assert.False(apple.collider.enabled);
 		Assert.True(ButtonShown());
@@ -174,7 +186,7 @@ public class BreakfastTests
 		Vector3 toMouth = cup.transform.position - drinkPoint.position;
 
 		// The empty cup brought to the mouth: nothing to drink.
-		Kit.Drag(cup.gameObject, Mouth + toMouth);
+		Carry(cup.gameObject, Mouth + toMouth);
 		Assert.False(Animal().IsPlayingAnimation("Drink"));
 		Host.Run(1.5f);
 		Assert.False(ButtonShown());
@@ -187,7 +199,7 @@ public class BreakfastTests
 		Host.Run(3);
 		Assert.True(cup.IsCupFull());
 
-		Kit.Drag(cup.gameObject, Mouth + toMouth);
+		Carry(cup.gameObject, Mouth + toMouth);
 		Assert.True(Animal().IsPlayingAnimation("Drink"));
 		Assert.False(cup.IsCupFull());
 		Assert.True(ButtonShown());

@@ -84,7 +84,8 @@ public class FeedRabbitsTests
 
 		// What the hand brings, out of sight until then.
 		Transform handStuff = Kit.Point("HandStuff", root, new Vector3(0, 12, -2));
-		FeedRabbitsStuff food = Stuff<FeedRabbitsStuff>("Food", handStuff, handStuff.position, StuffType.Food, false);
+		FeedRabbitsStuff food = Kit.Add<FeedRabbitsStuff>("Food", handStuff, handStuff.position);
+		food.type = StuffType.Food;
 		foreach (float x in new[] { -0.6f, 0.6f })
 			Stuff<FeedRabbitsFood>("Carrot", food.transform, handStuff.position + new Vector3(x, 0, 0), StuffType.Food, true).gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		Stuff<FeedRabbitsHay>("NewHay", handStuff, handStuff.position, StuffType.Hay, true);
@@ -142,6 +143,9 @@ public class FeedRabbitsTests
 	public void FeedAllThenChangeTheBottleOrTheHayOrCleanTheWaste_TheCompleteButtonEndsTheGame(Route route)
 	{
 		Kit.NewWorld();
+		try { Run(route); } finally { System.IO.File.WriteAllLines("/tmp/rabbits-" + route + ".log", Kit.Log); }
+	}
+	void Run(Route route) {
 		Kit.Play(MinigameType.Minigame15FeedRabbits, AnimalType.Pig, Scene);
 		Host.Run(1);
 		FeedRabbitsFeedingRabbits feeding = UnityObjectHelper.FindObjectByType<FeedRabbitsFeedingRabbits>();
@@ -160,10 +164,14 @@ public class FeedRabbitsTests
 		{
 			Kit.Drag(Middle("RabbitA"), BottleSlotAt);   // the bottle is empty: the hand brings a new one
 			Host.Run(1);
+			System.Console.WriteLine("DBG bottle parent " + GameObject.Find("NewBottle").transform.parent?.name + " " + GameObject.Find("NewBottle").transform.position + " rabbitA " + GameObject.Find("RabbitA").transform.position + " " + GameObject.Find("RabbitA").GetComponent<FeedRabbitsRabbit>().GetCurrentStateType());
 			Kit.Drag(GameObject.Find("NewBottle"), new Vector3(0, 2, -2));   // dropped off the slot
 			Host.Run(1);
 			Assert.False(change.BottleChanged);
+			System.Console.WriteLine("DBG2 " + GameObject.Find("NewBottle").transform.position);
 			Kit.Drag(GameObject.Find("NewBottle"), BottleSlotAt);
+			Host.Run(1);
+			System.Console.WriteLine("DBG3 " + GameObject.Find("NewBottle").transform.parent?.name + " " + GameObject.Find("NewBottle").transform.position + change.BottleChanged + string.Join("|", Kit.Log.GetRange(Kit.Log.Count - 10, 10)));
 		}
 		else if (route == Route.Hay)
 		{
@@ -171,6 +179,7 @@ public class FeedRabbitsTests
 			Host.Run(1);
 			Kit.Drag(GameObject.Find("NewHay"), HaySlotAt);
 			Host.Run(1);
+			System.Console.WriteLine("DBGH " + GameObject.Find("NewHay").transform.parent?.name + GameObject.Find("NewHay").collider.enabled);
 			Assert.True(change.HayChanged);
 		}
 		else
@@ -187,6 +196,7 @@ public class FeedRabbitsTests
 		Host.Run(1);
 		Assert.True(ButtonShown());
 		Kit.Tap(CompleteButton().Find("Button").gameObject, CompleteButton().Find("ButtonCamera").camera);
+		Host.Run(3); System.IO.File.WriteAllLines("/tmp/rabbits-end.log", Kit.Log);
 		Kit.AssertCompleted(MinigameType.Minigame15FeedRabbits);
 	}
 }

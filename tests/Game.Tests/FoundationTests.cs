@@ -1,27 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 [Collection("Host")]
 public class FoundationTests
 {
-	// A new process on the same preferences file: the engine's objects (PersistentData's among them) are
-	// gone, and HouseManager's static instance is null again, as it is in a freshly started process.
-	static void StartProcess(string prefsFolder)
-	{
-		Host.Reset(prefsFolder);
-		typeof(HouseManager).GetField("manager", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-	}
-
 	[Fact]
 	public void ProgressIsKeptAcrossRestarts()
 	{
 		string prefs = Path.Combine(Path.GetTempPath(), "foundation-" + Guid.NewGuid().ToString("N"));
 		var chores = new List<MinigameType> { MinigameType.Minigame1MakeBed, MinigameType.Minigame7Laundry, MinigameType.Minigame20SetClock };
-		StartProcess(prefs);
+		Host.Reset(prefs);
 		HouseManager house = HouseManager.GetManager();
 		Assert.Equal(HouseTimePeriod.None, house.GetTimePeriod());
 		house.SwitchToNextTimePeriod();
@@ -32,7 +23,7 @@ public class FoundationTests
 		PersistentData.GetData().soundEnabled = false;
 		PersistentData.GetData().Save();
 
-		StartProcess(prefs);
+		Host.Reset(prefs);
 		house = HouseManager.GetManager();
 		Assert.Equal(HouseTimePeriod.Noon, house.GetTimePeriod());
 		Assert.Equal(chores, house.GetCurrentMinigames());

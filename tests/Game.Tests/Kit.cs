@@ -14,12 +14,15 @@ public static class Kit
 	public static string Prefs;
 	// Clips the minigame's animal gets through HouseAnimalAnimationsHolder (set before Play).
 	public static List<AnimationClip> AnimalClips = new List<AnimationClip>();
+	// Clips the animal's model carries itself in its scene (set before Play).
+	public static List<AnimationClip> AnimalOwnClips = new List<AnimationClip>();
 
 	// A new world: a new process with an empty PlayerPrefs folder.
 	public static void NewWorld()
 	{
 		Prefs = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		AnimalClips = new List<AnimationClip>();
+		AnimalOwnClips = new List<AnimationClip>();
 		Restart();
 	}
 
@@ -36,7 +39,8 @@ public static class Kit
 			if (type != AnimalType.None) Host.RegisterScene(type.ToString().ToLower(), () => Animal(animalType));
 		}
 		Host.RegisterScene("backbutton", () => Button<BackButton>("BackButton", new Vector3(-30, 10, 0)));
-		Host.RegisterScene("completebutton", () => Button<CompleteButton>("CompleteButton", new Vector3(30, 10, 0)));
+		// The complete button sits on the right edge: on the left it would cover the back button on the screen.
+		Host.RegisterScene("completebutton", () => Button<CompleteButton>("CompleteButton", new Vector3(30, 10, 0)).toRight = true);
 	}
 
 	// Loads the minigame as the house screen does and lets the loading sequence end.
@@ -131,6 +135,13 @@ public static class Kit
 
 	public static void Drag(GameObject body, Vector3 to, Camera camera = null) { Drag(body.transform.position, to, camera); }
 
+	// Taps the button of a button scene (CompleteButton, BackButton) through that scene's camera.
+	public static void TapButton<T>() where T : PositionedButton
+	{
+		T button = UnityObjectHelper.FindObjectByType<T>();
+		Tap(button.transform.Find("Button").gameObject, button.transform.Find("ButtonCamera").camera);
+	}
+
 	// The animal scene that a minigame loads additively: HouseAnimal with its model, the points the games
 	// ask for, eyes, sound, and the clips of AnimalClips in the animations holder.
 	static void Animal(AnimalType type)
@@ -141,6 +152,11 @@ public static class Kit
 		animal.animalModel = Add<HouseAnimalModel>("Model", animal.transform, animal.transform.position);
 		animal.animalModel.animal = animal;
 		animal.animalModel.gameObject.AddComponent<Animation>();
+		foreach (AnimationClip clip in AnimalOwnClips) animal.animalModel.animation.AddClip(clip, clip.name);
+		// The model's materials (teeth, body, feet), their textures left blank.
+		animal.animalModel.teethMaterial = new Material(Shader.Find("Diffuse"));
+		animal.animalModel.bodyMaterial = new Material(Shader.Find("Diffuse"));
+		animal.animalModel.feetMaterial = new Material(Shader.Find("Diffuse"));
 		Transform t = animal.transform;
 		animal.head = Point("Head", t, new Vector3(0, 3, 5));
 		animal.mouth = Point("Mouth", animal.head, new Vector3(0, 2.5f, 4.5f));
@@ -169,7 +185,7 @@ public static class Kit
 	}
 
 	// A positioned button as the button scenes hold it: "Button" (collider, detector), "ButtonCamera", sounds.
-	static void Button<T>(string name, Vector3 position) where T : PositionedButton
+	public static T Button<T>(string name, Vector3 position) where T : PositionedButton
 	{
 		T button = Add<T>(name, null, position);
 		Camera camera = Add<Camera>("ButtonCamera", button.transform, position + new Vector3(0, 0, -10));
@@ -180,5 +196,6 @@ public static class Kit
 		Transform sound = Add<ButtonSound>("ButtonSound", button.transform, position).transform;
 		Add<AudioSource>("Click", sound);
 		Add<AudioSource>("Pop", sound);
+		return button;
 	}
 }

@@ -5,7 +5,8 @@
 // onupdate (+ "target", default the tweened object, + "params"), sent by SendMessage. A ValueTo's
 // onupdate gets the current value. Time 0 (without delay) completes within the call. A new tween
 // of the same type (move, rotate, scale, color; punch and shake per method) on an object replaces
-// the running one; value tweens run side by side. Punch and shake end where they started.
+// the running one, except that one identical to a running tween (same method and arguments) is dropped
+// and the running one goes on; value tweens run side by side. Punch and shake end where they started.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -90,6 +91,9 @@ public class iTween : MonoBehaviour
 		if (type != "value") {
 			foreach (iTween running in target.GetComponents<iTween>()) {
 				if (!running.done && running.type == type && (type != "punch" && type != "shake" || running.method == method)) {
+					if (running.started && running.method == method && SameArgs(running.args, hash)) {
+						return;
+					}
 					running.Kill();
 				}
 			}
@@ -270,6 +274,20 @@ public class iTween : MonoBehaviour
 			break;
 		}
 		}
+	}
+
+	private static bool SameArgs(Dictionary<string, object> args, Hashtable hash)
+	{
+		if (args.Count != hash.Count) {
+			return false;
+		}
+		foreach (DictionaryEntry entry in hash) {
+			object v;
+			if (!args.TryGetValue(entry.Key.ToString().ToLowerInvariant(), out v) || !Equals(v, entry.Value)) {
+				return false;
+			}
+		}
+		return true;
 	}
 
 	private object Arg(string key)

@@ -100,19 +100,28 @@ namespace UnityEngine {
 			Contacts(Live(), body);
 		}
 
-		// Moves axis by axis; a move into a solid collider it was clear of stops at its face and zeroes that velocity component.
+		// Moves axis by axis; a move into a solid collider it was clear of pushes that collider's free body (not kinematic,
+		// not frozen on that axis) ahead as far as it can go, then stops at the face and zeroes that velocity component.
 		static Vector3 Move(Rigidbody rb, Vector3 v, float dt, Collider[] cols, Dictionary<Collider, Rigidbody> body) {
 			Collider[] own = cols.Where(c => !c.isTrigger && Body(c, body) == rb).ToArray();
 			Collider[] solid = rb.detectCollisions && own.Length > 0
 				? cols.Where(c => !c.isTrigger && Body(c, body) != rb && (Body(c, body) == null || Body(c, body).detectCollisions)).ToArray() : new Collider[0];
 			Bounds[] solidBounds = solid.Select(c => c.bounds).ToArray();
+			if (own.Length == 0) { rb.transform.position += v * dt; return v; }   // no collider of its own: nothing stops it
 			for (int i = 0; i < 3; i++) {
 				float step = v[i] * dt; if (step == 0f) continue;
 				Bounds before = Union(own);
 				Vector3 p = rb.transform.position; p[i] += step; rb.transform.position = p;
 				Bounds after = Union(own);
-				foreach (Bounds ob in solidBounds) {
+				for (int k = 0; k < solid.Length; k++) {
+					Bounds ob = solidBounds[k]; Rigidbody other = Body(solid[k], body);
 					if (!Overlap(after, ob, -1e-4f) || Overlap(before, ob, -1e-4f)) continue;
+					if (other != null && !other.isKinematic && (other.constraints & (RigidbodyConstraints)(2 << i)) == 0) {
+						Vector3 push = Vector3.zero; push[i] = (step > 0f ? after.max[i] - ob.min[i] : after.min[i] - ob.max[i]) / dt;
+						Move(other, push, dt, cols, body);
+						solidBounds = solid.Select(c => c.bounds).ToArray(); ob = solidBounds[k];
+						if (!Overlap(after, ob, -1e-4f)) continue;
+					}
 					float back = step > 0f ? after.max[i] - ob.min[i] : after.min[i] - ob.max[i];
 					p[i] -= back; rb.transform.position = p; Vector3 c = after.center; c[i] -= back; after.center = c; v[i] = 0f;
 				}

@@ -1,0 +1,267 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Minigames 11 to 14 (mopping, water the flower and the older lawn maze, clean the window, fix the toys),
+// each seen from the front by the main camera at z -10 (orthographic, 5 units up and down), art left blank.
+[Collection("Host")]
+public class Minigames11To14Tests
+{
+	static Texture2D Filled(int size, Color color)
+	{
+		Texture2D texture = new Texture2D(size, size, TextureFormat.RGBA32, false);
+		for (int y = 0; y < size; y++) for (int x = 0; x < size; x++) texture.SetPixel(x, y, color);
+		return texture;
+	}
+
+	// A size x size quad facing the camera, uv 0..1, with the texture and a MeshCollider: what a painting lies on.
+	static GameObject Quad(string name, Transform parent, Vector3 at, float size, Texture2D texture)
+	{
+		GameObject quad = Kit.Point(name, parent, at).gameObject;
+		Mesh mesh = new Mesh();
+		float h = size / 2;
+		mesh.vertices = new[] { new Vector3(-h, -h, 0), new Vector3(h, -h, 0), new Vector3(h, h, 0), new Vector3(-h, h, 0) };
+		mesh.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
+		mesh.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+		quad.AddComponent<MeshFilter>().sharedMesh = mesh;
+		quad.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = texture };
+		quad.AddComponent<MeshCollider>();
+		return quad;
+	}
+
+	static AreaSparks Sparks(Transform parent)
+	{
+		AreaSparks sparks = Kit.Add<AreaSparks>("AreaSparks", parent);
+		Kit.Add<AudioSource>("Sound", sparks.transform);
+		Kit.Add<ParticleSystem>("Particles", sparks.transform);
+		return sparks;
+	}
+
+	// The default clip of the object, played only when asked, with an event at its end.
+	static Animation Fade(GameObject target, string function)
+	{
+		Animation animation = target.AddComponent<Animation>();
+		animation.playAutomatically = false;
+		animation.clip = Kit.Clip("fade", 0.5f, 0.5f, function);
+		return animation;
+	}
+
+	// Touch on from, the finger moved to to over the frames (a slow drag that a heavy body can follow), lifted.
+	static void Stroke(Vector3 from, Vector3 to, int frames = 30)
+	{
+		Host.TouchDown(Kit.Screen(from));
+		Host.Step();
+		for (int i = 1; i <= frames + 5; i++)
+		{
+			Host.TouchMove(Kit.Screen(Vector3.Lerp(from, to, Mathf.Min(1, i / (float)frames))));
+			Host.Step();
+		}
+		Host.TouchUp(Kit.Screen(to));
+		Host.Step();
+	}
+
+	// ---- 11 Mopping: the animal holds the mop; the stain lies ahead of it on the floor, the dirt between.
+	static readonly Vector3 MoppingStainAt = new Vector3(2, -2, 10), DirtAt = new Vector3(0, -2, 5);
+
+	static void MoppingScene()
+	{
+		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
+		Game11Step1 step = Kit.Step<Game11Step1>("Step1", camera);
+		GameObject stain = Kit.Point("Stain", step.transform, MoppingStainAt).gameObject;
+		Fade(stain, "DestroyStain");
+		stain.AddComponent<MoppingStainScript>();
+		Quad("StainImage", stain.transform, MoppingStainAt, 2, Filled(16, Color.gray)).AddComponent<Painting3D>().stamp = Filled(8, Color.white);
+		Sparks(step.transform);
+		Kit.Add<MoppingAnimalPoint>("MoppingAnimalPoint", step.transform, new Vector3(-4, -2, 5));
+		Kit.Box("TouchPoint", null, Vector3.zero, Vector3.one).AddComponent<UnityInputDetectorBehaviour>();
+		MopScript mop = Kit.Add<MopScript>("Mop");
+		mop.mopPoint = Kit.Point("MopPoint", mop.transform, Vector3.zero);
+		Animation mopAnimation = Kit.Add<Animation>("MopModel", mop.transform);
+		foreach (string clip in new[] { "raccoon_idle", "raccoon_right" }) mopAnimation.AddClip(Kit.Clip(clip, 1), clip);
+		Kit.Add<AudioSource>("MoppingSound");
+		Kit.Add<MeshRenderer>("Shadow", Kit.Point("RacoonShadow", null, new Vector3(-4, -3, 6))).enabled = false;
+		// The dirt prefab (an asset: kept under an inactive holder).
+		Transform prefabs = Kit.Point("Prefabs", null, Vector3.zero);
+		prefabs.gameObject.SetActive(false);
+		GameObject dirt = Kit.Box("Dirt", prefabs, DirtAt, new Vector3(0.3f, 0.3f, 0.3f));
+		dirt.AddComponent<Rigidbody>().useGravity = false;
+		Fade(dirt, "DestroyDirt");
+		dirt.AddComponent<DirtScript>();
+		Kit.Add<tk2dAnimatedSprite>("Sprite", dirt.transform, DirtAt);
+		step.dirtPrefab = dirt;
+	}
+
+	[Fact]
+	public void Mopping_TheMopWipesTheStainAndTheAnimalPushesTheDirtAway_TheFloorIsClean()
+	{
+		Kit.NewWorld();
+		foreach (string clip in new[] { "mop_idle", "mop_rightward", "mop_waving_in" }) Kit.AnimalClips.Add(Kit.Clip(clip, 1));
+		Kit.Play(MinigameType.Minigame11Mopping, AnimalType.Raccoon, MoppingScene);
+		Host.Run(1);
+		Transform animal = UnityObjectHelper.FindObjectByType<HouseAnimal>().transform;
+		Animation stainFade = GameObject.Find("Stain").animation;
+		// The mop's tip trails behind the animal: moving right it sweeps the row 0.8 left of the animal.
+		Stroke(animal.position, new Vector3(-4, 2, 5));   // up, away from the dirt, the mop on bare floor
+		Assert.Equal(10, UnityObjectHelper.FindObjectsByTypeAsList<DirtScript>().Count(d => !d.animation.isPlaying));
+		Stroke(animal.position, new Vector3(-4, -2.5f, 5));
+		Assert.False(stainFade.isPlaying);
+		Stroke(animal.position, new Vector3(3.8f, -2.5f, 5), 60);   // through the dirt, the mop along the stain's lower half
+		Assert.False(stainFade.isPlaying);
+		Stroke(animal.position, new Vector3(3.8f, -1.5f, 5));
+		Stroke(animal.position, new Vector3(1.8f, -1.5f, 5));   // back along its upper half
+		Assert.Null(GameObject.Find("Stain"));   // under 10 % left it faded out
+		Kit.AssertCompleted(MinigameType.Minigame11Mopping);
+	}
+
+	// ---- 12 Water the flower: the grass over the flower bed, the mower left of it, the jug out of sight until the hand brings it.
+	static readonly Vector3 GrassAt = new Vector3(0, -2, 10);
+
+	// The hand that brings things in: it stops at OnHandIn until what it holds is taken.
+	static PandaHand Hand(Transform parent)
+	{
+		PandaHand hand = Kit.Add<PandaHand>("PandaHand", parent, new Vector3(3, 3, -1));
+		Kit.Point("Anchor", Kit.Add<tk2dSprite>("Sprite", hand.transform, hand.transform.position).transform, hand.transform.position);
+		Kit.Add<AudioSource>("HandInSound", hand.transform);
+		Kit.Add<AudioSource>("HandOverSound", hand.transform);
+		Fade(hand.gameObject, "OnHandOver").clip.AddEvent(new AnimationEvent { time = 0.2f, functionName = "OnHandIn" });
+		return hand;
+	}
+
+	static void WaterTheFlowerScene()
+	{
+		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
+		Game12Step1 step = Kit.Step<Game12Step1>("Step1", camera);
+		step.areaSparks = Sparks(step.transform);
+		Hand(step.transform);
+
+		WaterTheFlowerLayer layer = Kit.Add<WaterTheFlowerLayer>("FlowerLayer");
+		layer.flowerPercentageToFinish = 0.5f;
+		layer.fingerParticle = Kit.Add<ParticleSystem>("FingerParticle", layer.transform);
+		foreach (float x in new[] { -1f, 0, 1 })
+		{
+			GameObject container = Kit.Box("Flower", layer.transform, new Vector3(x, -2, 8), new Vector3(0.8f, 0.8f, 0.1f));
+			container.AddComponent<WaterTheFlowerContainer>();
+			Kit.Add<tk2dSprite>("Sprite", container.transform, container.transform.position);
+		}
+		WaterTheFlowerGrassCutter cutter = Kit.Add<WaterTheFlowerGrassCutter>("GrassCutter");
+		cutter.fadeOutPercentage = 0.9f;
+		cutter.fingerPariticle = Kit.Add<ParticleSystem>("FingerParticle", cutter.transform);
+		Quad("Grass", cutter.transform, GrassAt, 2, Filled(16, Color.green)).AddComponent<Painting3D>().stamp = Filled(8, Color.white);
+
+		GameObject mower = Kit.Box("Mower", null, new Vector3(-8, -2, -1), Vector3.one);
+		WaterTheFlowerMowingMachine machine = mower.AddComponent<WaterTheFlowerMowingMachine>();
+		mower.AddComponent<Drag>();
+		machine.grassCutter = cutter;
+		machine.MoveInPoint = Kit.Point("MoveInPoint", null, new Vector3(-3, -2, -1));
+		machine.MoveOutPoint = Kit.Point("MoveOutPoint", null, new Vector3(8, -2, -1));
+		machine.MowingPoint = Kit.Point("MowingPoint", mower.transform, mower.transform.position);
+		Kit.Add<ParticleSystem>("GrassParticle", mower.transform);
+		Kit.Add<AudioSource>("MowingSound", mower.transform);
+
+		GameObject jug = Kit.Box("Jug", null, new Vector3(10, 10, -2), new Vector3(0.5f, 0.5f, 0.5f));
+		WaterTheFlowerJug water = jug.AddComponent<WaterTheFlowerJug>();
+		jug.AddComponent<Drag>();
+		Kit.Add<tk2dSprite>("Sprite", jug.transform, jug.transform.position);
+		water.waterCollisionPosition = Kit.Point("WaterPoint", jug.transform, jug.transform.position + new Vector3(0, -0.5f, 0));
+		water.MoveOutPoint = Kit.Point("JugOutPoint", null, new Vector3(10, 10, -2));
+		water.waterParticle = Kit.Add<ParticleSystem>("Water", jug.transform);
+		water.fingerParticle = Kit.Add<ParticleSystem>("Finger", jug.transform);
+		water.waterSound = Kit.Add<AudioSource>("WaterSound", jug.transform);
+		water.starMagicSound = Kit.Add<AudioSource>("StarSound", jug.transform);
+	}
+
+	[Fact]
+	public void WaterTheFlower_TheMowerCutsTheGrassThenTheJugFromTheHandWatersTheFlowers()
+	{
+		Kit.NewWorld();
+		Kit.Play(MinigameType.Minigame12WaterTheFlower, AnimalType.Pig, WaterTheFlowerScene);
+		Host.Run(2.5f);   // the mower has slid in
+		GameObject mower = GameObject.Find("Mower");
+		Assert.True(mower.collider.enabled);
+		// Row by row over the grass, each stroke a new touch.
+		Kit.Drag(mower, new Vector3(-1, -2.5f, -1));
+		Kit.Drag(mower, new Vector3(1, -2.5f, -1));
+		Kit.Drag(mower, new Vector3(1, -1.5f, -1));
+		Assert.True(mower.collider.enabled);   // not cut enough yet
+		Kit.Drag(mower, new Vector3(-1, -1.5f, -1));
+		Host.Run(2);   // the mower leaves, the hand brings the jug
+		GameObject jug = GameObject.Find("Jug");
+		Assert.Equal(GameObject.Find("PandaHand/Sprite/Anchor").transform, jug.transform.parent);
+		WaterTheFlowerContainer[] flowers = UnityObjectHelper.FindObjectsByType<WaterTheFlowerContainer>();
+		Kit.Drag(jug, new Vector3(2.5f, -1, -2));   // water on the bare ground
+		Assert.Null(jug.transform.parent);
+		Assert.DoesNotContain(flowers, f => f.isShow);
+		Kit.Drag(jug, new Vector3(-0.5f, -1.5f, -2));   // over the first two flowers, the water 0.5 below the jug
+		Assert.True(flowers.All(f => f.isShow));
+		Kit.AssertCompleted(MinigameType.Minigame12WaterTheFlower);
+	}
+
+	// ---- 13 Clean the window: the stain on the window, the bucket below right, the animal on its ladder at the left.
+	static readonly Vector3 WindowStainAt = new Vector3(0, 1, 5), BucketAt = new Vector3(4, -3, 0);
+
+	static void CleanWindowScene()
+	{
+		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
+		Game13Step1 step = Kit.Step<Game13Step1>("Step1", camera);
+		Sparks(step.transform);
+		GameObject stain = Kit.Box("Stain", step.transform, WindowStainAt, new Vector3(2, 2, 0.1f));
+		Fade(stain, "DestroyStain");
+		stain.AddComponent<CleanWindowStainScript>();
+		Quad("StainImage", stain.transform, WindowStainAt + new Vector3(0, 0, 0.5f), 2, Filled(16, Color.gray)).AddComponent<Painting3D>().stamp = Filled(8, Color.white);
+		Kit.Add<CleanWindowAnimalPoint>("CleanWindowAnimalPoint", step.transform, new Vector3(-4, -2, 5));
+
+		GameObject cloth = Kit.Box("Cloth", null, new Vector3(8, 8, -1), new Vector3(0.6f, 0.6f, 0.1f));
+		cloth.collider.enabled = false;
+		cloth.AddComponent<PhysicDrag>();
+		CleanWindowClothScript clothScript = cloth.AddComponent<CleanWindowClothScript>();
+		clothScript.clothRenderer = cloth.AddComponent<MeshRenderer>();
+		clothScript.clothRenderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
+		clothScript.dryCloth = new Texture2D(1, 1);
+		clothScript.wetCloth = new Texture2D(1, 1);
+		foreach (string point in new[] { "DrawWetPoint", "DrawDryPoint" }) Kit.Point(point, cloth.transform, cloth.transform.position);
+		Kit.Add<ParticleSystem>("ParticleSystem", cloth.transform, cloth.transform.position);
+		Kit.Box("TouchPoint", cloth.transform, cloth.transform.position, new Vector3(0.3f, 0.3f, 0.1f)).AddComponent<UnityInputDetectorBehaviour>();
+
+		// The animal climbing the ladder with the bucket: its clip "all" hands the cloth over.
+		CleanWindowAnimalScript animal = Kit.Add<CleanWindowAnimalScript>("LadderAnimal", null, new Vector3(-3, 2, 2));
+		animal.animalModel = Kit.Add<CleanWindowAnimationHandler>("AnimalModel", animal.transform, animal.transform.position).gameObject;
+		animal.animalModel.AddComponent<Animation>().AddClip(Kit.Clip("all", 1.5f, 0.1f, "PlayLadderSound", 0.5f, "DetachBucket", 1f, "HandCloth", 1f, "StopLadderSound"), "all");
+		animal.bucketModel = Kit.Add<Animation>("LadderBucket", animal.transform, animal.transform.position).gameObject;
+		foreach (string clip in new[] { "all", "place_bucket" }) animal.bucketModel.animation.AddClip(Kit.Clip(clip, 1), clip);
+		Kit.Add<CleanWindowLadderScript>("Ladder").gameObject.AddComponent<Animation>().clip = Kit.Clip("ladder", 1, 0.5f, "CallAnimalAnimation");
+		Hand(null);
+		Kit.Box("Bucket", null, BucketAt, new Vector3(1.5f, 1.5f, 0.5f)).AddComponent<CleanWindowBucketScript>();
+		Kit.Box("WaterDip", null, BucketAt + new Vector3(0, 0, 1), new Vector3(1, 1, 0.5f)).AddComponent<CleanWindowWaterDip>();
+		Kit.Point("JumpHeight", Kit.Add<CleanWindowBGAnimalScript>("BGAnimal", null, new Vector3(4, 2, 6)).transform, new Vector3(4, 3, 6));
+		foreach (string sound in new[] { "WipingSound", "DippingSound", "ClimbLadderSound", "PlaceBucketSound" }) Kit.Add<AudioSource>(sound);
+		Kit.Point("BucketModel", null, BucketAt);
+		Kit.Point("EndingClothPos", null, BucketAt + new Vector3(0, 1.5f, -1));
+		Kit.Point("DippingCollider", null, BucketAt);
+	}
+
+	[Fact]
+	public void CleanWindow_TheClothFromTheHandWipesOnlyWhenWet_TheStainGoesAndTheAnimalSmiles()
+	{
+		Kit.NewWorld();
+		Kit.Play(MinigameType.Minigame13CleanWindow, AnimalType.Monkey, CleanWindowScene);
+		HouseAnimal animal = UnityObjectHelper.FindObjectByType<HouseAnimal>();
+		animal.AddAnimationClips(Kit.AnimalClip("GentleSmile", 1, 1, "OnGentleSmileCompleted"));   // the animal's own clip
+		Host.Run(2);   // up the ladder, the bucket set down, the cloth in the hand
+		GameObject cloth = GameObject.Find("Cloth");
+		Assert.Equal(GameObject.Find("PandaHand/Sprite/Anchor").transform, cloth.transform.parent);
+		Animation stainFade = GameObject.Find("Stain").animation;
+		Kit.Drag(cloth, new Vector3(1.5f, 0.5f, -1));
+		Assert.Null(cloth.transform.parent);
+		Kit.Drag(cloth, new Vector3(-1.5f, 0.5f, -1));   // wiped dry: the lower half does not count yet
+		Host.Run(0.5f);
+		Assert.False(stainFade.isPlaying);
+		Kit.Drag(cloth, BucketAt + new Vector3(0, 0, -1));   // dipped
+		Kit.Drag(cloth, new Vector3(1.5f, 1.5f, -1));
+		Assert.False(stainFade.isPlaying);
+		Kit.Drag(cloth, new Vector3(-1.5f, 1.5f, -1));   // the upper half, wet
+		Assert.True(stainFade.isPlaying);
+		Host.Run(1.5f);   // faded, the animal behind the window jumps up and smiles
+		Assert.True(animal.IsPlayingAnimation("GentleSmile"));
+		Kit.AssertCompleted(MinigameType.Minigame13CleanWindow);
+	}
+}
