@@ -4,14 +4,16 @@ using System.Collections;
 /// <summary>
 /// Typed arguments for an iTween call. ToHash gives the Hashtable that iTween reads, holding only
 /// the values that were set, so iTween's own defaults apply to the rest. The vectors are plain
-/// fields, so callers can change one component after setting them; until set they hold NaN.
+/// fields, so callers can change one component after setting them; until set they hold NaN,
+/// but position starts at zero: a move given none goes to the origin (the parent's with isLocal),
+/// as FeedRabbitsChangeStuff's move into a slot expects.
 /// </summary>
 public class iTweenParams
 {
 	private static readonly Vector3 unset = new Vector3(float.NaN, float.NaN, float.NaN);
 
 	public string name;
-	public Vector3 position = unset;
+	public Vector3 position = Vector3.zero;
 	public Vector3 rotation = unset;
 	public Vector3 scale = unset;
 	public Vector3 amount = unset;

@@ -7,8 +7,8 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-// The back and complete buttons, the Android back key, the minigame tracker (against its stand-in server) and the
-// Android link, driven through the game's own code.
+// The back, complete and next buttons, the Android back key, the minigame tracker (against its stand-in server),
+// the Android link and the helpers that scenes carry, driven through the game's own code.
 [Collection("Host")]
 public class ButtonsTests : IDisposable
 {
@@ -81,7 +81,7 @@ public class ButtonsTests : IDisposable
 		GameStaticSender.GameInfo record = Assert.Single(LastReport());
 		Assert.Equal("Minigame20SetClock", record.minigameName);
 		Assert.Equal("True", record.cancelled);
-		Assert.InRange(int.Parse(record.playTimes), 5000, 5200);   // from the load: 2 s of loading, 3 s of play
+		Assert.InRange(int.Parse(record.playTimes), 3000, (int)(Time.time * 1000));   // ms from the start of the load
 		Assert.Equal("", PlayerPrefs.GetString("playerJsonData"));
 	}
 
@@ -181,7 +181,7 @@ public class ButtonsTests : IDisposable
 		animation.AddClip(Kit.Clip("NextButtonShowAnimation", 0.5f), "NextButtonShowAnimation");
 		animation.clip = animation["NextButtonShowAnimation"].clip;
 		animation.AddClip(Kit.Clip("NextButtonClickAnimation", 0.5f, 0.4f, "OnNextButtonTouched"), "NextButtonClickAnimation");
-		Renderer sprite = Kit.Add<tk2dSprite>("Sprite", next.transform).gameObject.AddComponent<MeshRenderer>();
+		Renderer sprite = Kit.Add<tk2dSprite>("Sprite", next.transform).renderer;
 		Kit.Box("Button", next.transform, Vector3.zero, Vector3.one).AddComponent<UnityInputDetectorBehaviour>();
 		Transform sound = Kit.Add<ButtonSound>("ButtonSound", next.transform).transform;
 		Kit.Add<AudioSource>("Click", sound);

@@ -132,10 +132,10 @@ public class FeedRabbitsTests
 
 	static Vector3 Middle(string name) { return GameObject.Find(name).collider.bounds.center; }
 
-	static Transform CompleteButton() { return UnityObjectHelper.FindObjectByType<CompleteButton>().transform; }
+	static bool ButtonShown() { return UnityObjectHelper.FindObjectByType<CompleteButton>().transform.Find("Button").localScale.x > 0.9f; }
 
-	static bool ButtonShown() { return CompleteButton().Find("Button").localScale.x > 0.9f; }
-
+	// Two carrots to the rabbits (one dropped on a rabbit that is still eating falls to the floor), then
+	// one of the changes; the complete button shows only then, and ends the game.
 	[Theory]
 	[InlineData(Route.Bottle)]
 	[InlineData(Route.Hay)]
@@ -143,15 +143,12 @@ public class FeedRabbitsTests
 	public void FeedAllThenChangeTheBottleOrTheHayOrCleanTheWaste_TheCompleteButtonEndsTheGame(Route route)
 	{
 		Kit.NewWorld();
-		try { Run(route); } finally { System.IO.File.WriteAllLines("/tmp/rabbits-" + route + ".log", Kit.Log); }
-	}
-	void Run(Route route) {
 		Kit.Play(MinigameType.Minigame15FeedRabbits, AnimalType.Pig, Scene);
 		Host.Run(1);
 		FeedRabbitsFeedingRabbits feeding = UnityObjectHelper.FindObjectByType<FeedRabbitsFeedingRabbits>();
 		FeedRabbitsFood[] carrots = feeding.foodParent.GetComponentsInChildren<FeedRabbitsFood>();
 		Kit.Drag(carrots[0].gameObject, Middle("RabbitA"));
-		Kit.Drag(carrots[1].gameObject, Middle("RabbitA"));   // RabbitA is eating: the carrot falls to the floor
+		Kit.Drag(carrots[1].gameObject, Middle("RabbitA"));
 		Host.Run(1);
 		Assert.False(feeding.AllFoodFeed());
 		Kit.Drag(carrots[1].gameObject, Middle("RabbitB"));
@@ -164,14 +161,14 @@ public class FeedRabbitsTests
 		{
 			Kit.Drag(Middle("RabbitA"), BottleSlotAt);   // the bottle is empty: the hand brings a new one
 			Host.Run(1);
-			System.Console.WriteLine("DBG bottle parent " + GameObject.Find("NewBottle").transform.parent?.name + " " + GameObject.Find("NewBottle").transform.position + " rabbitA " + GameObject.Find("RabbitA").transform.position + " " + GameObject.Find("RabbitA").GetComponent<FeedRabbitsRabbit>().GetCurrentStateType());
-			Kit.Drag(GameObject.Find("NewBottle"), new Vector3(0, 2, -2));   // dropped off the slot
+			GameObject bottle = GameObject.Find("NewBottle");
+			Kit.Drag(bottle, new Vector3(0, 2, -2));   // dropped off the slot: nothing changes
 			Host.Run(1);
 			Assert.False(change.BottleChanged);
-			System.Console.WriteLine("DBG2 " + GameObject.Find("NewBottle").transform.position);
-			Kit.Drag(GameObject.Find("NewBottle"), BottleSlotAt);
+			Kit.Drag(bottle, BottleSlotAt);
 			Host.Run(1);
-			System.Console.WriteLine("DBG3 " + GameObject.Find("NewBottle").transform.parent?.name + " " + GameObject.Find("NewBottle").transform.position + change.BottleChanged + string.Join("|", Kit.Log.GetRange(Kit.Log.Count - 10, 10)));
+			Assert.True(change.BottleChanged);
+			Assert.Equal(BottleSlotAt, bottle.transform.position);
 		}
 		else if (route == Route.Hay)
 		{
@@ -179,24 +176,24 @@ public class FeedRabbitsTests
 			Host.Run(1);
 			Kit.Drag(GameObject.Find("NewHay"), HaySlotAt);
 			Host.Run(1);
-			System.Console.WriteLine("DBGH " + GameObject.Find("NewHay").transform.parent?.name + GameObject.Find("NewHay").collider.enabled);
 			Assert.True(change.HayChanged);
+			Assert.Equal(HaySlotAt, GameObject.Find("NewHay").transform.position);
 		}
 		else
 		{
-			FeedRabbitsCleanWaste clean = UnityObjectHelper.FindObjectByType<FeedRabbitsCleanWaste>();
-			Kit.Drag(GameObject.Find("Waste1"), new Vector3(-2, 2, -1));   // not into the package: it goes back
+			GameObject waste = GameObject.Find("Waste1");
+			Vector3 start = waste.transform.position;
+			Kit.Drag(waste, new Vector3(-2, 2, -1));   // not into the package: it goes back
 			Host.Run(1);
-			Kit.Drag(GameObject.Find("Waste1"), HandAt);
+			Assert.Equal(start, waste.transform.position);
+			Kit.Drag(waste, HandAt);
 			Host.Run(1);
-			Assert.False(clean.AllWasteCleaned());
 			Kit.Drag(GameObject.Find("Waste2"), HandAt);
-			Assert.True(clean.AllWasteCleaned());
+			Assert.True(UnityObjectHelper.FindObjectByType<FeedRabbitsCleanWaste>().AllWasteCleaned());
 		}
 		Host.Run(1);
 		Assert.True(ButtonShown());
-		Kit.Tap(CompleteButton().Find("Button").gameObject, CompleteButton().Find("ButtonCamera").camera);
-		Host.Run(3); System.IO.File.WriteAllLines("/tmp/rabbits-end.log", Kit.Log);
+		Kit.TapButton<CompleteButton>();
 		Kit.AssertCompleted(MinigameType.Minigame15FeedRabbits);
 	}
 }

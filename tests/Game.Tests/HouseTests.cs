@@ -32,8 +32,12 @@ public class HouseTests
 		Host.RegisterScene(HouseLevelName.piggybank, PiggyBank);
 		foreach (MinigameType m in Enum.GetValues(typeof(MinigameType)))
 			Host.RegisterScene(m.ToString(), () => new GameObject("Step").AddComponent<GameStepInfo>());
+		var sw = System.Diagnostics.Stopwatch.StartNew();
 		HouseLoader.LoadMain();
-		Host.Run(5);
+		for (int f = 0; f < 6; f++) { long a = sw.ElapsedMilliseconds; Host.Step(); Console.Error.WriteLine("TIMING frame " + f + " " + (sw.ElapsedMilliseconds - a)); }
+		var w2 = System.Diagnostics.Stopwatch.StartNew(); System.GC.Collect(); Console.Error.WriteLine("TIMING gc " + w2.ElapsedMilliseconds);
+		Host.Run(4.8f);
+		Console.Error.WriteLine("TIMING run " + sw.ElapsedMilliseconds + " frames");
 		Assert.Equal(HouseLevelName.main, Application.loadedLevelName);
 	}
 
@@ -311,6 +315,8 @@ public class HouseTests
 
 	static bool StarFull(HouseWorkListPanelItem item) { return item.transform.Find("ItemStar/StarFullSprite").renderer.enabled; }
 
+	static Transform WorksButton() { return UnityObjectHelper.FindObjectByType<HouseWorkListOpenButton>().transform.Find("Button"); }
+
 	static void OpenWorkList()
 	{
 		Kit.TapButton<HouseWorkListOpenButton>();
@@ -394,12 +400,9 @@ public class HouseTests
 	public void WorkList_OpensWithTheChores_AnItemStartsItsChore_ItsStarFills_CloseReturns_SkipGoesToTheNextPeriod()
 	{
 		LoadMain();
-		HouseWorkListPanel panel = UnityObjectHelper.FindObjectByType<HouseWorkListPanel>();
-		HouseWorkListOpenButton works = UnityObjectHelper.FindObjectByType<HouseWorkListOpenButton>();
-		HouseCamera houseCamera = UnityObjectHelper.FindObjectByType<HouseCamera>();
 		OpenWorkList();
-		Assert.True(houseCamera.IsLocked());
-		Assert.Equal(Vector3.zero, works.transform.Find("Button").localScale);
+		Assert.True(UnityObjectHelper.FindObjectByType<HouseCamera>().IsLocked());
+		Assert.Equal(Vector3.zero, WorksButton().localScale);
 		List<MinigameType> chores = HouseManager.GetManager().GetCurrentMinigames();
 		HouseWorkListPanelItem[] items = UnityObjectHelper.FindObjectsByType<HouseWorkListPanelItem>();
 		Assert.Equal(chores, items.Select(i => i.GetMinigameType()));
@@ -417,9 +420,9 @@ public class HouseTests
 		GameObject close = GameObject.Find("CloseButton");
 		Kit.Tap(close, PanelCamera());
 		Host.Run(2.5f);
-		Assert.False(panel.IsOverScreen());
-		Assert.False(houseCamera.IsLocked());
-		Assert.Equal(Vector3.one, works.transform.Find("Button").localScale);
+		Assert.False(UnityObjectHelper.FindObjectByType<HouseWorkListPanel>().IsOverScreen());
+		Assert.False(UnityObjectHelper.FindObjectByType<HouseCamera>().IsLocked());
+		Assert.Equal(Vector3.one, WorksButton().localScale);
 
 		OpenWorkList();
 		Press(UnityObjectHelper.FindObjectByType<HouseWorkListSkipButton>());
@@ -430,6 +433,35 @@ public class HouseTests
 		Assert.Equal(HouseLevelName.main, Application.loadedLevelName);
 		Assert.All(Lists[1], m => Assert.NotNull(AnimalAt(m)));
 		Assert.All(Lists[0], m => Assert.Null(AnimalAt(m)));
+		AssertNoExceptions();
+	}
+
+	[Fact]
+	public void FinishAChore_MainShowsItDoneAndLocked_TheCameraMovesOnToAFloorWithChores_AnElementTapStartsOne()
+	{
+		LoadMain();
+		MinigameType done = Lists[0][0];
+		Kit.Tap(AnimalAt(done).gameObject);
+		Host.Run(2);
+		FinishChore(done);
+		Assert.Equal(new[] { done }, HouseManager.GetManager().GetCompletedMinigames());
+		Assert.Equal(done + "|", PersistentData.GetData().completedMinigamesData);
+		Assert.Equal(done.ToString(), PersistentData.GetData().lastCompletedMinigame);
+		Host.Run(2);
+		HouseCamera houseCamera = UnityObjectHelper.FindObjectByType<HouseCamera>();
+		Assert.Equal(1, houseCamera.GetCurrentFloorId());   // where the chore was played
+		Assert.Null(AnimalAt(done));
+		Assert.True(Spot(done).IsLocked());
+		Assert.Equal(0, DirtAlpha(done));   // faded out as completed
+		Assert.All(Lists[0].Skip(1), m => Assert.False(Spot(m).IsLocked()));
+
+		// Three seconds after the chores start, the camera rolls to the nearest floor with one.
+		Host.Run(2.5f);
+		Assert.Equal(2, houseCamera.GetCurrentFloorId());
+		Kit.Tap(Spot(Lists[0][1]).minigameElements[0].gameObject);
+		Host.Run(2);
+		Assert.Equal(Lists[0][1].ToString(), Application.loadedLevelName);
+		Assert.NotNull(GameObject.Find(HouseAnimalManager.GetManager().GetAnimalTypeForMinigame(Lists[0][1]).ToString().ToLower()));
 		AssertNoExceptions();
 	}
 }

@@ -264,4 +264,114 @@ public class Minigames11To14Tests
 		Assert.True(animal.IsPlayingAnimation("GentleSmile"));
 		Kit.AssertCompleted(MinigameType.Minigame13CleanWindow);
 	}
+
+	// ---- 14 Fix the toys: three toys in a row, each with its four slots (triggers, deep enough to reach the parts
+	// brought forward, on the layer that touches pass through) and four parts; the floor below.
+	static FixToysBehaviour Toy(FixToysParts.Toys type, Transform parent)
+	{
+		FixToysBehaviour toy = Kit.Add<FixToysBehaviour>(type.ToString(), parent);
+		toy.toysType = type;
+		foreach (FixToysParts.Parts kind in System.Enum.GetValues(typeof(FixToysParts.Parts)))
+		{
+			int i = (int)kind;
+			Vector3 slot = new Vector3((i % 2 == 0 ? -1 : 1) * (i < 2 ? 1 : 0.4f), i < 2 ? 0.8f : -0.8f, 0);
+			GameObject box = Kit.Box(kind + "Slot", toy.transform, slot, new Vector3(0.6f, 0.6f, 4));
+			box.layer = 2;
+			box.GetComponent<BoxCollider>().center = new Vector3(0, 0, -1);
+			box.collider.isTrigger = true;
+			FixToyPartTrigger trigger = box.AddComponent<FixToyPartTrigger>();
+			trigger.partTrigger = kind;
+			trigger.toysID = type;
+			trigger.parentToy = toy;
+
+			Vector3 at = slot - new Vector3(0, 0.2f, 0);
+			FixToysParts part = Kit.Point(kind.ToString(), toy.transform, at).gameObject.AddComponent<FixToysParts>();
+			part.gameObject.AddComponent<Rigidbody>();
+			part.gameObject.AddComponent<PhysicDrag>();
+			part.partType = kind;
+			part.toysType = type;
+			Kit.Box("TouchPoint", part.transform, at + new Vector3(0, 0, -0.3f), new Vector3(0.3f, 0.3f, 0.1f)).AddComponent<UnityInputDetectorBehaviour>();
+			Kit.Point("AttachPoint", part.transform, slot);
+			Sparks(part.transform);
+			GameObject sprite = Kit.Box("Sprite", part.transform, at, new Vector3(0.4f, 0.6f, 0.1f));
+			sprite.AddComponent<tk2dSprite>();
+			sprite.AddComponent<FixToyPartsCollider>().toyPart = part;
+		}
+		return toy;
+	}
+
+	static void FixToysScene()
+	{
+		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
+		Game14Step1 step = Kit.Step<Game14Step1>("Step1", camera);
+		Sparks(step.transform);
+		string[] points = { "FirstPoint", "SecondPoint", "ThirdPoint" };
+		for (int i = 0; i < 3; i++) Kit.Point(points[i], step.transform, new Vector3(4 * i - 4, 1, 0));
+		Kit.Point("PointBringPartsForward", step.transform, new Vector3(0, 0, -0.5f));
+		Kit.Point("AttachPoint", step.transform, Vector3.zero);
+		Kit.Box("FrontCollider", null, new Vector3(0, 0, -5), new Vector3(14, 10, 0.1f));
+		foreach (string sound in new[] { "TearPartsSound", "ConnectPartsSound", "WrongPartSound", "PartPickUpSound" }) Kit.Add<AudioSource>(sound);
+		Kit.Box("Floor", null, new Vector3(0, -4, 0), new Vector3(14, 1, 10));
+		// The toy prefabs (assets: kept under an inactive holder).
+		Transform prefabs = Kit.Point("Prefabs", null, Vector3.zero);
+		prefabs.gameObject.SetActive(false);
+		foreach (FixToysParts.Toys type in new[] { FixToysParts.Toys.Barbie, FixToysParts.Toys.Panda, FixToysParts.Toys.Robot })
+			step.toysPrefabs.Add(Toy(type, prefabs));
+	}
+
+	// Touches the part and lets it go with its attach point over the point.
+	static void DragPart(FixToysParts part, Vector3 attachAt)
+	{
+		Transform touch = part.transform.Find("TouchPoint"), attach = part.transform.Find("AttachPoint");
+		Vector3 a = Kit.Screen(touch.position), b = Kit.Screen(attachAt - attach.position + touch.position);
+		Host.TouchDown(a); Host.Step(); System.Console.WriteLine("   f " + part.transform.position + " kin " + part.rigidbody.isKinematic + " v " + part.rigidbody.velocity);
+		for (int i = 1; i <= 10; i++) { Host.TouchMove(Vector2.Lerp(a, b, i / 10f)); Host.Step(); System.Console.WriteLine("   f " + part.transform.position + " kin " + part.rigidbody.isKinematic + " v " + part.rigidbody.velocity); }
+		Host.TouchUp(b);
+		for (int i = 0; i < 30; i++) { Host.Step(); System.Console.WriteLine("   u " + part.transform.position + " kin " + part.rigidbody.isKinematic + " v " + part.rigidbody.velocity); }
+	}
+
+	[Fact]
+	public void FixToys_EveryPartPutBackOnItsOwnToy_APartOnAnotherToyIsShakenOff()
+	{
+		Kit.NewWorld();
+		Random.seed = 14;
+		Kit.Play(MinigameType.Minigame14FixToys, AnimalType.Elephant, FixToysScene);
+		Host.Run(2);   // the toys come with their parts, and some parts drop to the floor
+		FixToysBehaviour[] toys = UnityObjectHelper.FindObjectsByType<FixToysBehaviour>();
+		FixToysParts[] parts = UnityObjectHelper.FindObjectsByType<FixToysParts>();
+		FixToyPartTrigger[] slots = UnityObjectHelper.FindObjectsByType<FixToyPartTrigger>();
+		Assert.Equal(3, toys.Length);
+		Assert.Contains(toys, t => t.count < 4);
+
+		// A fallen part put on the free slot of its kind on another toy: it shakes and falls, the slot stays free.
+		var wrong = (from p in parts where !p.IsAttached() from t in slots
+			where t.partTrigger == p.partType && t.toysID != p.toysType && !t.isOccupied select new { part = p, slot = t }).First();
+		int count = wrong.slot.parentToy.count;
+		DragPart(wrong.part, wrong.slot.transform.position);
+		Host.Run(1);
+		Assert.False(wrong.part.IsCorrectPart());
+		Assert.False(wrong.slot.isOccupied);
+		Assert.Equal(count, wrong.slot.parentToy.count);
+		System.Console.WriteLine("wrong " + wrong.part.name + " " + wrong.part.toysType + " -> " + wrong.slot.toysID + " at " + wrong.part.transform.position + " rb " + wrong.part.rigidbody.isKinematic + " " + wrong.part.rigidbody.useGravity + " slot " + wrong.slot.transform.position);
+		foreach (FixToysParts p in parts) System.Console.WriteLine(p.toysType + " " + p.name + " " + p.transform.position + " att " + p.IsAttached() + " ok " + p.IsCorrectPart() + " kin " + p.rigidbody.isKinematic);
+		Assert.True(wrong.part.transform.position.y < -2);
+
+		// Each part that is not on its own toy goes onto its slot there, a stranger on that slot first moved aside.
+		for (int i = 0; i < 24 && toys.Any(t => t.count != 4); i++)
+		{
+			FixToysParts part = parts.First(p => !(p.IsAttached() && p.IsCorrectPart()));
+			FixToyPartTrigger home = slots.First(t => t.toysID == part.toysType && t.partTrigger == part.partType);
+			FixToysParts stranger = parts.FirstOrDefault(p => p != part && p.IsAttached() && p.attachedToTrigger == home);
+			if (stranger != null) DragPart(stranger, new Vector3(stranger.transform.position.x, -2.5f, 0));
+			System.Console.WriteLine("  before " + string.Join(" ", parts.Select(p => p.toysType + p.name + p.transform.position)));
+			Transform tp = part.transform.Find("TouchPoint");
+			RaycastHit hh; Physics.Raycast(Camera.main.ScreenPointToRay(Kit.Screen(tp.position)), out hh);
+			System.Console.WriteLine("  touch hits " + hh.collider.name + " of " + hh.transform.name + " " + hh.collider.transform.parent.name);
+			DragPart(part, home.transform.position);
+			System.Console.WriteLine("  after " + string.Join(" ", parts.Select(p => p.toysType + p.name + p.transform.position)));
+			System.Console.WriteLine(i + " " + part.toysType + " " + part.name + " stranger " + (stranger != null ? stranger.toysType + " " + stranger.name : "-") + " now " + part.transform.position + " att " + part.IsAttached() + " ok " + part.IsCorrectPart() + " occ " + home.isOccupied + " counts " + string.Join(",", toys.Select(t => t.toysType + "=" + t.count)));
+		}
+		Assert.All(toys, t => Assert.Equal(4, t.count));
+		Kit.AssertCompleted(MinigameType.Minigame14FixToys);
+	}
 }

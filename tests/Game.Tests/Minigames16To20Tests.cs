@@ -166,7 +166,7 @@ public class Minigames16To20Tests
 			Kit.Point("TopPoint", bin.transform, new Vector3(x, 3, 2));
 			Kit.Point("BottomPoint", bin.transform, new Vector3(x, 0, 2));
 
-			GameObject trash = Kit.Box(category + "Trash", null, new Vector3(x / 6, -3.2f, 0), new Vector3(0.6f, 0.6f, 0.6f));
+			GameObject trash = Kit.Box(category + "Trash", null, new Vector3(x / 2.5f, -2.5f, 0), new Vector3(0.6f, 0.6f, 0.6f));
 			trash.AddComponent<Rigidbody>().isKinematic = true;
 			trash.AddComponent<SGEngine.PhysicVelocityDrag>();
 			trash.AddComponent<RecycleTrashScript>().category = category;
@@ -181,9 +181,7 @@ public class Minigames16To20Tests
 		GameObject bottle = GameObject.Find("GlassTrash");
 		AudioSource open = GameObject.Find("OpenBinSound").audio, close = GameObject.Find("CloseBinSound").audio;
 
-		Console.WriteLine("BOTTLE " + bottle.transform.position + " kin " + bottle.rigidbody.isKinematic + " open " + open.isPlaying + " close " + close.isPlaying);
 		Kit.Drag(bottle, new Vector3(3, 1, 0));   // the paper bin: the bottle opens the glass bin and falls back to the floor
-		Console.WriteLine("AFTER " + bottle.transform.position + " open " + open.isPlaying + " close " + close.isPlaying + " glassbin " + GameObject.Find("GlassBin").animation.IsPlaying("BinOpen")+ string.Join("\n", Kit.Log));
 		Assert.True(open.isPlaying);
 		Assert.False(close.isPlaying);
 		Host.Run(1);
@@ -192,8 +190,6 @@ public class Minigames16To20Tests
 		Kit.Drag(GameObject.Find("PaperTrash"), new Vector3(3, 1, 0));
 		Host.Run(1.5f);
 		Assert.True(bottle.GetComponent<RecycleTrashScript>().InBin());
-		GameObject paper = GameObject.Find("PaperTrash");
-		Console.WriteLine("END " + bottle.transform.position + paper.transform.position + paper.GetComponent<RecycleTrashScript>().InBin() + " kin " + paper.rigidbody.isKinematic);
 		Kit.AssertCompleted(MinigameType.Minigame18Recycle);
 	}
 

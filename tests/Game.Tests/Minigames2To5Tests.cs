@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -8,6 +9,14 @@ using Xunit;
 public class Minigames2To5Tests
 {
 	public Minigames2To5Tests() { Kit.NewWorld(); }
+
+	// OnStepsCompleted reached: main loaded, the completion saved; no script threw on the way.
+	static void Completed(MinigameType minigame)
+	{
+		List<string> log = Kit.Log;
+		Kit.AssertCompleted(minigame);
+		Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
+	}
 
 	// Prefabs (inspector fields) are kept under an inactive root: not in play, copied active.
 	static Transform Prefabs()
@@ -132,8 +141,7 @@ public class Minigames2To5Tests
 		Assert.True(glass.IsFull());
 		Kit.Drag(glass.gameObject, new Vector3(0, 0, 0));
 		Assert.False(glass.IsFull());
-		foreach (string l in Kit.Log) Console.WriteLine("LOG " + l);
-		Kit.AssertCompleted(MinigameType.Minigame2BrushTeeth);
+		Completed(MinigameType.Minigame2BrushTeeth);
 	}
 
 	// The bedroom: the animal in the middle, the closet at the right edge with one shirt and one pair
@@ -152,6 +160,7 @@ public class Minigames2To5Tests
 		animal.racconAnimation = new[] { Kit.AnimalClips.Find(c => c.name == "DressupCurious") };
 		animal.elephantAnimation = new[] { Kit.AnimalClips.Find(c => c.name == "DressupCurious") };
 		animal.racconDefaultCloth = new Texture2D(1, 1);
+		animal.elephantDefaultCloth = new Texture2D(1, 1);
 		animal.RaccoonShadow = Kit.Add<MeshRenderer>("RaccoonShadow", animal.transform, animal.transform.position).transform;
 		animal.RaccoonShadow.renderer.enabled = false;
 		animal.ElephantShadow = Kit.Add<MeshRenderer>("ElephantShadow", animal.transform, animal.transform.position).transform;
@@ -177,35 +186,37 @@ public class Minigames2To5Tests
 			}
 	}
 
-	[Fact]
-	public void Minigame4Dressup_OpenTheCloset_ShirtDroppedBesideTheAnimalGoesBack_ShirtAndShoesOn_CompleteButton()
+	[Theory]
+	[InlineData(AnimalType.Raccoon, "MaleCloth")]
+	[InlineData(AnimalType.ElephantFemale, "FemaleCloth")]
+	public void Minigame4Dressup_OpenTheCloset_ShirtDroppedBesideTheAnimalGoesBack_ShirtAndShoesOn_CompleteButton(AnimalType type, string set)
 	{
 		Kit.AnimalClips.AddRange(new[] { Kit.Clip("Idle", 1),
 			Kit.AnimalClip("DressupCurious", 1, 1, "OnCuriousCompleted"), Kit.AnimalClip("DressupDelighted", 1, 1, "OnDelightedCompleted") });
-		Kit.Play(MinigameType.Minigame4Dressup, AnimalType.Raccoon, DressupScene);
+		Kit.Play(MinigameType.Minigame4Dressup, type, DressupScene);
 		Host.Run(1);
 		DressupAnimal animal = UnityObjectHelper.FindObjectByType<DressupAnimal>();
 		Material body = UnityObjectHelper.FindObjectByType<HouseAnimalModel>().bodyMaterial;
-		Assert.Equal(animal.racconDefaultCloth, body.mainTexture);
+		Texture defaultCloth = type == AnimalType.Raccoon ? animal.racconDefaultCloth : animal.elephantDefaultCloth;
+		Assert.Equal(defaultCloth, body.mainTexture);
 
 		Kit.Tap(new Vector3(5.5f, 0, 3));   // the closet's edge
 		Host.Run(1);
 		Assert.Equal(animal.tranferPosition.position.x, animal.transform.position.x, 3);
-		DressupDragCloth shirt = GameObject.Find("MaleCloth/Clothes").GetComponent<DressupDragCloth>();
+		DressupDragCloth shirt = GameObject.Find(set + "/Clothes").GetComponent<DressupDragCloth>();
 		Vector3 shelf = shirt.transform.position;
 		Kit.Drag(shirt.gameObject, new Vector3(1, 3, 0));
 		Host.Run(1);
 		Assert.Equal(shelf, shirt.transform.position);
-		Assert.Equal(animal.racconDefaultCloth, body.mainTexture);
+		Assert.Equal(defaultCloth, body.mainTexture);
 
 		Kit.Drag(shirt.gameObject, animal.tranferPosition.position + new Vector3(0, 2, 0));
 		Assert.Equal(shirt.putOnTexture, body.mainTexture);
 		Host.Run(1);
-		Kit.Drag(GameObject.Find("MaleCloth/Shoes"), animal.tranferPosition.position + new Vector3(0, 2, 0));
+		Kit.Drag(GameObject.Find(set + "/Shoes"), animal.tranferPosition.position + new Vector3(0, 2, 0));
 		Host.Run(1);
 		Kit.TapButton<CompleteButton>();
-		foreach (string l in Kit.Log) Console.WriteLine("LOG " + l);
-		Kit.AssertCompleted(MinigameType.Minigame4Dressup);
+		Completed(MinigameType.Minigame4Dressup);
 	}
 
 	// Seen through one orthographic camera, nearest first: the animal room (the animal at the lower
@@ -262,12 +273,11 @@ public class Minigames2To5Tests
 		Assert.False(circle.AssertOverAnimal());
 		Assert.True(circle.transform.position.x > -3);
 		FindKeyTarget key = UnityObjectHelper.FindObjectByType<FindKeyTarget>();
-		Kit.Tap(key.transform.position);
-		Host.Run(10);
+		Kit.Tap(key.transform.position);   // on the cover: the circle goes there
+		Host.Run(3);
 		Assert.Equal("RoomAnimal", key.transform.parent.name);   // found: handed over to the animal room
 
 		Kit.Drag(key.gameObject, animal.transform.position);
-		foreach (string l in Kit.Log) Console.WriteLine("LOG " + l);
-		Kit.AssertCompleted(MinigameType.Minigame5FindKey);
+		Completed(MinigameType.Minigame5FindKey);
 	}
 }

@@ -34,8 +34,9 @@ public class ShopTests
 		Host.Run(2);
 	}
 
-	// Pages (three toy points each, y 1.5) in the page scroller above the shop scroller (the bar at y -3.6),
-	// the balance, the sounds, and the prefabs under an inactive holder (assets, out of the scene's play).
+	// The pages (three toy points each, at y 1.5) in the page scroller (y 0.5 to 4.5), the bar in the shop
+	// scroller (y -4.5 to -2.5), the balance, the sounds, and the prefabs under an inactive holder (assets, out of
+	// the scene's play). The left middle of the screen stays free for the back button.
 	static void RewardSystemScene()
 	{
 		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
