@@ -63,8 +63,7 @@ public class CategorizeBagManager : DispatchingMonoBehaviour
             grocery.transform.parent = parentBag.transform;
             grocery.rigidbody.isKinematic = true;
 
-            var bag = UnityObjectHelper.FindObjectByType<CategorizeBagScript>();
-            bag.AddEventListener(grocery);
+            parentBag.AddEventListener(grocery);
 
             // grocerySpawned moves on by 4 per bag, so the three bags use list entries 0 to 3, 4
             // to 7 and 8 to 11.

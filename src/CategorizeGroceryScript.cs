@@ -31,7 +31,7 @@ public class CategorizeGroceryScript : DispatchingMonoBehaviour {
 	/// </summary>
 	void Start () {
 		drag = GetComponent<PhysicDrag>();
-		parentBag = UnityObjectHelper.FindObjectByType<CategorizeBagScript>();
+		parentBag = transform.parent.GetComponent<CategorizeBagScript>();
 		sprite = GetComponentInChildren<tk2dAnimatedSprite>();
 		areaSparks = transform.FindChild("AreaSparks").GetComponent<AreaSparks>();
 		areaSparks.AddEventListener(gameObject);

@@ -71,8 +71,8 @@ public class HouseSwitchLightmap : MonoBehaviour
 			}
 		}
 		
-		// The names are swapped: "next" is the current period and "cur" is the one that follows;
-		// Evening wraps to index 0, which is Morning.
+		// The names are swapped: "next" is the current period and "cur" is the one that follows
+		// (Evening wraps to index 0, which is Morning), the one the sunrise fade blends towards.
 		int nextLightmapIndex = (int)period - 1;
 		int curLightmapIndex = 0;
 		if(period == HouseTimePeriod.Evening)
@@ -171,7 +171,7 @@ public class HouseSwitchLightmap : MonoBehaviour
 
 	public Texture2D GetLightMapTexture(int textureIndex)
 	{
-		return lightmapForPeriods[(int)curPeriod - 1].lightmapDatas[textureIndex].lightmapFar;
+		return lightmapForPeriods[(int)GetNextPeroid() - 1].lightmapDatas[textureIndex].lightmapFar;
 	}
 	
 	/// <summary>

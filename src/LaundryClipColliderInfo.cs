@@ -1,5 +1,6 @@
 public enum LaundryClipColliderInfo
 {
-	Single,
-	Double
+	Single1,
+	Single2,
+	Double1
 }

@@ -119,8 +119,7 @@ public class PiggyCoinScript : DispatchingMonoBehaviour {
 		this.GetComponent<Drag>().offscreenPrevention = false;
 		inPiggy = true;
 		RotateCoin();
-		// Coins are added to the manager's balance here but not saved; the balance is only written
-		// to storage inside TryBuyToy.
+		// Added to the manager's balance, which saves it.
 		IncreaseMoney(coinValue);
 		
 		var tweenConfig = new iTweenParams();

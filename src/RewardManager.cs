@@ -104,6 +104,7 @@ public class RewardManager {
 	/// <param name="amount">Amount.</param>
 	public void IncreaseCoinAmount(int amount) {
 		coinAmount += amount;
+		SafeData();
 	}
 
 	/*Tries to buy a toy based on the type of toy.
@@ -134,8 +135,6 @@ public class RewardManager {
 				} 
 			coinAmount-=toy.GetCost();
 			Debug.Log("Purchased: " + toy.GetName());
-			// The only place the balance is saved; coins from IncreaseCoinAmount alone are lost if
-			// the game closes before a purchase.
 			SafeData();
 			} else {
 				Debug.Log("Not enough money to buy this item!");

@@ -24,24 +24,20 @@ public class HouseTests
 	public HouseTests() { Kit.NewWorld(); }
 
 	// The scenes of this file in a (new) process, then `main` loaded through the loader.
-	static void LoadMain(bool tools = false)
+	static void LoadMain(bool testPanel = false, bool recording = false)
 	{
-		Host.RegisterScene(HouseLevelName.main, () => MainScene(tools));
+		Host.RegisterScene(HouseLevelName.main, () => MainScene(testPanel, recording));
 		Host.RegisterScene("worksbutton", () => Kit.Button<HouseWorkListOpenButton>("WorksButton", new Vector3(-60, 0, 0)));
 		Host.RegisterScene("homebutton", () => Kit.Button<HomeButton>("HomeButton", new Vector3(60, 0, 0)).toRight = true);
 		Host.RegisterScene(HouseLevelName.piggybank, PiggyBank);
 		foreach (MinigameType m in Enum.GetValues(typeof(MinigameType)))
 			Host.RegisterScene(m.ToString(), () => new GameObject("Step").AddComponent<GameStepInfo>());
-		var sw = System.Diagnostics.Stopwatch.StartNew();
 		HouseLoader.LoadMain();
-		for (int f = 0; f < 6; f++) { long a = sw.ElapsedMilliseconds; Host.Step(); Console.Error.WriteLine("TIMING frame " + f + " " + (sw.ElapsedMilliseconds - a)); }
-		var w2 = System.Diagnostics.Stopwatch.StartNew(); System.GC.Collect(); Console.Error.WriteLine("TIMING gc " + w2.ElapsedMilliseconds);
-		Host.Run(4.8f);
-		Console.Error.WriteLine("TIMING run " + sw.ElapsedMilliseconds + " frames");
+		Host.Run(5);
 		Assert.Equal(HouseLevelName.main, Application.loadedLevelName);
 	}
 
-	static void MainScene(bool tools)
+	static void MainScene(bool testPanel, bool recording)
 	{
 		Transform house = Kit.Add<House>("House").transform;
 		house.gameObject.AddComponent<UnityInputDetectorBehaviour>();
@@ -75,11 +71,12 @@ public class HouseTests
 		Sky(house);
 		Lighting(house);
 		Panel();
-		if (tools)
+		if (testPanel)
 		{
 			TestPanel();
 			Kit.Add<FramerateIndicator>("FramerateIndicator");
 		}
+		if (recording) Kit.Add<HouseGameRecording>("Recording");
 	}
 
 	static Transform Floor(Transform house, int id)
@@ -462,6 +459,101 @@ public class HouseTests
 		Host.Run(2);
 		Assert.Equal(Lists[0][1].ToString(), Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find(HouseAnimalManager.GetManager().GetAnimalTypeForMinigame(Lists[0][1]).ToString().ToLower()));
+		AssertNoExceptions();
+	}
+
+	[Fact]
+	public void DayCycle_ADoneSetShowsTheLockedListThenThePiggyBank_ItsCoinAddsFiveCoins_TheClockEndsTheEveningWithTheSunrise()
+	{
+		LoadMain();
+		foreach (MinigameType chore in Lists[0]) PlayFromList(chore);
+		// The set is done: the next period's chores are chosen, the locked list shows the finished set's stars.
+		AssertChores(1);
+		HouseWorkListPanel panel = UnityObjectHelper.FindObjectByType<HouseWorkListPanel>();
+		Assert.True(panel.IsOverScreen() && panel.IsLocked() && panel.IsOpenedForPreviousList());
+		Host.Run(0.5f);
+		Assert.All(Lists[0], m => Assert.True(StarFull(Item(m))));
+		Assert.True(UnityObjectHelper.FindObjectByType<HouseCamera>().IsLocked());
+
+		// It closes by itself, the piggy bank jumps in and its coin grows; the coin dragged anywhere drops in.
+		Host.Run(4.5f);
+		Assert.False(panel.IsOverScreen());
+		Assert.Equal(GameObject.Find("JumpInPosition").transform.position, GameObject.Find("PiggyBank").transform.position);
+		GameObject coin = GameObject.Find("Coin");
+		Kit.Drag(coin, coin.transform.position + new Vector3(-2, -1, 0), GameObject.Find("PiggyCamera").camera);
+		Host.Run(4);
+		Assert.Equal(5, RewardManager.GetManager().GetCoinAmount());
+		Assert.Equal(GameObject.Find("JumpOutPosition").transform.position, GameObject.Find("PiggyBank").transform.position);
+		Assert.False(UnityObjectHelper.FindObjectByType<HouseCamera>().IsLocked());
+		Assert.Equal(Vector3.one, WorksButton().localScale);
+		Kit.Restart();
+		Assert.Equal(5, RewardManager.GetManager().GetCoinAmount());   // kept by a new process
+
+		// On to the evening (skipping two periods); finishing the clock there ends the day.
+		LoadMain();
+		for (int period = 2; period <= 3; period++)
+		{
+			OpenWorkList();
+			Press(UnityObjectHelper.FindObjectByType<HouseWorkListSkipButton>());
+			Host.Run(3);
+			AssertChores(period);
+		}
+		PlayFromList(MinigameType.Minigame20SetClock);
+		Host.Run(3);
+		HouseCamera houseCamera = UnityObjectHelper.FindObjectByType<HouseCamera>();
+		Assert.True(houseCamera.IsLocked());
+		Assert.Equal(3, houseCamera.GetCurrentFloorId());
+		// Mid-sunrise the evening's lightmap blends towards the morning's, and so do the probes.
+		Material wall = GameObject.Find("Wall").renderer.sharedMaterial;
+		Assert.Equal("EveningFar", LightmapSettings.lightmaps[0].lightmapFar.name);
+		Assert.Equal("MorningFar", wall.GetTexture("_Lightmap1").name);
+		Assert.InRange(wall.GetFloat("_LightmapBlend"), 0.3f, 0.7f);
+		Assert.InRange(LightmapSettings.lightProbes.coefficients[0], 2f, 3f);
+		AssertChores(3);
+
+		Host.Run(4);
+		AssertChores(0);
+		Assert.Empty(HouseManager.GetManager().GetCompletedMinigames());
+		Assert.All(Lists[0], m => Assert.NotNull(AnimalAt(m)));
+		Assert.Equal("MorningFar", LightmapSettings.lightmaps[0].lightmapFar.name);
+		Assert.Equal(0, wall.GetFloat("_LightmapBlend"));
+		Assert.False(houseCamera.IsLocked());
+		Assert.Equal(Vector3.one, WorksButton().localScale);
+		AssertNoExceptions();
+	}
+
+	[Fact]
+	public void TestPanelAndRecording_AnAnimalIsPickedForAChosenMinigame_TheCornerTapSweepsTheCameraDownAndUp()
+	{
+		LoadMain(true);
+		Camera testCamera = GameObject.Find("TestCamera").camera;
+		Kit.Tap(GameObject.Find("Switch"), testCamera);
+		Host.Run(1.2f);
+		Assert.Equal(TestAt.y - 20, testCamera.transform.position.y, 3);
+		Assert.Equal("Hide test buttons", GameObject.Find("Switch").GetComponentInChildren<tk2dTextMesh>().text);
+		Kit.Tap(GameObject.Find("AnimalButton"), testCamera);   // the Pig, picked first, gives way to the Raccoon
+		Host.Run(1);
+		Kit.Tap(GameObject.Find(MinigameType.Minigame19Bath.ToString()), testCamera);
+		Host.Run(2);
+		Assert.Equal(MinigameType.Minigame19Bath.ToString(), Application.loadedLevelName);
+		Assert.NotNull(GameObject.Find("raccoon"));
+
+		// The recording hides the developer tools; a tap in the bottom right corner starts the sweep from the
+		// top floor down to the first, where the evening light comes, and back up.
+		Kit.Restart();
+		LoadMain(true, true);
+		Assert.Null(UnityObjectHelper.FindObjectByType<FramerateIndicator>());
+		Assert.Null(UnityObjectHelper.FindObjectByType<TestButtonsController>());
+		HouseCamera houseCamera = UnityObjectHelper.FindObjectByType<HouseCamera>();
+		Program.Touch(1000, 50, 1000, 50);
+		Assert.False(houseCamera.enabled);
+		Assert.Null(UnityObjectHelper.FindObjectByType<HouseWorkListOpenButton>());
+		Assert.Equal(20, houseCamera.transform.position.y, 3);
+		Host.Run(8);
+		Assert.Equal(0, houseCamera.transform.position.y, 3);
+		Assert.Equal("EveningFar", LightmapSettings.lightmaps[0].lightmapFar.name);
+		Host.Run(5);
+		Assert.Equal(20, houseCamera.transform.position.y, 3);
 		AssertNoExceptions();
 	}
 }

@@ -98,6 +98,15 @@ public static class Kit
 		return box;
 	}
 
+	// The sparks that end a step ("AreaSparks": sound and particles).
+	public static AreaSparks Sparks(Transform parent)
+	{
+		AreaSparks sparks = Add<AreaSparks>("AreaSparks", parent);
+		sparks.gameObject.AddComponent<AudioSource>();
+		sparks.gameObject.AddComponent<ParticleSystem>();
+		return sparks;
+	}
+
 	public static AnimationClip Clip(string name, float length, params object[] timeAndFunction)
 	{
 		AnimationClip clip = new AnimationClip { name = name, length = length };

@@ -196,6 +196,116 @@ public class Minigames11To14Tests
 		Kit.AssertCompleted(MinigameType.Minigame12WaterTheFlower);
 	}
 
+	// ---- The older step of 12, the lawn maze: 5 x 5 cells of 1 unit from (-2.5, 2.5), the lawn picture behind them,
+	// the mower with the animal riding behind it (out of the way of touches), the bee far off.
+	static void LawnMazeScene()
+	{
+		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
+		Game12Step1Old step = Kit.Step<Game12Step1Old>("Step1", camera);
+		step.areaSparks = Sparks(step.transform);
+		Transform prefabs = Kit.Point("Prefabs", null, Vector3.zero);
+		prefabs.gameObject.SetActive(false);
+		GameObject cell = Kit.Box("Cell", prefabs, Vector3.zero, new Vector3(1, 1, 0.1f));
+		cell.AddComponent<LawnMazeCell>();
+		cell.AddComponent<UnityInputDetectorBehaviour>();
+		Kit.Add<MeshRenderer>("Bush", cell.transform);
+		LawnMazeManager maze = Kit.Add<LawnMazeManager>("Maze", step.transform);
+		maze.gameObject.AddComponent<UnityInputDetectorBehaviour>();
+		maze.mazeCellPrefab = cell.transform;
+		maze.mazeSize = new Vector2(5, 5);
+		maze.startPosition = Kit.Point("MazeStart", maze.transform, new Vector3(-2.5f, 2.5f, 0));
+		maze.completePercentage = 1;
+		Quad("Lawn", maze.transform, new Vector3(0, 0, 5), 5, Filled(20, Color.green)).AddComponent<Painting3D>().gameObject.AddComponent<LawnTexturePainter>();
+
+		GameObject mower = Kit.Box("Mower", step.transform, new Vector3(-6, 0, 0), new Vector3(0.5f, 0.5f, 0.1f));
+		mower.AddComponent<Rigidbody>().useGravity = false;
+		LawnMachine machine = mower.AddComponent<LawnMachine>();
+		machine.moveSpeed = 10;
+		machine.fasterMoveSpeed = 15;
+		machine.fasterMoveDuration = 1;
+		LawnAnimal rider = Kit.Add<LawnAnimal>("LawnAnimal", mower.transform, mower.transform.position);
+		rider.machineConnectPoint = Kit.Point("ConnectPoint", mower.transform, mower.transform.position + new Vector3(0, 0, 3));
+		step.AnimationPosition = Kit.Point("AnimationPosition", rider.transform, rider.machineConnectPoint.position);
+		machine.animalTransform = rider.transform;
+		LawnBee bee = Kit.Add<LawnBee>("Bee", step.transform, new Vector3(6, 4, -1));
+		bee.heartBeatTimeRange = new Vector2(600, 600);
+		bee.animalTransform = rider.transform;
+	}
+
+	// The finger held on the cell, moved a little (which aims the mower) until the mower is there.
+	static void Steer(LawnMazeCell cell)
+	{
+		Vector3 at = Kit.Screen(cell.transform.position);
+		Host.TouchDown(at);
+		Host.Step();
+		Host.TouchMove(at + new Vector3(2, 0, 0));
+		Host.Run(0.25f);
+		Host.TouchUp(at);
+		Host.Step();
+	}
+
+	[Theory]
+	[InlineData(1)]
+	[InlineData(2)]
+	[InlineData(3)]
+	[InlineData(4)]
+	[InlineData(5)]
+	[InlineData(6)]
+	[InlineData(7)]
+	[InlineData(8)]
+	[InlineData(9)]
+	[InlineData(10)]
+	[InlineData(11)]
+	[InlineData(12)]
+	[InlineData(13)]
+	[InlineData(14)]
+	[InlineData(15)]
+	[InlineData(16)]
+	[InlineData(17)]
+	[InlineData(18)]
+	[InlineData(19)]
+	[InlineData(20)]
+	[InlineData(21)]
+	[InlineData(22)]
+	[InlineData(23)]
+	[InlineData(24)]
+	public void LawnMaze_TheMowerSteeredThroughEveryOpenCellOfTheMaze_ABushIsNoWay(int seed)
+	{
+		Kit.NewWorld();
+		Kit.AnimalClips.Add(Kit.Clip("LawnPigIdle", 1));
+		Kit.AnimalClips.Add(Kit.Clip("LawnPigMovLawn", 1));
+		Random.seed = seed;
+		Kit.Play(MinigameType.Minigame12WaterTheFlower, AnimalType.Pig, LawnMazeScene);
+		LawnMachine mower = UnityObjectHelper.FindObjectByType<LawnMachine>();
+		var cells = UnityObjectHelper.FindObjectsByType<LawnMazeCell>().ToDictionary(c => c.ID);
+		LawnMazeCell start = cells.Values.OrderBy(c => Vector2.Distance(c.transform.position, mower.transform.position)).First();
+		Assert.Equal(new Vector2(1, 0), new Vector2(start.ID.x, 0));   // on the entrance, in the first column
+		Vector2[] steps = { new Vector2(1, 0), new Vector2(-1, 0), new Vector2(0, 1), new Vector2(0, -1) };
+
+		Steer(cells.Values.First(c => c.isShow));   // a bush
+		Assert.Equal(start.transform.position.x, mower.transform.position.x);
+		Assert.Equal(start.transform.position.y, mower.transform.position.y);
+
+		// Depth first over the open cells, one neighbour at a time, and back the way it came.
+		var seen = new System.Collections.Generic.HashSet<Vector2>();
+		void Visit(LawnMazeCell here)
+		{
+			seen.Add(here.ID);
+			foreach (Vector2 d in steps)
+				if (cells.TryGetValue(here.ID + d, out LawnMazeCell next) && !next.isShow && seen.Add(next.ID))
+				{
+					Steer(next);
+					Visit(next);
+					Steer(here);
+				}
+		}
+		Visit(start);
+		System.Console.WriteLine("seen " + seen.Count);
+		foreach (string l in Kit.Log) System.Console.WriteLine("log " + l);
+		Assert.True(seen.Count > 5);
+		Kit.AssertCompleted(MinigameType.Minigame12WaterTheFlower);
+	}
+
 	// ---- 13 Clean the window: the stain on the window, the bucket below right, the animal on its ladder at the left.
 	static readonly Vector3 WindowStainAt = new Vector3(0, 1, 5), BucketAt = new Vector3(4, -3, 0);
 
@@ -323,18 +433,39 @@ public class Minigames11To14Tests
 	static void DragPart(FixToysParts part, Vector3 attachAt)
 	{
 		Transform touch = part.transform.Find("TouchPoint"), attach = part.transform.Find("AttachPoint");
-		Vector3 a = Kit.Screen(touch.position), b = Kit.Screen(attachAt - attach.position + touch.position);
-		Host.TouchDown(a); Host.Step(); System.Console.WriteLine("   f " + part.transform.position + " kin " + part.rigidbody.isKinematic + " v " + part.rigidbody.velocity);
-		for (int i = 1; i <= 10; i++) { Host.TouchMove(Vector2.Lerp(a, b, i / 10f)); Host.Step(); System.Console.WriteLine("   f " + part.transform.position + " kin " + part.rigidbody.isKinematic + " v " + part.rigidbody.velocity); }
-		Host.TouchUp(b);
-		for (int i = 0; i < 30; i++) { Host.Step(); System.Console.WriteLine("   u " + part.transform.position + " kin " + part.rigidbody.isKinematic + " v " + part.rigidbody.velocity); }
+		Kit.Drag(touch.position, attachAt - attach.position + touch.position);
+		Host.Run(0.5f);
 	}
 
-	[Fact]
-	public void FixToys_EveryPartPutBackOnItsOwnToy_APartOnAnotherToyIsShakenOff()
+	[Theory]
+	[InlineData(1)]
+	[InlineData(2)]
+	[InlineData(3)]
+	[InlineData(4)]
+	[InlineData(5)]
+	[InlineData(6)]
+	[InlineData(7)]
+	[InlineData(8)]
+	[InlineData(9)]
+	[InlineData(10)]
+	[InlineData(11)]
+	[InlineData(12)]
+	[InlineData(13)]
+	[InlineData(14)]
+	[InlineData(15)]
+	[InlineData(16)]
+	[InlineData(17)]
+	[InlineData(18)]
+	[InlineData(19)]
+	[InlineData(20)]
+	[InlineData(21)]
+	[InlineData(22)]
+	[InlineData(23)]
+	[InlineData(24)]
+	public void FixToys_EveryPartPutBackOnItsOwnToy_APartOnAnotherToyIsShakenOff(int seed)
 	{
 		Kit.NewWorld();
-		Random.seed = 14;
+		Random.seed = seed;
 		Kit.Play(MinigameType.Minigame14FixToys, AnimalType.Elephant, FixToysScene);
 		Host.Run(2);   // the toys come with their parts, and some parts drop to the floor
 		FixToysBehaviour[] toys = UnityObjectHelper.FindObjectsByType<FixToysBehaviour>();
@@ -352,8 +483,6 @@ public class Minigames11To14Tests
 		Assert.False(wrong.part.IsCorrectPart());
 		Assert.False(wrong.slot.isOccupied);
 		Assert.Equal(count, wrong.slot.parentToy.count);
-		System.Console.WriteLine("wrong " + wrong.part.name + " " + wrong.part.toysType + " -> " + wrong.slot.toysID + " at " + wrong.part.transform.position + " rb " + wrong.part.rigidbody.isKinematic + " " + wrong.part.rigidbody.useGravity + " slot " + wrong.slot.transform.position);
-		foreach (FixToysParts p in parts) System.Console.WriteLine(p.toysType + " " + p.name + " " + p.transform.position + " att " + p.IsAttached() + " ok " + p.IsCorrectPart() + " kin " + p.rigidbody.isKinematic);
 		Assert.True(wrong.part.transform.position.y < -2);
 
 		// Each part that is not on its own toy goes onto its slot there, a stranger on that slot first moved aside.
@@ -363,13 +492,7 @@ public class Minigames11To14Tests
 			FixToyPartTrigger home = slots.First(t => t.toysID == part.toysType && t.partTrigger == part.partType);
 			FixToysParts stranger = parts.FirstOrDefault(p => p != part && p.IsAttached() && p.attachedToTrigger == home);
 			if (stranger != null) DragPart(stranger, new Vector3(stranger.transform.position.x, -2.5f, 0));
-			System.Console.WriteLine("  before " + string.Join(" ", parts.Select(p => p.toysType + p.name + p.transform.position)));
-			Transform tp = part.transform.Find("TouchPoint");
-			RaycastHit hh; Physics.Raycast(Camera.main.ScreenPointToRay(Kit.Screen(tp.position)), out hh);
-			System.Console.WriteLine("  touch hits " + hh.collider.name + " of " + hh.transform.name + " " + hh.collider.transform.parent.name);
 			DragPart(part, home.transform.position);
-			System.Console.WriteLine("  after " + string.Join(" ", parts.Select(p => p.toysType + p.name + p.transform.position)));
-			System.Console.WriteLine(i + " " + part.toysType + " " + part.name + " stranger " + (stranger != null ? stranger.toysType + " " + stranger.name : "-") + " now " + part.transform.position + " att " + part.IsAttached() + " ok " + part.IsCorrectPart() + " occ " + home.isOccupied + " counts " + string.Join(",", toys.Select(t => t.toysType + "=" + t.count)));
 		}
 		Assert.All(toys, t => Assert.Equal(4, t.count));
 		Kit.AssertCompleted(MinigameType.Minigame14FixToys);

@@ -122,10 +122,10 @@ public class Minigames16To20Tests
 	[Fact]
 	public void Minigame17TidyRoom_DragEachItemToTheStorageOfItsType()
 	{
+		foreach (string clip in new[] { "Idle", "WorryingIdle", "HappyOnce", "ShakeHead" })
+			Kit.AnimalOwnClips.Add(Kit.Clip(clip, 1));
 		Kit.Play(MinigameType.Minigame17TidyRoom, AnimalType.Raccoon, Room);
 		HouseAnimal animal = UnityObjectHelper.FindObjectByType<HouseAnimal>();
-		foreach (string clip in new[] { "Idle", "WorryingIdle", "HappyOnce", "ShakeHead" })
-			animal.animalModel.animation.AddClip(Kit.Clip(clip, 1), clip);
 		GameObject book = GameObject.Find("Book");
 
 		Kit.Drag(book, new Vector3(4, 2, 0));   // the toy box: the book goes back, the animal shakes its head
@@ -302,7 +302,9 @@ public class Minigames16To20Tests
 		Transform clock = Kit.Point("AlarmClock", null, ClockAt);
 		Sparks(clock);
 		Kit.Box("Face", clock, ClockAt, new Vector3(5, 5, 1)).AddComponent<SetClockAlarmClockCollider>();
-		Kit.Box("HourPointer", step, ClockAt, new Vector3(0.2f, 0.2f, 0.2f)).AddComponent<UnityInputDetectorBehaviour>().gameObject.AddComponent<SetClockHourPointer>();
+		GameObject pointer = Kit.Box("HourPointer", step, ClockAt, new Vector3(0.2f, 0.2f, 0.2f));
+		pointer.AddComponent<UnityInputDetectorBehaviour>();
+		pointer.AddComponent<SetClockHourPointer>();
 		string[] names = { "SixPoint", "SevenPoint", "EightPoint" };
 		for (int hour = 6; hour <= 8; hour++)
 		{
@@ -339,7 +341,7 @@ public class Minigames16To20Tests
 		int target = UnityObjectHelper.FindObjectByType<SetClockThinkingBubbles>().targetNumber;
 		Vector3 grip = ClockAt + new Vector3(0, 0.5f, 0);
 
-		Kit.Drag(grip, Hour(target == 6 ? 8 : 6));   // the wrong hour: the animal sleeps on lightly
+		Kit.Drag(grip, Hour(target == 6 ? 8 : 6));   // the wrong hour: the hand is not taken, the animal sleeps on
 		Assert.False(animal.IsPlayingAnimation("Sleep"));
 		Kit.Drag(grip, Hour(target));
 		Assert.True(animal.IsPlayingAnimation("Sleep"));

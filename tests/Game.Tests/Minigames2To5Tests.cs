@@ -144,8 +144,8 @@ public class Minigames2To5Tests
 		Completed(MinigameType.Minigame2BrushTeeth);
 	}
 
-	// The bedroom: the animal in the middle, the closet at the right edge with one shirt and one pair
-	// of shoes for the raccoon (the elephant's set beside them), sliding in and moving the animal left.
+	// The bedroom: the animal in the middle, the closet at the right edge with a shirt and a pair of
+	// shoes in each set (the raccoon's, the elephant's); it slides in and moves the animal left.
 	static void DressupScene()
 	{
 		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));

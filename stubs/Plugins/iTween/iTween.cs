@@ -3,7 +3,7 @@
 // rotation, scale, amount, color, alpha, from, to, time (default 1 s), speed (overrides time for
 // moves and rotations), delay, easetype (default easeOutExpo), islocal, name, oncomplete /
 // onupdate (+ "target", default the tweened object, + "params"), sent by SendMessage. A ValueTo's
-// onupdate gets the current value. Time 0 (without delay) completes within the call. A new tween
+// onupdate gets the current value. Time 0 completes at its first Update, the next frame. A new tween
 // of the same type (move, rotate, scale, color; punch and shake per method) on an object replaces
 // the running one, except that one identical to a running tween (same method and arguments) is dropped
 // and the running one goes on; value tweens run side by side. Punch and shake end where they started.
@@ -112,9 +112,6 @@ public class iTween : MonoBehaviour
 			: ease != null ? (EaseType)Enum.Parse(typeof(EaseType), ease.ToString(), true) : EaseType.easeOutExpo;
 		if (tween.delay <= 0f) {
 			tween.Begin();
-			if (tween.time <= 0f) {
-				tween.Finish();
-			}
 		}
 	}
 
