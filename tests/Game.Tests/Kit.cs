@@ -30,6 +30,7 @@ public static class Kit
 	public static void Restart()
 	{
 		Host.Reset(Prefs);
+		UnityEngine.Random.seed = 1;
 		Log = new List<string>();
 		Host.Log = Log.Add;
 		Program.RegisterScenes(Tracker);

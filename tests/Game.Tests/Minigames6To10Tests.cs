@@ -35,11 +35,13 @@ public class Minigames6To10Tests
 		return sparks;
 	}
 
+	// An animation that plays when told: the first clip is its default one.
 	static Animation Clips(GameObject owner, params AnimationClip[] clips)
 	{
 		Animation animation = owner.AddComponent<Animation>();
 		animation.playAutomatically = false;
-		foreach (AnimationClip clip in clips) animation.AddClip(clip, clip.name);
+		animation.clip = clips[0];   // the default clip
+		foreach (AnimationClip clip in clips.Skip(1)) animation.AddClip(clip, clip.name);
 		return animation;
 	}
 
@@ -160,5 +162,270 @@ public class Minigames6To10Tests
 			Assert.Equal(bag < 2 ? 4 : 0, Loose().Count);   // the next bag's items are out
 		}
 		Completed(MinigameType.Minigame6SortGroceries);
+	}
+
+	// The finger goes down at the first point and moves through the others a little each frame, then lifts.
+	static void Stroke(float step, params Vector3[] points)
+	{
+		Host.TouchDown(Kit.Screen(points[0]));
+		Host.Step();
+		for (int p = 1; p < points.Length; p++)
+			for (int i = 1, n = Mathf.CeilToInt(Vector3.Distance(points[p - 1], points[p]) / step); i <= n; i++)
+			{
+				Host.TouchMove(Kit.Screen(Vector3.Lerp(points[p - 1], points[p], i / (float)n)));
+				Host.Step();
+			}
+		Host.TouchUp(Kit.Screen(points[points.Length - 1]));
+		Host.Step();
+	}
+
+	// The panda's hand that brings the tools in: it stops at OnHandIn until the tool is taken.
+	static void PandaHand(Transform parent, Vector3 at)
+	{
+		PandaHand hand = Kit.Add<PandaHand>("PandaHand", parent, at);
+		Clips(hand.gameObject, Kit.Clip("HandIn", 2, 1f, "OnHandIn", 2f, "OnHandOver"));
+		Kit.Point("Anchor", Kit.Add<tk2dSprite>("Sprite", hand.transform, at).transform, at);
+		Kit.Add<AudioSource>("HandInSound", hand.transform);
+		Kit.Add<AudioSource>("HandOverSound", hand.transform);
+	}
+
+	// A material with a square texture of one colour.
+	static Material Filled(int texels, Color color)
+	{
+		Texture2D texture = new Texture2D(texels, texels, TextureFormat.RGBA32, false);
+		for (int y = 0; y < texels; y++) for (int x = 0; x < texels; x++) texture.SetPixel(x, y, color);
+		texture.Apply();
+		return new Material(Shader.Find("Diffuse")) { mainTexture = texture };
+	}
+
+	// A square of dirt (4 x 4, uv 0..1) facing the camera, with its own texture and a MeshCollider.
+	static GameObject Dirt(string name, Transform parent, Vector3 at, int texels)
+	{
+		GameObject dirt = Kit.Point(name, parent, at).gameObject;
+		Mesh mesh = new Mesh();
+		mesh.vertices = new[] { new Vector3(-2, -2, 0), new Vector3(2, -2, 0), new Vector3(2, 2, 0), new Vector3(-2, 2, 0) };
+		mesh.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
+		mesh.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+		dirt.AddComponent<MeshFilter>().sharedMesh = mesh;
+		dirt.AddComponent<MeshRenderer>().sharedMaterial = Filled(texels, new Color(0.4f, 0.3f, 0.2f, 1));
+		dirt.AddComponent<MeshCollider>();
+		return dirt;
+	}
+
+	// ---- 9 Clean the toilet
+
+	static readonly Vector3 Nozzle = new Vector3(0.8f, 0.5f, 0);   // the spray's germ detect point, from its middle
+
+	// The bowl seen from above (z goes down into it): the dirt ring in the middle, the water on the right
+	// with two germs over it, the panda's hand bottom left bringing the spray then the brush, the flush
+	// switch top left.
+	static void ToiletScene()
+	{
+		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
+		Game9Step1 step = Kit.Step<Game9Step1>("Step1", camera);
+		Transform s = step.transform;
+		step.areaSparks = Sparks("Sparks", s);
+		Kit.Add<ToiletGameEventManager>("EventManager");
+		Kit.Add<AudioSource>("BacterialEvilLaugh");
+		Kit.Add<AudioSource>("BacterialScream");
+		for (int i = 1; i <= 3; i++) Kit.Add<AudioSource>("BacterialScream" + i).gameObject.AddComponent<AudioVolumeControl>();
+		Vector3 hand = new Vector3(-5, -3, -1);
+		PandaHand(s, hand);
+
+		Vector3 outside = new Vector3(-8, -6, -1);
+		GameObject spray = Kit.Box("ToiletSpray", s, hand, new Vector3(1, 1, 0.4f));
+		spray.AddComponent<Drag>();
+		Clips(spray, Kit.Clip("toiletspray", 0.3f, 0.3f, "StopParticle"));
+		ToiletSpray sprayScript = spray.AddComponent<ToiletSpray>();
+		sprayScript.moveOutPosition = Kit.Point("SprayOut", s, outside);
+		sprayScript.bacterialDetectPosition = Kit.Point("Nozzle", spray.transform, hand + Nozzle);
+		sprayScript.particles = Kit.Add<ParticleSystem>("SprayParticles", spray.transform, hand);
+		Kit.Add<AudioSource>("SpraySound", spray.transform);
+
+		GameObject dirt = Dirt("Dirt", null, new Vector3(0, 0, 2), 64);
+		dirt.AddComponent<Painting3D>();
+		ToiletDirtyCleaner cleaner = Kit.Add<ToiletDirtyCleaner>("DirtyCleaner");
+		cleaner.dirtyPart = dirt;
+		cleaner.bubbleParticle = Kit.Add<ParticleSystem>("Bubbles", cleaner.transform);
+		cleaner.uvRepositionTreshold = 0.3f;
+		cleaner.fadeOutPercentage = 80;
+
+		GameObject brush = Kit.Box("ToiletBrush", s, outside, new Vector3(1.2f, 1.2f, 0.2f));
+		brush.AddComponent<UnityInputDetectorBehaviour>();
+		ToiletBrush brushScript = brush.AddComponent<ToiletBrush>();
+		brushScript.brush = Kit.Box("brush", brush.transform, outside, new Vector3(0.3f, 0.3f, 0.3f)).transform;
+		brushScript.brush.collider.enabled = false;
+		brushScript.headPosition = Kit.Point("Head", brushScript.brush, outside);
+		brushScript.rotateCenter = Kit.Point("RotateCenter", s, new Vector3(0, 0, 6));
+		brushScript.waterCenter = Kit.Point("WaterCenter", s, new Vector3(0, 0, 2));
+		brushScript.dirtyPart = dirt;
+		brushScript.moveOutPosition = Kit.Point("BrushOut", s, outside);
+		brushScript.CenterAreaRadius = 0.3f;
+		brushScript.heightOffset = 0.1f;
+		brushScript.centerOffset = 0.3f;
+		brushScript.brushMaxScale = 1.5f;
+		Kit.Add<AudioSource>("BrushSound", brush.transform);
+
+		GameObject flush = Kit.Box("ToiletSwitch", s, new Vector3(-5, 3, -1), new Vector3(1, 1, 0.2f));
+		flush.AddComponent<UnityInputDetectorBehaviour>();
+		flush.AddComponent<HingeJoint>().useSpring = true;
+		ToiletSwitch switchScript = flush.AddComponent<ToiletSwitch>();
+		switchScript.highlightParticle = Kit.Add<ParticleSystem>("Highlight", flush.transform, flush.transform.position);
+		switchScript.highlightParticle.gameObject.AddComponent<MeshRenderer>();
+		Kit.Add<AudioSource>("SwitchSound", flush.transform);
+
+		// The water: its local y points up out of the bowl (-z), as it sinks along -y.
+		GameObject water = Kit.Box("Water", null, new Vector3(4.5f, 0, 3), new Vector3(3, 0.5f, 4));
+		water.transform.rotation = Quaternion.Euler(-90, 0, 0);
+		ToiletWaterCollider waterScript = water.AddComponent<ToiletWaterCollider>();
+		waterScript.targetHeight = 3.5f;
+		waterScript.heightOffset = 0.05f;
+		waterScript.waterRender = Kit.Add<MeshRenderer>("WaterRender", water.transform, water.transform.position).gameObject;
+		Clips(waterScript.waterRender, Kit.Clip("flush", 1));
+		Kit.Add<AudioSource>("FlushSound", water.transform);
+
+		Transform prefabs = Prefabs();
+		GameObject germ = Kit.Point("Germ", prefabs, Vector3.zero).gameObject;
+		germ.AddComponent<Rigidbody>();
+		germ.AddComponent<SphereCollider>().radius = 0.4f;
+		Clips(germ, Kit.Clip("ToiletBacterialScared", 0.5f), Kit.Clip("ToiletBacterialIdle", 1));
+		ToiletBacteria germScript = germ.AddComponent<ToiletBacteria>();
+		germScript.maxHeight = 4;
+		germScript.minScale = 0.5f;
+		ToiletBacteriaManager germs = Kit.Add<ToiletBacteriaManager>("BacteriaManager");
+		germs.bacteriaPrefabs = new[] { germ.transform, germ.transform };
+		germs.spawnPosition.Add(Kit.Point("Spawn1", germs.transform, new Vector3(4, 1.2f, 0)));
+		germs.spawnPosition.Add(Kit.Point("Spawn2", germs.transform, new Vector3(4, -1.2f, 0)));
+	}
+
+	[Fact]
+	public void Minigame9CleanToilet_FlushBeforeCleaningDoesNothing_SprayTheGermsScrubTheDirtFlush()
+	{
+		Kit.Play(MinigameType.Minigame9CleanToilet, AnimalType.Raccoon, ToiletScene);
+		Host.Run(1.5f);
+		ToiletSpray spray = UnityObjectHelper.FindObjectByType<ToiletSpray>();
+		Assert.Equal("Anchor", spray.transform.parent.name);
+		HingeJoint flush = UnityObjectHelper.FindObjectByType<HingeJoint>();
+		Kit.Tap(flush.gameObject);
+		Assert.False(flush.useMotor);   // the switch takes no touch before the bowl is clean
+
+		List<ToiletBacteria> germs = UnityObjectHelper.FindObjectsByTypeAsList<ToiletBacteria>();
+		Stroke(0.1f, spray.transform.position, germs[0].transform.position - Nozzle, germs[1].transform.position - Nozzle);
+		Assert.All(germs, g => Assert.True(g.IsDropped()));
+		Host.Run(3);
+		ToiletBrush brush = UnityObjectHelper.FindObjectByType<ToiletBrush>();
+		Assert.Equal("Anchor", brush.transform.parent.name);   // the spray went out, the brush came
+
+		List<Vector3> rows = new List<Vector3> { brush.transform.position };
+		for (int row = 0; row < 5; row++)
+		{
+			float y = -1.6f + 0.8f * row;
+			rows.Add(new Vector3(row % 2 == 0 ? -1.8f : 1.8f, y, 0));
+			rows.Add(new Vector3(row % 2 == 0 ? 1.8f : -1.8f, y, 0));
+		}
+		Stroke(0.2f, rows.ToArray());
+		Host.Run(1.5f);
+		Assert.Equal(GameObject.Find("BrushOut").transform.position, brush.transform.position);   // clean: the brush goes out
+
+		Kit.Tap(flush.gameObject);
+		Assert.True(flush.useMotor);
+		Completed(MinigameType.Minigame9CleanToilet);
+	}
+
+	// ---- 10 Clean the sink
+
+	// The sink from the front: its basin (the rub collider) behind a square of dirt, the plug under the
+	// murky water in the middle, the chain hanging on the left, the sponge waiting off the right edge.
+	static void SinkScene()
+	{
+		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
+		Game10Step1 step = Kit.Step<Game10Step1>("Step1", camera);
+		Transform s = step.transform;
+		step.areaSparks = Sparks("Sparks", s);
+		step.cleanDirt = Kit.Add<SinkCleanDirt>("CleanDirt", s);
+		step.cleanDirt.rubCollider = Dirt("Basin", s, new Vector3(0, 0, 3), 4).collider as MeshCollider;
+		step.cleanDirt.dirtParent = Kit.Point("DirtParent", s, Vector3.zero).gameObject;
+		step.sinkCutOutImage = Kit.Add<SinkCutOutImage>("Dirt", step.cleanDirt.dirtParent.transform, new Vector3(0, 0, 2));
+		step.sinkCutOutImage.maskTexSizeX = step.sinkCutOutImage.maskTexSizeY = 64;
+		step.sinkCutOutImage.stampTex = (Texture2D)Filled(16, Color.white).mainTexture;
+		step.sinkCutOutImage.gameObject.AddComponent<tk2dSprite>().scale = new Vector3(4, 4, 1);
+		step.sinkCutOutImage.renderer.sharedMaterial = Filled(64, new Color(0.3f, 0.3f, 0.2f, 1));
+		Kit.Add<AudioSource>("ScrubSound", step.cleanDirt.transform);
+		GameObject sponge = Kit.Box("Sponge", s, new Vector3(8, -3, -1), new Vector3(1, 1, 0.4f));
+		sponge.AddComponent<Rigidbody>().isKinematic = true;
+		step.cleanDirt.sponge = sponge.AddComponent<PhysicDrag>();
+		step.cleanDirt.cleanPoint = Kit.Point("CleanPoint", sponge.transform, sponge.transform.position);
+		step.cleanDirt.dirtySponge = Kit.Add<tk2dSprite>("DirtySponge", sponge.transform, sponge.transform.position);
+		step.cleanDirt.spongeMovingTarget = Kit.Point("SpongeIn", s, new Vector3(4, -3, -1));
+		step.cleanDirt.spongeOriginalPosition = Kit.Point("SpongeOut", s, sponge.transform.position);
+
+		step.water = Kit.Add<SinkWater>("Water", s, new Vector3(0, 0, 1));
+		Clips(step.water.gameObject, Kit.Clip("swirl", 1));
+		SkinnedMeshRenderer swirl = Kit.Add<SkinnedMeshRenderer>("ExtraSwirl", step.water.transform, new Vector3(0, 0, 1));
+		swirl.sharedMesh = new Mesh();
+		swirl.sharedMaterial = new Material(Shader.Find("Diffuse"));
+		step.water.extraSwirlFade = swirl.gameObject.AddComponent<SinkFade>();
+		step.water.extraSwirl = Clips(swirl.gameObject, Kit.Clip("swirl-1", 2));
+		step.water.waterDownAudioSource = Kit.Add<AudioSource>("WaterDownSound", step.water.transform);
+
+		GameObject plug = Kit.Box("Plug", s, new Vector3(0, -0.5f, 1.5f), new Vector3(0.6f, 0.6f, 0.3f));
+		SinkVavle valve = plug.AddComponent<SinkVavle>();
+		valve.drag = plug.AddComponent<PhysicDrag3d>();
+		valve.movingTarget = Kit.Point("PlugOut", s, new Vector3(1.5f, 1.5f, 1.5f));
+		Kit.Add<AudioSource>("UnplugSound", plug.transform);
+
+		GameObject chain = Kit.Point("Chain", s, new Vector3(-2, 1, 1)).gameObject;
+		step.chain = chain.AddComponent<SinkChain>();
+		step.chain.chainMaterial = new PhysicMaterial("Chain");
+		step.chain.gravity = new Vector3(0, -9.8f, 0);
+		step.chain.mass = 1;
+		step.chain.valve = plug.transform;
+		step.chain.draggingDistance = 150;
+		GameObject link = Kit.Box("Link", chain.transform, new Vector3(-2, 1, 1), new Vector3(0.3f, 0.6f, 0.3f));
+		link.AddComponent<Rigidbody>();
+		link.AddComponent<PhysicDrag>();
+		Kit.Box("Hook", s, new Vector3(-2, 0.6f, 1), new Vector3(0.6f, 0.2f, 0.6f));   // the chain's rest, for want of joints
+
+		step.findingVavle = Kit.Box("FindingValve", s, new Vector3(0, 0, 2.5f), new Vector3(5, 4, 0.2f)).AddComponent<SinkFindingValve>();
+		step.findingVavle.gameObject.AddComponent<UnityInputDetectorBehaviour>();
+		step.findingVavle.valve = valve;
+		step.findingVavle.sinkChain = step.chain;
+		step.findingVavle.dirtyZ = Kit.Point("DirtyZ", s, new Vector3(0, 0, 2));
+		step.findingVavle.bubbles = Kit.Add<ParticleSystem>("Bubbles", s);
+		step.findingVavle.draggingDistance = 1.5f;
+		Kit.Add<AudioSource>("BubbleSound", step.findingVavle.transform);
+		step.findingVavle.waterRings = Kit.Add<SinkWaterRings>("WaterRings", s);
+		step.findingVavle.waterRings.gameObject.AddComponent<ParticleSystem>();
+		step.findingVavle.waterRings.subParticle = Kit.Add<ParticleSystem>("SubRings", step.findingVavle.waterRings.transform);
+	}
+
+	[Fact]
+	public void Minigame10CleanSink_PlugPulledTooLittleGoesBack_ChainPulledDrains_SpongeWipesTheDirt()
+	{
+		Kit.Play(MinigameType.Minigame10CleanSink, AnimalType.Raccoon, SinkScene);
+		SinkVavle plug = UnityObjectHelper.FindObjectByType<SinkVavle>();
+		Vector3 plugAt = plug.transform.position;
+		Kit.Drag(plug.gameObject, plugAt + new Vector3(0.8f, 0, 0));
+		Assert.False(plug.drag.enabled);   // not far enough: it goes back into the drain
+		Host.Run(0.5f);
+		Assert.Equal(plugAt, plug.transform.position);
+
+		GameObject link = GameObject.Find("Link");
+		Carry(link.transform.position, link.transform.position + new Vector3(-2, 2, 0));
+		Host.Run(2);
+		Assert.Equal(GameObject.Find("PlugOut").transform.position, plug.transform.position);
+		SinkCleanDirt cleaner = UnityObjectHelper.FindObjectByType<SinkCleanDirt>();
+		Assert.True(cleaner.sponge.enabled);   // drained: the sponge came in
+
+		List<Vector3> rows = new List<Vector3> { cleaner.sponge.transform.position };
+		for (int row = 0; row < 5; row++)
+		{
+			float y = -1.6f + 0.8f * row;
+			rows.Add(new Vector3(row % 2 == 0 ? 1.8f : -1.8f, y, -1));
+			rows.Add(new Vector3(row % 2 == 0 ? -1.8f : 1.8f, y, -1));
+		}
+		Stroke(0.2f, rows.ToArray());
+		Assert.False(cleaner.sponge.enabled);
+		Completed(MinigameType.Minigame10CleanSink);
 	}
 }

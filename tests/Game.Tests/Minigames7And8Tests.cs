@@ -248,8 +248,116 @@ public class Minigames7And8Tests
 		Carry(GameObject.Find("Sock1"), Clip1, 0.5f);
 		Carry(GameObject.Find("Sock2"), Clip2, 0.5f);
 		Host.Run(0.5f);
-		Assert.Equal("close", GameObject.Find("Line/Part2/SingleClips/Single2/Front").GetComponent<tk2dAnimatedSprite>().CurrentClip.name);
-		System.IO.File.WriteAllLines("/tmp/g7log.txt", Kit.Log);
+		// The clip under the sock closed on it (each clip is found by its own name in the part).
+		Assert.Equal("close", GameObject.Find("Line/Part2/SingleClips/Single2/Front").GetComponent<tk2dAnimatedSprite>().CurrentClip?.name);
 		Kit.AssertCompleted(MinigameType.Minigame7Laundry);
+	}
+
+	// ---- 8: a plate, a cup and a glass on the counter; the racks behind the door of the dishwasher.
+	static readonly Vector3 PlatesRack = new Vector3(-2, 0, 0), CupsRack = new Vector3(2, 0, 0), DoorAt = new Vector3(0, -3, 0);
+
+	static void Dishwasher()
+	{
+		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
+		Game8Step1 game = Kit.Step<Game8Step1>("Step1", camera);
+		Transform step = game.transform;
+		game.sparks = Kit.Sparks(step);
+		game.animal = Kit.Add<WashingMachineAnimal>("WashingAnimal", step);
+		game.cameraTargetTransform0 = Kit.Point("MachineView", step, camera.transform.position);
+		game.cameraTargetTransform1 = Kit.Point("DoorView", step, camera.transform.position + Vector3.down);
+		game.washingMachine = Kit.Add<WashingMachineMachine>("Machine", step, new Vector3(0, 0, 3));
+		game.washingMachine.washingAudioSource = Kit.Add<AudioSource>("Washing", game.washingMachine.transform);
+
+		WashingMachineDraggingUtencils loading = game.draggingUtencils = Kit.Add<WashingMachineDraggingUtencils>("Loading", step);
+		loading.generalPickUpAudioSource = Kit.Add<AudioSource>("PickUp", loading.transform);
+		loading.draggingAudioSource = Kit.Add<AudioSource>("Place", loading.transform);
+		loading.platesSlotsParent = Rack("PlatesRack", step, PlatesRack);
+		loading.cupsGlassesSlotsParent = Rack("CupsRack", step, CupsRack);
+		game.utencilsParent = loading.utencilsParent = Kit.Point("Counter", step, Vector3.zero).gameObject;
+		foreach (UtencilsType type in new[] { UtencilsType.Plates, UtencilsType.Cups, UtencilsType.Glasses })
+		{
+			GameObject item = Kit.Box(type.ToString(), loading.utencilsParent.transform, new Vector3(-4 + 4 * (int)type, 3, 0), new Vector3(0.8f, 0.8f, 0.5f));
+			item.AddComponent<WashingMachineDrag>();
+			item.AddComponent<WashingMachineUtencilsInfo>().type = type;
+		}
+
+		WashingMachineDoor door = Kit.Box("Door", step, DoorAt, new Vector3(4, 1, 0.2f)).AddComponent<WashingMachineDoor>();
+		door.gameObject.AddComponent<UnityInputDetectorBehaviour>();
+		door.washingMachine = game.washingMachine;
+		door.leftBasketCollider = (BoxCollider)loading.platesSlotsParent.collider;
+		door.rightBasketCollider = (BoxCollider)loading.cupsGlassesSlotsParent.collider;
+		game.drawer = Kit.Add<WashingMachineDrawer>("Drawer", step);
+		game.drawer.door = door;
+		game.drawer.drawerAudioSource = Kit.Add<AudioSource>("DrawerSound", game.drawer.transform);
+		Animation drawer = game.drawer.gameObject.AddComponent<Animation>();
+		drawer.AddClip(Kit.Clip("open", 0.5f), "open");
+		drawer.AddClip(Kit.Clip("close", 0.5f), "close");
+		game.powerButton = Kit.Box("PowerButton", step, new Vector3(4, -3, 0), new Vector3(0.6f, 0.6f, 0.2f)).AddComponent<WashingMachinePowerButton>();
+		game.powerButton.hoverPowerButton = Kit.Point("Hover", game.powerButton.transform, game.powerButton.transform.position).gameObject;
+		Kit.Add<AudioSource>("Beep", game.powerButton.transform);
+	}
+
+	// A rack: its collider behind the counter, with two slots.
+	static Transform Rack(string name, Transform parent, Vector3 at)
+	{
+		Transform rack = Kit.Box(name, parent, at + Vector3.forward, new Vector3(3, 2, 0.5f)).transform;
+		Kit.Point("Slot1", rack, at + new Vector3(-0.5f, 0, 0.5f));
+		Kit.Point("Slot2", rack, at + new Vector3(0.5f, 0, 0.5f));
+		return rack;
+	}
+
+	[Fact]
+	public void Minigame8LoadDishwasher_OpenLoadEachItemIntoItsRackCloseAndPressPower()
+	{
+		Kit.Play(MinigameType.Minigame8LoadDishwasher, AnimalType.Raccoon, Dishwasher);
+		Host.Run(1.5f);   // the camera turns to the machine
+		Kit.Tap(DoorAt);
+		Host.Run(1);   // the drawer opens
+		GameObject plate = GameObject.Find("Plates");
+		Vector3 onCounter = plate.transform.position;
+		Kit.Drag(plate, CupsRack);   // the cups' rack: the plate goes back to the counter
+		Host.Run(0.5f);
+		Assert.Equal(onCounter, plate.transform.position);
+		Assert.Equal("Counter", plate.transform.parent.name);
+		Kit.Drag(plate, PlatesRack);
+		Kit.Drag(GameObject.Find("Cups"), CupsRack);
+		Kit.Drag(GameObject.Find("Glasses"), CupsRack);
+		Host.Run(2);   // the camera turns to the door
+		Kit.Tap(DoorAt);
+		Host.Run(1);   // the drawer closes
+		Kit.Tap(GameObject.Find("PowerButton"));
+		Kit.AssertCompleted(MinigameType.Minigame8LoadDishwasher);
+	}
+
+	// ---- Find the clothes: ten clothes in a row above the basket, as a scene can carry them.
+	static void Wardrobe()
+	{
+		Kit.MainCamera(new Vector3(0, 0, -10));
+		Kit.Add<FindClothesManager>("FindClothesManager");
+		Kit.Add<FindBasketScript>("Basket", null, new Vector3(4, -3, 0));
+		for (int i = 0; i < FindClothesManager.clothesAmount; i++)
+		{
+			GameObject item = Kit.Box("Cloth" + i, null, new Vector3(-4.5f + i, 2, 0), Vector3.one);
+			item.AddComponent<FindClothesScript>().id = i;
+			item.AddComponent<Drag>();
+			Kit.Add<tk2dAnimatedSprite>("Sprite", item.transform, item.transform.position);
+		}
+	}
+
+	[Fact]
+	public void FindClothes_HalfTheClothesStay_AFoundOneIsCarriedIntoTheBasketThatThenGoesBack()
+	{
+		Host.Build(Wardrobe);
+		Host.Step();
+		FindClothesScript[] left = Object.FindObjectsOfType<FindClothesScript>();
+		Assert.Equal(5, left.Length);   // five different ones destroyed
+
+		GameObject item = left[0].gameObject, basket = GameObject.Find("Basket");
+		Kit.Drag(item, new Vector3(0, -1, 0));
+		Host.Run(4);
+		Assert.Equal(basket.transform, item.transform.parent);
+		Assert.Equal(Vector3.zero, item.transform.localPosition);
+		Assert.False(item.collider.enabled);
+		Assert.Equal(new Vector3(4, -3, 0), basket.transform.position);
 	}
 }
