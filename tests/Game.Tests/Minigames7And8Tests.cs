@@ -266,11 +266,11 @@ public class Minigames7And8Tests
 		game.cameraTargetTransform0 = Kit.Point("MachineView", step, camera.transform.position);
 		game.cameraTargetTransform1 = Kit.Point("DoorView", step, camera.transform.position + Vector3.down);
 		game.washingMachine = Kit.Add<WashingMachineMachine>("Machine", step, new Vector3(0, 0, 3));
-		game.washingMachine.washingAudioSource = Kit.Add<AudioSource>("Washing", game.washingMachine.transform);
+		game.washingMachine.washingAudioSource = Sound("Washing", game.washingMachine.transform);
 
 		WashingMachineDraggingUtencils loading = game.draggingUtencils = Kit.Add<WashingMachineDraggingUtencils>("Loading", step);
-		loading.generalPickUpAudioSource = Kit.Add<AudioSource>("PickUp", loading.transform);
-		loading.draggingAudioSource = Kit.Add<AudioSource>("Place", loading.transform);
+		loading.generalPickUpAudioSource = Sound("PickUp", loading.transform);
+		loading.draggingAudioSource = Sound("Place", loading.transform);
 		loading.platesSlotsParent = Rack("PlatesRack", step, PlatesRack);
 		loading.cupsGlassesSlotsParent = Rack("CupsRack", step, CupsRack);
 		game.utencilsParent = loading.utencilsParent = Kit.Point("Counter", step, Vector3.zero).gameObject;
@@ -288,13 +288,13 @@ public class Minigames7And8Tests
 		door.rightBasketCollider = (BoxCollider)loading.cupsGlassesSlotsParent.collider;
 		game.drawer = Kit.Add<WashingMachineDrawer>("Drawer", step);
 		game.drawer.door = door;
-		game.drawer.drawerAudioSource = Kit.Add<AudioSource>("DrawerSound", game.drawer.transform);
+		game.drawer.drawerAudioSource = Sound("DrawerSound", game.drawer.transform);
 		Animation drawer = game.drawer.gameObject.AddComponent<Animation>();
 		drawer.AddClip(Kit.Clip("open", 0.5f), "open");
 		drawer.AddClip(Kit.Clip("close", 0.5f), "close");
 		game.powerButton = Kit.Box("PowerButton", step, new Vector3(4, -3, 0), new Vector3(0.6f, 0.6f, 0.2f)).AddComponent<WashingMachinePowerButton>();
 		game.powerButton.hoverPowerButton = Kit.Point("Hover", game.powerButton.transform, game.powerButton.transform.position).gameObject;
-		Kit.Add<AudioSource>("Beep", game.powerButton.transform);
+		Sound("Beep", game.powerButton.transform);
 	}
 
 	// A rack: its collider behind the counter, with two slots.
