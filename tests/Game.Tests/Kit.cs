@@ -108,6 +108,14 @@ public static class Kit
 		return sparks;
 	}
 
+	// A root for prefabs (inspector fields): inactive, so they are not in play; their copies are active.
+	public static Transform Prefabs()
+	{
+		Transform prefabs = new GameObject("Prefabs").transform;
+		prefabs.gameObject.SetActive(false);
+		return prefabs;
+	}
+
 	public static AnimationClip Clip(string name, float length, params object[] timeAndFunction)
 	{
 		AnimationClip clip = new AnimationClip { name = name, length = length };

@@ -19,22 +19,6 @@ public class Minigames6To10Tests
 		Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
 	}
 
-	// Prefabs (inspector fields) are kept under an inactive root: not in play, copied active.
-	static Transform Prefabs()
-	{
-		Transform prefabs = new GameObject("Prefabs").transform;
-		prefabs.gameObject.SetActive(false);
-		return prefabs;
-	}
-
-	static AreaSparks Sparks(string name, Transform parent)
-	{
-		AreaSparks sparks = Kit.Add<AreaSparks>(name, parent, parent.position);
-		Kit.Add<AudioSource>("Sound", sparks.transform);
-		Kit.Add<ParticleSystem>("Particles", sparks.transform);
-		return sparks;
-	}
-
 	// An animation that plays when told: the first clip is its default one.
 	static Animation Clips(GameObject owner, params AnimationClip[] clips)
 	{
@@ -45,19 +29,20 @@ public class Minigames6To10Tests
 		return animation;
 	}
 
-	// A drag that rests a moment at its end before the finger lifts, as a body dragged by its rigidbody needs.
-	static void Carry(Vector3 from, Vector3 to)
+	// The finger goes down at the first point, moves through the others a little each frame, rests a moment
+	// (a body dragged by its rigidbody catches up) and lifts.
+	static void Stroke(float step, params Vector3[] points)
 	{
-		Vector2 a = Kit.Screen(from), b = Kit.Screen(to);
-		Host.TouchDown(a);
+		Host.TouchDown(Kit.Screen(points[0]));
 		Host.Step();
-		for (int i = 1; i <= 10; i++)
-		{
-			Host.TouchMove(Vector2.Lerp(a, b, i / 10f));
-			Host.Step();
-		}
+		for (int p = 1; p < points.Length; p++)
+			for (int i = 1, n = Mathf.CeilToInt(Vector3.Distance(points[p - 1], points[p]) / step); i <= n; i++)
+			{
+				Host.TouchMove(Kit.Screen(Vector3.Lerp(points[p - 1], points[p], i / (float)n)));
+				Host.Step();
+			}
 		Host.Run(0.2f);
-		Host.TouchUp(b);
+		Host.TouchUp(Kit.Screen(points[points.Length - 1]));
 		Host.Step();
 	}
 
@@ -80,7 +65,7 @@ public class Minigames6To10Tests
 		Game6Step1 step = Kit.Step<Game6Step1>("Step1", camera);
 		step.mainCamera = camera;
 		Kit.Add<CategorizeAnimalPoint>("CategorizeAnimalPoint", step.transform, new Vector3(-5, -3, 4));
-		Sparks("BigAreaSparks", step.transform);
+		Kit.Sparks(step.transform).name = "BigAreaSparks";
 		foreach (string sound in new[] { "PlaceSound", "PickUpSound", "WrongMoveSound", "OpenFridgeDoorSound",
 			"CloseFridgeDoorSound", "OpenNormalDoorSound", "CloseNormalDoorSound" })
 			Kit.Add<AudioSource>(sound);
@@ -99,7 +84,7 @@ public class Minigames6To10Tests
 		Kit.Box("TableSlot", null, new Vector3(-3, -2, 5), new Vector3(4, 1, 1)).AddComponent<CategorizeSlotScript>().category = CategorizeGroceryCategory.Table;
 		Kit.Add<CategorizeDoorScript>("FridgeDoor", null, Slot(CategorizeGroceryCategory.Fridge) + new Vector3(0, 0, 4)).category = CategorizeGroceryCategory.Fridge;
 
-		Transform prefabs = Prefabs();
+		Transform prefabs = Kit.Prefabs();
 		GameObject bag = Kit.Box("Bag", prefabs, new Vector3(4, -3, 0), new Vector3(5, 2, 1));
 		CategorizeBagScript bagScript = bag.AddComponent<CategorizeBagScript>();
 		bagScript.posItem1 = Kit.Point("PosItem1", bag.transform, new Vector3(2.2f, -3, 0));
@@ -113,7 +98,7 @@ public class Minigames6To10Tests
 		grocery.AddComponent<PhysicDrag>().enabled = false;
 		grocery.AddComponent<CategorizeGroceryScript>();
 		Kit.Add<tk2dAnimatedSprite>("Sprite", grocery.transform).clips.Add(new tk2dSpriteAnimationClip("groceries", 23, 1, tk2dSpriteAnimationClip.WrapMode.Once));
-		Sparks("AreaSparks", grocery.transform);
+		Kit.Sparks(grocery.transform);
 		GameObject touchPoint = Kit.Point("TouchPoint", grocery.transform, Vector3.zero).gameObject;
 		touchPoint.AddComponent<SphereCollider>().radius = 0.6f;
 		touchPoint.AddComponent<UnityInputDetectorBehaviour>();
@@ -144,7 +129,7 @@ public class Minigames6To10Tests
 		// A wrong shelf: the item shakes, the animal shakes its head, the item goes back.
 		CategorizeGroceryScript first = Loose()[0];
 		CategorizeGroceryCategory wrong = Shelves.First(c => c != Category(first.id));
-		Carry(first.transform.position, Slot(wrong));
+		Stroke(0.3f, first.transform.position, Slot(wrong));
 		Assert.True(animal.IsPlayingAnimation("ShakeHead"));
 		Host.Run(1.5f);
 		Assert.Equal(4, Loose().Count);
@@ -154,7 +139,7 @@ public class Minigames6To10Tests
 			for (int item = 0; item < 4; item++)
 			{
 				CategorizeGroceryScript grocery = Loose()[0];
-				Carry(grocery.transform.position, Slot(Category(grocery.id)));
+				Stroke(0.3f, grocery.transform.position, Slot(Category(grocery.id)));
 				Assert.False(grocery.collider.enabled);
 				Host.Run(1);
 			}
@@ -164,19 +149,16 @@ public class Minigames6To10Tests
 		Completed(MinigameType.Minigame6SortGroceries);
 	}
 
-	// The finger goes down at the first point and moves through the others a little each frame, then lifts.
-	static void Stroke(float step, params Vector3[] points)
+	// From the tool to the 4 x 4 square of dirt in the middle, then to and fro over it in rows 0.8 apart.
+	static Vector3[] Rows(Vector3 tool)
 	{
-		Host.TouchDown(Kit.Screen(points[0]));
-		Host.Step();
-		for (int p = 1; p < points.Length; p++)
-			for (int i = 1, n = Mathf.CeilToInt(Vector3.Distance(points[p - 1], points[p]) / step); i <= n; i++)
-			{
-				Host.TouchMove(Kit.Screen(Vector3.Lerp(points[p - 1], points[p], i / (float)n)));
-				Host.Step();
-			}
-		Host.TouchUp(Kit.Screen(points[points.Length - 1]));
-		Host.Step();
+		List<Vector3> points = new List<Vector3> { tool };
+		for (int row = 0; row < 5; row++)
+		{
+			points.Add(new Vector3(row % 2 == 0 ? -1.8f : 1.8f, -1.6f + 0.8f * row, tool.z));
+			points.Add(new Vector3(row % 2 == 0 ? 1.8f : -1.8f, -1.6f + 0.8f * row, tool.z));
+		}
+		return points.ToArray();
 	}
 
 	// The panda's hand that brings the tools in: it stops at OnHandIn until the tool is taken.
@@ -189,7 +171,7 @@ public class Minigames6To10Tests
 		Kit.Add<AudioSource>("HandOverSound", hand.transform);
 	}
 
-	// A material with a square texture of one colour.
+	// A material showing a square texture of one colour (the dirt), or just the texture (a stamp).
 	static Material Filled(int texels, Color color)
 	{
 		Texture2D texture = new Texture2D(texels, texels, TextureFormat.RGBA32, false);
@@ -224,7 +206,7 @@ public class Minigames6To10Tests
 		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
 		Game9Step1 step = Kit.Step<Game9Step1>("Step1", camera);
 		Transform s = step.transform;
-		step.areaSparks = Sparks("Sparks", s);
+		step.areaSparks = Kit.Sparks(s);
 		Kit.Add<ToiletGameEventManager>("EventManager");
 		Kit.Add<AudioSource>("BacterialEvilLaugh");
 		Kit.Add<AudioSource>("BacterialScream");
@@ -284,7 +266,7 @@ public class Minigames6To10Tests
 		Clips(waterScript.waterRender, Kit.Clip("flush", 1));
 		Kit.Add<AudioSource>("FlushSound", water.transform);
 
-		Transform prefabs = Prefabs();
+		Transform prefabs = Kit.Prefabs();
 		GameObject germ = Kit.Point("Germ", prefabs, Vector3.zero).gameObject;
 		germ.AddComponent<Rigidbody>();
 		germ.AddComponent<SphereCollider>().radius = 0.4f;
@@ -316,14 +298,7 @@ public class Minigames6To10Tests
 		ToiletBrush brush = UnityObjectHelper.FindObjectByType<ToiletBrush>();
 		Assert.Equal("Anchor", brush.transform.parent.name);   // the spray went out, the brush came
 
-		List<Vector3> rows = new List<Vector3> { brush.transform.position };
-		for (int row = 0; row < 5; row++)
-		{
-			float y = -1.6f + 0.8f * row;
-			rows.Add(new Vector3(row % 2 == 0 ? -1.8f : 1.8f, y, 0));
-			rows.Add(new Vector3(row % 2 == 0 ? 1.8f : -1.8f, y, 0));
-		}
-		Stroke(0.2f, rows.ToArray());
+		Stroke(0.2f, Rows(brush.transform.position));
 		Host.Run(1.5f);
 		Assert.Equal(GameObject.Find("BrushOut").transform.position, brush.transform.position);   // clean: the brush goes out
 
@@ -341,7 +316,7 @@ public class Minigames6To10Tests
 		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
 		Game10Step1 step = Kit.Step<Game10Step1>("Step1", camera);
 		Transform s = step.transform;
-		step.areaSparks = Sparks("Sparks", s);
+		step.areaSparks = Kit.Sparks(s);
 		step.cleanDirt = Kit.Add<SinkCleanDirt>("CleanDirt", s);
 		step.cleanDirt.rubCollider = Dirt("Basin", s, new Vector3(0, 0, 3), 4).collider as MeshCollider;
 		step.cleanDirt.dirtParent = Kit.Point("DirtParent", s, Vector3.zero).gameObject;
@@ -411,20 +386,13 @@ public class Minigames6To10Tests
 		Assert.Equal(plugAt, plug.transform.position);
 
 		GameObject link = GameObject.Find("Link");
-		Carry(link.transform.position, link.transform.position + new Vector3(-2, 2, 0));
+		Stroke(0.3f, link.transform.position, link.transform.position + new Vector3(-2, 2, 0));
 		Host.Run(2);
 		Assert.Equal(GameObject.Find("PlugOut").transform.position, plug.transform.position);
 		SinkCleanDirt cleaner = UnityObjectHelper.FindObjectByType<SinkCleanDirt>();
 		Assert.True(cleaner.sponge.enabled);   // drained: the sponge came in
 
-		List<Vector3> rows = new List<Vector3> { cleaner.sponge.transform.position };
-		for (int row = 0; row < 5; row++)
-		{
-			float y = -1.6f + 0.8f * row;
-			rows.Add(new Vector3(row % 2 == 0 ? 1.8f : -1.8f, y, -1));
-			rows.Add(new Vector3(row % 2 == 0 ? -1.8f : 1.8f, y, -1));
-		}
-		Stroke(0.2f, rows.ToArray());
+		Stroke(0.2f, Rows(cleaner.sponge.transform.position));
 		Assert.False(cleaner.sponge.enabled);
 		Completed(MinigameType.Minigame10CleanSink);
 	}

@@ -61,9 +61,9 @@ public class Minigames7And8Tests
 		sorting.clothInAudioSource = Sound("ClothIn", sorting.transform);
 		// The basket comes up from below; each half holds the slot that the sorted clothes pile up in.
 		step1.basket = Kit.Add<LaundryBasket>("Basket", step1.transform, new Vector3(0, -10, 0));
-		Vector3 below = step1.basket.transform.position;
-		sorting.whiteBasketParent = Kit.Box("WhiteBasket", step1.basket.transform, below + WhiteBasket + Vector3.forward, new Vector3(2, 1.5f, 1));
-		sorting.colorBasketParent = Kit.Box("ColoredBasket", step1.basket.transform, below + ColoredBasket + Vector3.forward, new Vector3(2, 1.5f, 1));
+		Vector3 below = step1.basket.transform.position, basketSize = new Vector3(2, 1.5f, 1);
+		sorting.whiteBasketParent = Kit.Box("WhiteBasket", step1.basket.transform, below + WhiteBasket + Vector3.forward, basketSize);
+		sorting.colorBasketParent = Kit.Box("ColoredBasket", step1.basket.transform, below + ColoredBasket + Vector3.forward, basketSize);
 		sorting.whiteBasketSlot = Pile("WhitePile", sorting.whiteBasketParent.transform, below + WhiteBasket, ClothType.White).transform;
 		sorting.colorBasketSlot = Pile("ColoredPile", sorting.colorBasketParent.transform, below + ColoredBasket, ClothType.Colored).transform;
 		sorting.whiteBasketSlot.collider.enabled = sorting.colorBasketSlot.collider.enabled = false;
@@ -75,12 +75,13 @@ public class Minigames7And8Tests
 		piles.step1ColorClothes = sorting.colorBasketSlot;
 		piles.whiteBasketSlot = Kit.Point("WhiteSpot", step2.transform, WhiteBasket);
 		piles.coloredBasketSlot = Kit.Point("ColoredSpot", step2.transform, ColoredBasket);
-		piles.whiteBasketColllider = Kit.Box("WhiteBasketTop", step2.transform, WhiteBasket + Vector3.forward, new Vector3(2, 1.5f, 1)).GetComponent<BoxCollider>();
-		piles.coloredBasketCollider = Kit.Box("ColoredBasketTop", step2.transform, ColoredBasket + Vector3.forward, new Vector3(2, 1.5f, 1)).GetComponent<BoxCollider>();
+		piles.whiteBasketColllider = Kit.Box("WhiteBasketTop", step2.transform, WhiteBasket + Vector3.forward, basketSize).GetComponent<BoxCollider>();
+		piles.coloredBasketCollider = Kit.Box("ColoredBasketTop", step2.transform, ColoredBasket + Vector3.forward, basketSize).GetComponent<BoxCollider>();
 		piles.dirtyClothInAudioSource = Sound("DirtyIn", piles.transform);
 		piles.pickUpAudioSource = Sound("PickUp", piles.transform);
 		piles.wetClothInAudioSource = Sound("WetIn", piles.transform);
-		LaundryWashingMachine machine = step2.washingMachine = Kit.Box("WashingMachine", step2.transform, Machine + 2 * Vector3.forward, new Vector3(2.5f, 2.5f, 1)).AddComponent<LaundryWashingMachine>();
+		LaundryWashingMachine machine = step2.washingMachine =
+			Kit.Box("WashingMachine", step2.transform, Machine + 2 * Vector3.forward, new Vector3(2.5f, 2.5f, 1)).AddComponent<LaundryWashingMachine>();
 		machine.washingAudioSource = Sound("Washing", machine.transform);
 		piles.washingMachineCollider = machine.GetComponent<BoxCollider>();
 		piles.washingMachineSlot = Kit.Point("MachineSlot", machine.transform, Machine);
@@ -97,7 +98,8 @@ public class Minigames7And8Tests
 		door.targetRotation = Kit.Point("DoorOpen", door.transform, Machine);
 		door.targetRotation.localRotation = Quaternion.Euler(0, 120, 0);
 		Sound("DoorSound", door.transform);
-		LaundryWashingMachinePowerButton power = step2.powerButton = Kit.Box("PowerButton", machine.transform, new Vector3(1.5f, 3.5f, -0.5f), new Vector3(0.5f, 0.5f, 0.5f)).AddComponent<LaundryWashingMachinePowerButton>();
+		LaundryWashingMachinePowerButton power = step2.powerButton =
+			Kit.Box("PowerButton", machine.transform, new Vector3(1.5f, 3.5f, -0.5f), 0.5f * Vector3.one).AddComponent<LaundryWashingMachinePowerButton>();
 		power.gameObject.AddComponent<UnityInputDetectorBehaviour>();
 		power.flash = Kit.Point("Flash", power.transform, power.transform.position).gameObject;
 		power.flashInterval = 0.3f;
@@ -114,8 +116,9 @@ public class Minigames7And8Tests
 		// The boxes drop from above onto the shelf.
 		powder.powderParent = Kit.Point("PowderBoxes", step2.transform, new Vector3(4.5f, 8, 0)).gameObject;
 		powder.powderTargetPosition = Kit.Point("Shelf", step2.transform, new Vector3(4.5f, 2.5f, 0));
-		Draggable<LaundryPowderInfo>("WhitePowder", powder.powderParent.transform, new Vector3(3.8f, 8, 0), new Vector3(0.8f, 1, 0.5f)).type = LaundryPowderType.White;
-		Draggable<LaundryPowderInfo>("ColoredPowder", powder.powderParent.transform, new Vector3(5.2f, 8, 0), new Vector3(0.8f, 1, 0.5f)).type = LaundryPowderType.Colored;
+		Vector3 boxSize = new Vector3(0.8f, 1, 0.5f);
+		Draggable<LaundryPowderInfo>("WhitePowder", powder.powderParent.transform, new Vector3(3.8f, 8, 0), boxSize).type = LaundryPowderType.White;
+		Draggable<LaundryPowderInfo>("ColoredPowder", powder.powderParent.transform, new Vector3(5.2f, 8, 0), boxSize).type = LaundryPowderType.Colored;
 		powder.powderBoxPouringPos = Kit.Point("PouringPlace", step2.transform, DrawerOut + Vector3.up);
 		powder.powderBoxRotateAngle = 60;
 		powder.WhitePouringAnimation = Pouring("WhitePouring", powder.transform);
@@ -142,11 +145,13 @@ public class Minigames7And8Tests
 		Cloth("Sock2", hanging.coloredClothesParent.transform, new Vector3(5, -3, -0.5f), ClothType.CleanColored, true);
 		hanging.pickUpAudioSource = Sound("PickUp", hanging.transform);
 		hanging.clipAudioSource = Sound("Clip", hanging.transform);
-		LaundryTouchCollider touch = hanging.touchCollider = Kit.Box("TouchCollider", step3.transform, Vector3.zero, new Vector3(0.1f, 0.1f, 1)).AddComponent<LaundryTouchCollider>();
+		// The finger's collider (a body, so that it meets the clips) and the one that times its stay on a clip.
+		LaundryTouchCollider touch = hanging.touchCollider =
+			Kit.Box("TouchCollider", step3.transform, Vector3.zero, new Vector3(0.1f, 0.1f, 1)).AddComponent<LaundryTouchCollider>();
 		touch.collider.enabled = false;
 		touch.gameObject.AddComponent<Rigidbody>().useGravity = false;
 		touch.clothLine = line;
-		touch.stayingCollider = Kit.Box("StayingCollider", step3.transform, new Vector3(0, -20, 0), new Vector3(0.3f, 0.3f, 1)).AddComponent<LaundryStayingCollider>();
+		touch.stayingCollider = Kit.Box("StayingCollider", step3.transform, 20 * Vector3.down, 0.3f * Vector3.one).AddComponent<LaundryStayingCollider>();
 		touch.stayingCollider.stayingTimeThreshold = 0.3f;
 	}
 
