@@ -46,7 +46,7 @@ public class BreakfastTests
 		foreach (string sound in new[] { "PickUpBowlSound", "PickUpBreadSound", "PickUpCupSound", "PickUpMilkSound",
 			"PickUpMuesliSound", "PickUpTeapotSound", "PickUpSlotSound", "BowlSugarSplash", "SugarSplashSound", "ShakeSound",
 			"CoffeeMakingSound", "CoffeeReadySound", "CoffeeMachinePowerOnSound", "PourMilkSound", "PourMuesliSound", "PourTeaSound" })
-			Kit.Add<AudioSource>(sound, sounds);
+			Kit.Sound(sound, sounds);
 
 		Game3Step1 game = Kit.Step<Game3Step1>("Breakfast", camera);
 		Transform step = game.transform;
@@ -60,15 +60,11 @@ public class BreakfastTests
 		game.appleTextures = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
 		Kit.Add<BreakfastAnimalPoint>("BreakfastAnimalPoint", step, new Vector3(3, -2, 5));
 		for (int i = 1; i <= 3; i++) Kit.Add<ParticleSystem>("AnimalChewingEffect_" + i, step);
-		AreaSparks sparks = Kit.Add<AreaSparks>("AreaSparks", step);
-		sparks.gameObject.AddComponent<AudioSource>();
-		sparks.gameObject.AddComponent<ParticleSystem>();
+		Kit.Sparks(step);
 		Kit.Point("PointBringFoodForward", step, new Vector3(0, 0, -2));
 
 		// The bread slice prefab (an asset: kept under an inactive holder, out of the scene's play).
-		Transform prefabs = Kit.Point("Prefabs", null, Vector3.zero);
-		prefabs.gameObject.SetActive(false);
-		GameObject slice = Draggable("ToastBread", prefabs, new Vector3(4.6f, -3.6f, 0), 0.8f);
+		GameObject slice = Draggable("ToastBread", Kit.Prefabs(), new Vector3(4.6f, -3.6f, 0), 0.8f);
 		slice.AddComponent<BreakfastBreadSliceBehaviour>();
 		Material toast = new Material(Shader.Find("Diffuse"));
 		Transform model = Kit.Point("Model", slice.transform, slice.transform.position);
@@ -129,22 +125,6 @@ public class BreakfastTests
 		Sprites<tk2dSprite>(apple.transform, "AppleSprite");
 	}
 
-	// A drag that rests a moment at its end before the finger lifts, as feeding the animal takes.
-	static void Carry(GameObject body, Vector3 to)
-	{
-		Vector2 a = Kit.Screen(body.transform.position), b = Kit.Screen(to);
-		Host.TouchDown(a);
-		Host.Step();
-		for (int i = 1; i <= 10; i++)
-		{
-			Host.TouchMove(Vector2.Lerp(a, b, i / 10f));
-			Host.Step();
-		}
-		Host.Run(0.2f);
-		Host.TouchUp(b);
-		Host.Step();
-	}
-
 	static HouseAnimal Animal() { return UnityObjectHelper.FindObjectByType<HouseAnimal>(); }
 
 	static bool ButtonShown() { return UnityObjectHelper.FindObjectByType<CompleteButton>().transform.Find("Button").localScale != Vector3.zero; }
@@ -169,7 +149,7 @@ public class BreakfastTests
 		Assert.True(apple.collider.enabled);
 		Assert.False(ButtonShown());
 
-		Carry(apple, Mouth);
+		Kit.Carry(apple, Mouth);
 		Assert.True(Animal().IsPlayingAnimation("Eat"));
 		Assert.False(apple.collider.enabled);
 		Assert.True(ButtonShown());
@@ -186,7 +166,7 @@ public class BreakfastTests
 		Vector3 toMouth = cup.transform.position - drinkPoint.position;
 
 		// The empty cup brought to the mouth: nothing to drink.
-		Carry(cup.gameObject, Mouth + toMouth);
+		Kit.Carry(cup.gameObject, Mouth + toMouth);
 		Assert.False(Animal().IsPlayingAnimation("Drink"));
 		Host.Run(1.5f);
 		Assert.False(ButtonShown());
@@ -199,7 +179,7 @@ public class BreakfastTests
 		Host.Run(3);
 		Assert.True(cup.IsCupFull());
 
-		Carry(cup.gameObject, Mouth + toMouth);
+		Kit.Carry(cup.gameObject, Mouth + toMouth);
 		Assert.True(Animal().IsPlayingAnimation("Drink"));
 		Assert.False(cup.IsCupFull());
 		Assert.True(ButtonShown());

@@ -34,13 +34,7 @@ public class ButtonsTests : IDisposable
 		void OnCompleteButtonPressed() { UnityObjectHelper.FindObjectByType<GameStepManager>().StepComplete(); }
 	}
 
-	static void ChoreScene() { Kit.Step<Chore>("Step1", Kit.MainCamera(new Vector3(0, 0, -10))); }
-
-	static void Press<T>() where T : PositionedButton
-	{
-		Transform button = UnityObjectHelper.FindObjectByType<T>().transform;
-		Kit.Tap(button.Find("Button").gameObject, button.Find("ButtonCamera").camera);
-	}
+	static void ChoreScene() { Kit.FirstStep<Chore>(); }
 
 	static void Escape()
 	{
@@ -74,7 +68,7 @@ public class ButtonsTests : IDisposable
 	{
 		Kit.Play(MinigameType.Minigame20SetClock, AnimalType.Pig, ChoreScene);
 		Host.Run(3);
-		Press<BackButton>();
+		Kit.TapButton<BackButton>();
 		Sent();
 		Host.Run(2);
 		Assert.Equal(HouseLevelName.main, Application.loadedLevelName);
@@ -91,7 +85,7 @@ public class ButtonsTests : IDisposable
 		tracker.status = 503;
 		Kit.Play(MinigameType.Minigame20SetClock, AnimalType.Pig, ChoreScene);
 		Host.Run(1);
-		Press<CompleteButton>();
+		Kit.TapButton<CompleteButton>();
 		Sent();
 		Assert.Equal("Minigame20SetClock", Assert.Single(LastReport()).minigameName);
 		Assert.Contains("Minigame20SetClock", PlayerPrefs.GetString("playerJsonData"));
@@ -101,7 +95,7 @@ public class ButtonsTests : IDisposable
 		tracker.status = 200;
 		Kit.Play(MinigameType.Minigame1MakeBed, AnimalType.Raccoon, ChoreScene);
 		Host.Run(1);
-		Press<CompleteButton>();
+		Kit.TapButton<CompleteButton>();
 		Sent();
 		Host.Run(2);
 		Assert.Equal(HouseLevelName.main, Application.loadedLevelName);
@@ -183,9 +177,7 @@ public class ButtonsTests : IDisposable
 		animation.AddClip(Kit.Clip("NextButtonClickAnimation", 0.5f, 0.4f, "OnNextButtonTouched"), "NextButtonClickAnimation");
 		Renderer sprite = Kit.Add<tk2dSprite>("Sprite", next.transform).renderer;
 		Kit.Box("Button", next.transform, Vector3.zero, Vector3.one).AddComponent<UnityInputDetectorBehaviour>();
-		Transform sound = Kit.Add<ButtonSound>("ButtonSound", next.transform).transform;
-		Kit.Add<AudioSource>("Click", sound);
-		Kit.Add<AudioSource>("Pop", sound);
+		Kit.ButtonSounds(next.transform);
 		NextListener listener = Kit.Add<NextListener>("Listener");
 		next.AddEventListener(listener.gameObject);
 		Host.Step();

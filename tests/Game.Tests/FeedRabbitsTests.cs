@@ -40,14 +40,6 @@ public class FeedRabbitsTests
 		return slot;
 	}
 
-	static AreaSparks Sparks(string name, Transform parent)
-	{
-		AreaSparks sparks = Kit.Add<AreaSparks>(name, parent);
-		Kit.Add<AudioSource>("Sound", sparks.transform);
-		Kit.Add<ParticleSystem>("Particles", sparks.transform);
-		return sparks;
-	}
-
 	// A rabbit stands on its feet (its pivot) and is dragged over the plane through the rabbits.
 	static void Rabbit(string name, Transform parent, Vector3 at, Transform plane)
 	{
@@ -74,13 +66,7 @@ public class FeedRabbitsTests
 		step.animal.animalStayingPosition = Kit.Point("StayingPosition", root, new Vector3(20, 1, 5));
 		step.lightSwitch = Kit.Add<FeedRabbitsLightSwitch>("LightSwitch", root);
 
-		FeedRabbitsAnimalHand hand = Kit.Add<FeedRabbitsAnimalHand>("AnimalHand", root, HandAt);
-		Kit.Point("Anchor", Kit.Add<tk2dSprite>("Sprite", hand.transform, HandAt).transform, HandAt);
-		Kit.Add<AudioSource>("HandInSound", hand.transform);
-		Kit.Add<AudioSource>("HandOverSound", hand.transform);
-		Animation handAnimation = hand.gameObject.AddComponent<Animation>();
-		handAnimation.playAutomatically = false;
-		handAnimation.clip = Kit.Clip("HandIn", 1, 0.5f, "OnHandIn", 1f, "OnHandOver");
+		FeedRabbitsAnimalHand hand = Kit.Hand<FeedRabbitsAnimalHand>("AnimalHand", root, HandAt, Kit.Clip("HandIn", 1, 0.5f, "OnHandIn", 1f, "OnHandOver"));
 
 		// What the hand brings, out of sight until then.
 		Transform handStuff = Kit.Point("HandStuff", root, new Vector3(0, 12, -2));
@@ -122,8 +108,8 @@ public class FeedRabbitsTests
 		feeding.haySlot = haySlot;
 		feeding.waterBottlePoint = Kit.Point("WaterBottlePoint", root, new Vector3(-4.5f, -0.5f, 2));
 		change.handStuffParent = handStuff;
-		change.bottleSparks = Sparks("BottleSparks", root);
-		change.haySparks = Sparks("HaySparks", root);
+		change.bottleSparks = Kit.Sparks(root, "BottleSparks");
+		change.haySparks = Kit.Sparks(root, "HaySparks");
 		clean.package = package;
 		clean.wasteParent = Kit.Point("Waste", clean.transform, Vector3.zero);
 		Stuff<FeedRabbitsWaste>("Waste1", clean.wasteParent, new Vector3(-5, -0.3f, -1), StuffType.Package, true);

@@ -43,8 +43,8 @@ public class HouseTests
 		house.gameObject.AddComponent<UnityInputDetectorBehaviour>();
 		Kit.MainCamera(Vector3.zero, false).transform.parent = Kit.Add<HouseCamera>("HouseCamera", house).transform;
 		// Prefabs lie under an inactive object, out of the scene's searches, as assets are.
-		Transform prefabs = Kit.Point("Prefabs", null, new Vector3(0, -100, 0));
-		prefabs.gameObject.SetActive(false);
+		Transform prefabs = Kit.Prefabs();
+		prefabs.position = new Vector3(0, -100, 0);
 		HouseAnimalShadow shadow = Kit.Add<HouseAnimalShadow>("Shadow", prefabs, prefabs.position);
 		List<HouseAnimal> animals = Enum.GetValues(typeof(AnimalType)).Cast<AnimalType>().Skip(1).Select(a => AnimalPrefab(a, prefabs)).ToList();
 		for (int p = 0; p < 4; p++)
@@ -130,9 +130,7 @@ public class HouseTests
 	{
 		HouseDayNight dayNight = Kit.Add<HouseDayNight>("DayNight", house, new Vector3(0, 10, 50));
 		Transform t = dayNight.transform;
-		Animation sunrise = dayNight.gameObject.AddComponent<Animation>();
-		sunrise.playAutomatically = false;
-		sunrise.clip = Kit.Clip("Sunrise", 4, 4f, "OnSunrise");
+		Kit.Clips(dayNight.gameObject, Kit.Clip("Sunrise", 4, 4f, "OnSunrise"));
 		dayNight.sun = Kit.Point("Sun", t, t.position);
 		dayNight.moon = Kit.Point("Moon", t, t.position);
 		Transform places = Kit.Add<HouseDayNightSunMoonPositions>("SunMoonPositions", t, t.position).transform;
@@ -188,9 +186,7 @@ public class HouseTests
 		Camera camera = Kit.Add<Camera>("PanelCamera", t, c + new Vector3(0, 0, -10));
 		camera.orthographic = true;
 		camera.depth = 5;
-		Animation slide = panel.gameObject.AddComponent<Animation>();
-		slide.playAutomatically = false;
-		slide.clip = Kit.Clip("Slide", 2, 0.5f, "OnPanelOpened", 2f, "OnPanelClosed");
+		Kit.Clips(panel.gameObject, Kit.Clip("Slide", 2, 0.5f, "OnPanelOpened", 2f, "OnPanelClosed"));
 		Kit.Box("BackCollider", t, c + new Vector3(0, 0, -2), new Vector3(14, 10, 0.1f));
 		foreach (string sound in new[] { "SlideIn", "SlideOut", "ShowStar" })
 			Kit.Add<AudioSource>(sound, t, c).clip = new AudioClip(sound, 0.5f);
@@ -202,9 +198,7 @@ public class HouseTests
 		close.AddComponent<UnityInputDetectorBehaviour>();
 		close.AddComponent<HouseWorkListCloseButton>();
 		Kit.Add<tk2dSprite>("Sprite", close.transform, close.transform.position);
-		Transform closeSound = Kit.Add<ButtonSound>("ButtonSound", close.transform, c).transform;
-		Kit.Add<AudioSource>("Click", closeSound);
-		Kit.Add<AudioSource>("Pop", closeSound);
+		Kit.ButtonSounds(close.transform, c);
 		for (int i = 0; i < 3; i++)
 		{
 			Vector3 at = c + new Vector3(3 * i - 3, 3.5f, -5);
@@ -260,7 +254,7 @@ public class HouseTests
 		coin.AddComponent<PiggyCoinScript>();
 		Kit.Add<ParticleSystem>("Sparkles", coin.transform, coin.transform.position);
 		foreach (string sound in new[] { "CoinDropSound", "CoinFlipSound", "CoinShineSound" })
-			Kit.Add<AudioSource>(sound).clip = new AudioClip(sound, 0.5f);
+			Kit.Sound(sound).clip = new AudioClip(sound, 0.5f);
 	}
 
 	// The developers' test panel: the switch on the test camera, the animal button with an icon per animal and
@@ -351,8 +345,6 @@ public class HouseTests
 		Assert.Equal(Periods[period].ToString(), PersistentData.GetData().timePeriod);
 	}
 
-	static void AssertNoExceptions() { Assert.DoesNotContain(Kit.Log, l => l.StartsWith("Exception")); }
-
 	[Fact]
 	public void StartAChore_FirstRunGivesTheMorningChoresAnimals_ADragChangesFloor_ATapLoadsTheMinigameWithItsAnimal()
 	{
@@ -390,7 +382,7 @@ public class HouseTests
 		Assert.Equal(Lists[0][0].ToString(), Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find(animal.animalType.ToString().ToLower()));
 		Assert.Equal(Lists[0][0].ToString(), PersistentData.GetData().lastPlayedMinigame);
-		AssertNoExceptions();
+		Kit.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -430,7 +422,7 @@ public class HouseTests
 		Assert.Equal(HouseLevelName.main, Application.loadedLevelName);
 		Assert.All(Lists[1], m => Assert.NotNull(AnimalAt(m)));
 		Assert.All(Lists[0], m => Assert.Null(AnimalAt(m)));
-		AssertNoExceptions();
+		Kit.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -459,7 +451,7 @@ public class HouseTests
 		Host.Run(2);
 		Assert.Equal(Lists[0][1].ToString(), Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find(HouseAnimalManager.GetManager().GetAnimalTypeForMinigame(Lists[0][1]).ToString().ToLower()));
-		AssertNoExceptions();
+		Kit.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -519,7 +511,7 @@ public class HouseTests
 		Assert.Equal(0, wall.GetFloat("_LightmapBlend"));
 		Assert.False(houseCamera.IsLocked());
 		Assert.Equal(Vector3.one, WorksButton().localScale);
-		AssertNoExceptions();
+		Kit.AssertNoExceptions();
 	}
 
 	[Fact]
@@ -554,6 +546,6 @@ public class HouseTests
 		Assert.Equal("EveningFar", LightmapSettings.lightmaps[0].lightmapFar.name);
 		Host.Run(5);
 		Assert.Equal(20, houseCamera.transform.position.y, 3);
-		AssertNoExceptions();
+		Kit.AssertNoExceptions();
 	}
 }

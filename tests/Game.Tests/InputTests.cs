@@ -11,17 +11,6 @@ public class HomeButtonListener : MonoBehaviour
 [Collection("Host")]
 public class InputTests
 {
-	// An orthographic camera tagged MainCamera at z -10 looking along +z: 76.8 pixels a unit on 1024 x 768.
-	static Camera MakeCamera()
-	{
-		var cameraObject = new GameObject("Camera");
-		cameraObject.tag = "MainCamera";
-		cameraObject.transform.position = new Vector3(0f, 0f, -10f);
-		Camera camera = cameraObject.AddComponent<Camera>();
-		camera.orthographic = true;
-		return camera;
-	}
-
 	static void Tap(Vector2 at, params Vector2[] movesBeforeRelease)
 	{
 		Host.TouchDown(at);
@@ -39,21 +28,15 @@ public class InputTests
 		HomeButtonListener house = null;
 		Transform button = null;
 		Host.Build(() => {
-			camera = MakeCamera();
+			// The main camera at z -10 looking along +z: 76.8 pixels a unit on 1024 x 768.
+			camera = Kit.MainCamera(new Vector3(0, 0, -10));
 			var root = new GameObject("HomeButton");
 			root.AddComponent<HomeButton>().overrideCamera = camera;
 			button = new GameObject("Button").transform;
 			button.parent = root.transform;
 			button.gameObject.AddComponent<BoxCollider>();
 			button.gameObject.AddComponent<UnityInputDetectorBehaviour>();
-			var sound = new GameObject("ButtonSound");
-			sound.transform.parent = root.transform;
-			sound.AddComponent<ButtonSound>();
-			foreach (string clip in new[] { "Click", "Pop" }) {
-				var source = new GameObject(clip);
-				source.transform.parent = sound.transform;
-				source.AddComponent<AudioSource>();
-			}
+			Kit.ButtonSounds(root.transform);
 			house = new GameObject("House").AddComponent<HomeButtonListener>();
 			root.GetComponent<HomeButton>().AddEventListener(house.gameObject);
 		});
@@ -78,7 +61,7 @@ public class InputTests
 		Host.Reset();
 		Rigidbody pillow = null;
 		Host.Build(() => {
-			MakeCamera();
+			Kit.MainCamera(new Vector3(0, 0, -10));
 			var pillowObject = new GameObject("Pillow");
 			pillowObject.AddComponent<BoxCollider>();
 			pillow = pillowObject.AddComponent<Rigidbody>();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -63,6 +64,20 @@ public static class Kit
 		Assert.Equal(minigame.ToString(), PersistentData.GetData().lastCompletedMinigame);
 	}
 
+	// AssertCompleted, and no script threw on the way (the log is the one before the restart).
+	public static void AssertCompletedWithoutExceptions(MinigameType minigame)
+	{
+		List<string> log = Log;
+		AssertCompleted(minigame);
+		AssertNoExceptions(log);
+	}
+
+	// No script threw: the log (Log unless given) holds no exception.
+	public static void AssertNoExceptions(List<string> log = null)
+	{
+		Assert.DoesNotContain(log ?? Log, l => l.StartsWith("Exception"));
+	}
+
 	public static Camera MainCamera(Vector3 position, bool orthographic = true)
 	{
 		Camera camera = Add<Camera>("Main Camera", null, position);
@@ -77,6 +92,12 @@ public static class Kit
 		GameObject step = new GameObject(name);
 		step.AddComponent<GameStepInfo>().camera = camera;
 		return step.AddComponent<T>();
+	}
+
+	// The minigame's one step "Step1", seen by the main camera at (0, 0, -10).
+	public static T FirstStep<T>() where T : Component
+	{
+		return Step<T>("Step1", MainCamera(new Vector3(0, 0, -10)));
 	}
 
 	public static T Add<T>(string name, Transform parent = null, Vector3 position = default(Vector3)) where T : Component
@@ -99,10 +120,10 @@ public static class Kit
 		return box;
 	}
 
-	// The sparks that end a step ("AreaSparks": sound and particles).
-	public static AreaSparks Sparks(Transform parent)
+	// The sparks that end a step ("AreaSparks" unless named: sound and particles).
+	public static AreaSparks Sparks(Transform parent, string name = "AreaSparks")
 	{
-		AreaSparks sparks = Add<AreaSparks>("AreaSparks", parent);
+		AreaSparks sparks = Add<AreaSparks>(name, parent);
 		sparks.gameObject.AddComponent<AudioSource>();
 		sparks.gameObject.AddComponent<ParticleSystem>();
 		return sparks;
@@ -114,6 +135,40 @@ public static class Kit
 		Transform prefabs = new GameObject("Prefabs").transform;
 		prefabs.gameObject.SetActive(false);
 		return prefabs;
+	}
+
+	public static AudioSource Sound(string name, Transform parent = null) { return Add<AudioSource>(name, parent); }
+
+	// The sounds of a button: "ButtonSound" with its "Click" and "Pop".
+	public static ButtonSound ButtonSounds(Transform button, Vector3 position = default(Vector3))
+	{
+		ButtonSound sounds = Add<ButtonSound>("ButtonSound", button, position);
+		Sound("Click", sounds.transform);
+		Sound("Pop", sounds.transform);
+		return sounds;
+	}
+
+	// A texture of size x size texels of one colour.
+	public static Texture2D Filled(int size, Color color)
+	{
+		Texture2D texture = new Texture2D(size, size, TextureFormat.RGBA32, false);
+		for (int y = 0; y < size; y++) for (int x = 0; x < size; x++) texture.SetPixel(x, y, color);
+		return texture;
+	}
+
+	// A size x size quad facing the camera, uv 0..1, with the texture and a MeshCollider: what a painting lies on.
+	public static GameObject Quad(string name, Transform parent, Vector3 position, float size, Texture2D texture)
+	{
+		GameObject quad = Point(name, parent, position).gameObject;
+		Mesh mesh = new Mesh();
+		float h = size / 2;
+		mesh.vertices = new[] { new Vector3(-h, -h, 0), new Vector3(h, -h, 0), new Vector3(h, h, 0), new Vector3(-h, h, 0) };
+		mesh.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
+		mesh.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+		quad.AddComponent<MeshFilter>().sharedMesh = mesh;
+		quad.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = texture };
+		quad.AddComponent<MeshCollider>();
+		return quad;
 	}
 
 	public static AnimationClip Clip(string name, float length, params object[] timeAndFunction)
@@ -130,6 +185,28 @@ public static class Kit
 		AnimationClip clip = Clip(name, length);
 		clip.AddEvent(new AnimationEvent { time = time, functionName = "Dispatch", stringParameter = message });
 		return clip;
+	}
+
+	// An animation that plays when told: the first clip is its default one.
+	public static Animation Clips(GameObject owner, params AnimationClip[] clips)
+	{
+		Animation animation = owner.AddComponent<Animation>();
+		animation.playAutomatically = false;
+		animation.clip = clips[0];   // the default clip
+		foreach (AnimationClip clip in clips.Skip(1)) animation.AddClip(clip, clip.name);
+		return animation;
+	}
+
+	// A hand that brings things in (T, as PandaHand): its clip, "Sprite" with the "Anchor" that holds what it
+	// brings, and the hand-in and hand-over sounds.
+	public static T Hand<T>(string name, Transform parent, Vector3 position, AnimationClip clip) where T : Component
+	{
+		T hand = Add<T>(name, parent, position);
+		Clips(hand.gameObject, clip);
+		Point("Anchor", Add<tk2dSprite>("Sprite", hand.transform, position).transform, position);
+		Sound("HandInSound", hand.transform);
+		Sound("HandOverSound", hand.transform);
+		return hand;
 	}
 
 	public static Vector3 Screen(Vector3 world, Camera camera = null)
@@ -152,6 +229,28 @@ public static class Kit
 	}
 
 	public static void Drag(GameObject body, Vector3 to, Camera camera = null) { Drag(body.transform.position, to, camera); }
+
+	// Presses on from and moves the finger to to in ten frames, still down at the end.
+	public static void Hold(Vector3 from, Vector3 to)
+	{
+		Vector2 a = Screen(from), b = Screen(to);
+		Host.TouchDown(a);
+		Host.Step();
+		for (int i = 1; i <= 10; i++)
+		{
+			Host.TouchMove(Vector2.Lerp(a, b, i / 10f));
+			Host.Step();
+		}
+	}
+
+	// A drag that rests a while at its end before the finger lifts, as feeding the animal or a clip takes.
+	public static void Carry(GameObject body, Vector3 to, float rest = 0.2f)
+	{
+		Hold(body.transform.position, to);
+		Host.Run(rest);
+		Host.TouchUp(Screen(to));
+		Host.Step();
+	}
 
 	// Taps the button of a button scene (CompleteButton, BackButton) through that scene's camera.
 	public static void TapButton<T>() where T : PositionedButton
@@ -211,9 +310,7 @@ public static class Kit
 		camera.depth = 10;
 		GameObject b = Box("Button", button.transform, position, new Vector3(1, 1, 0.1f));
 		b.AddComponent<UnityInputDetectorBehaviour>();
-		Transform sound = Add<ButtonSound>("ButtonSound", button.transform, position).transform;
-		Add<AudioSource>("Click", sound);
-		Add<AudioSource>("Pop", sound);
+		ButtonSounds(button.transform, position);
 		return button;
 	}
 }

@@ -9,7 +9,6 @@ using Xunit;
 [Collection("Host")]
 public class LoadingTests : IDisposable
 {
-	const string Tracker = "http://127.0.0.1:9/game-client/trackminigame";
 	readonly string prefs = Path.Combine(Path.GetTempPath(), "loading-" + Guid.NewGuid().ToString("N"));
 	readonly List<string> log = new List<string>();
 
@@ -30,7 +29,7 @@ public class LoadingTests : IDisposable
 	void Restart()
 	{
 		Host.Reset(prefs);
-		Program.RegisterScenes(Tracker);
+		Program.RegisterScenes(Kit.Tracker);
 	}
 
 	// Records the loading events and the Starts of the scene objects it sits on, in order.
@@ -202,58 +201,28 @@ public class LoadingTests : IDisposable
 		Assert.Equal(HouseLevelName.parents, Application.loadedLevelName);
 	}
 
-	static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size)
-	{
-		GameObject box = new GameObject(name);
-		box.transform.parent = parent;
-		box.transform.position = position;
-		box.AddComponent<BoxCollider>().size = size;
-		return box;
-	}
-
 	static GameObject Draggable(string name, Transform parent, Vector3 position, Vector3 size)
 	{
-		GameObject body = Box(name, parent, position, size);
+		GameObject body = Kit.Box(name, parent, position, size);
 		body.AddComponent<Rigidbody>();
 		body.AddComponent<PhysicDrag3d>();
 		return body;
-	}
-
-	static void Drag(GameObject body, Vector3 to)
-	{
-		Vector3 a = Camera.main.WorldToScreenPoint(body.transform.position), b = Camera.main.WorldToScreenPoint(to);
-		Program.Touch(a.x, a.y, b.x, b.y);
 	}
 
 	// A side view of the bed on the floor: step 1 holds the sheet, step 2 the pillow place with two
 	// slots, two pillows and the bear, all lying on the floor beside the bed.
 	static void MakeBedScene()
 	{
-		GameObject cameraObject = new GameObject("Main Camera");
-		cameraObject.tag = "MainCamera";
-		cameraObject.transform.position = new Vector3(0, 1, -12);
-		Camera camera = cameraObject.AddComponent<Camera>();
-		camera.orthographic = true;
-		Box("Floor", null, new Vector3(0, -1, 0), new Vector3(40, 1, 10));
-		Box("Bed", null, Vector3.zero, new Vector3(4, 1, 2)).AddComponent<MakeBed>();
-		GameObject step1 = new GameObject("Step1");
-		step1.AddComponent<GameStepInfo>().camera = camera;
-		step1.AddComponent<Game1Step1>();
-		Draggable("Sheet", step1.transform, new Vector3(-6, -0.4f, 0), new Vector3(1.5f, 0.2f, 1.5f)).AddComponent<MakeBedSheet>();
-		GameObject step2 = new GameObject("Step2");
-		step2.AddComponent<GameStepInfo>().camera = camera;
-		step2.AddComponent<Game1Step2>();
-		MakeBedPillowPlace place = Box("PillowPlace", step2.transform, new Vector3(1.5f, 0.6f, 0), new Vector3(1, 0.2f, 2)).AddComponent<MakeBedPillowPlace>();
-		foreach (float z in new[] { -0.5f, 0.5f })
-		{
-			Transform slot = new GameObject("Slot").transform;
-			slot.parent = place.transform;
-			slot.position = new Vector3(1.5f, 1, z);
-			place.pillowPoints.Add(slot);
-		}
-		Draggable("PillowA", step2.transform, new Vector3(6, -0.35f, -0.5f), new Vector3(0.8f, 0.3f, 0.8f)).AddComponent<MakeBedPillow>();
-		Draggable("PillowB", step2.transform, new Vector3(8, -0.35f, 0.5f), new Vector3(0.8f, 0.3f, 0.8f)).AddComponent<MakeBedPillow>();
-		Draggable("Bear", step2.transform, new Vector3(-8, -0.2f, 0), new Vector3(0.6f, 0.6f, 0.6f)).AddComponent<MakeBedBear>();
+		Camera camera = Kit.MainCamera(new Vector3(0, 1, -12));
+		Kit.Box("Floor", null, new Vector3(0, -1, 0), new Vector3(40, 1, 10));
+		Kit.Box("Bed", null, Vector3.zero, new Vector3(4, 1, 2)).AddComponent<MakeBed>();
+		Draggable("Sheet", Kit.Step<Game1Step1>("Step1", camera).transform, new Vector3(-6, -0.4f, 0), new Vector3(1.5f, 0.2f, 1.5f)).AddComponent<MakeBedSheet>();
+		Transform step2 = Kit.Step<Game1Step2>("Step2", camera).transform;
+		MakeBedPillowPlace place = Kit.Box("PillowPlace", step2, new Vector3(1.5f, 0.6f, 0), new Vector3(1, 0.2f, 2)).AddComponent<MakeBedPillowPlace>();
+		foreach (float z in new[] { -0.5f, 0.5f }) place.pillowPoints.Add(Kit.Point("Slot", place.transform, new Vector3(1.5f, 1, z)));
+		Draggable("PillowA", step2, new Vector3(6, -0.35f, -0.5f), new Vector3(0.8f, 0.3f, 0.8f)).AddComponent<MakeBedPillow>();
+		Draggable("PillowB", step2, new Vector3(8, -0.35f, 0.5f), new Vector3(0.8f, 0.3f, 0.8f)).AddComponent<MakeBedPillow>();
+		Draggable("Bear", step2, new Vector3(-8, -0.2f, 0), new Vector3(0.6f, 0.6f, 0.6f)).AddComponent<MakeBedBear>();
 	}
 
 	[Fact]
@@ -273,22 +242,22 @@ public class LoadingTests : IDisposable
 		Assert.NotNull(UnityObjectHelper.FindObjectByType<HouseGameStepListener>());
 		Assert.False(Loader.IsLoading());
 
-		Drag(GameObject.Find("Sheet"), new Vector3(0, 2.5f, 0));
+		Kit.Drag(GameObject.Find("Sheet"), new Vector3(0, 2.5f, 0));
 		Host.Run(0.5f);
 		Assert.DoesNotContain(log, l => l.Contains("Step 0 complete"));
 		Host.Run(1.5f);
 		Assert.Contains(log, l => l.Contains("Step 0 complete"));
 
 		GameObject pillowA = GameObject.Find("PillowA"), pillowB = GameObject.Find("PillowB");
-		Drag(pillowA, new Vector3(1.5f, 2.5f, -0.5f));
+		Kit.Drag(pillowA, new Vector3(1.5f, 2.5f, -0.5f));
 		Host.Run(1);
-		Drag(pillowB, new Vector3(1.5f, 2.5f, 0.5f));
+		Kit.Drag(pillowB, new Vector3(1.5f, 2.5f, 0.5f));
 		Host.Run(1);
 		MakeBedPillowPlace place = UnityObjectHelper.FindObjectByType<MakeBedPillowPlace>();
 		Assert.Equal(place.pillowPoints[0], pillowA.transform.parent);
 		Assert.Equal(place.pillowPoints[1], pillowB.transform.parent);
 		Assert.DoesNotContain(log, l => l.Contains("Step 1 complete"));
-		Drag(GameObject.Find("Bear"), new Vector3(-1.5f, 2.5f, 0));
+		Kit.Drag(GameObject.Find("Bear"), new Vector3(-1.5f, 2.5f, 0));
 		Host.Run(2.5f);
 		Assert.Contains(log, l => l.Contains("Step 1 complete"));
 

@@ -7,36 +7,8 @@ using Xunit;
 [Collection("Host")]
 public class Minigames11To14Tests
 {
-	static Texture2D Filled(int size, Color color)
-	{
-		Texture2D texture = new Texture2D(size, size, TextureFormat.RGBA32, false);
-		for (int y = 0; y < size; y++) for (int x = 0; x < size; x++) texture.SetPixel(x, y, color);
-		return texture;
-	}
-
-	// A size x size quad facing the camera, uv 0..1, with the texture and a MeshCollider: what a painting lies on.
-	static GameObject Quad(string name, Transform parent, Vector3 at, float size, Texture2D texture)
-	{
-		GameObject quad = Kit.Point(name, parent, at).gameObject;
-		Mesh mesh = new Mesh();
-		float h = size / 2;
-		mesh.vertices = new[] { new Vector3(-h, -h, 0), new Vector3(h, -h, 0), new Vector3(h, h, 0), new Vector3(-h, h, 0) };
-		mesh.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
-		mesh.triangles = new[] { 0, 2, 1, 0, 3, 2 };
-		quad.AddComponent<MeshFilter>().sharedMesh = mesh;
-		quad.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = texture };
-		quad.AddComponent<MeshCollider>();
-		return quad;
-	}
-
 	// The default clip of the object, played only when asked, with an event at its end.
-	static Animation Fade(GameObject target, string function)
-	{
-		Animation animation = target.AddComponent<Animation>();
-		animation.playAutomatically = false;
-		animation.clip = Kit.Clip("fade", 0.5f, 0.5f, function);
-		return animation;
-	}
+	static Animation Fade(GameObject target, string function) { return Kit.Clips(target, Kit.Clip("fade", 0.5f, 0.5f, function)); }
 
 	// Touch on from, the finger moved to to over the frames (a slow drag that a heavy body can follow), lifted.
 	static void Stroke(Vector3 from, Vector3 to, int frames = 30)
@@ -57,12 +29,11 @@ public class Minigames11To14Tests
 
 	static void MoppingScene()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Game11Step1 step = Kit.Step<Game11Step1>("Step1", camera);
+		Game11Step1 step = Kit.FirstStep<Game11Step1>();
 		GameObject stain = Kit.Point("Stain", step.transform, MoppingStainAt).gameObject;
 		Fade(stain, "DestroyStain");
 		stain.AddComponent<MoppingStainScript>();
-		Quad("StainImage", stain.transform, MoppingStainAt, 2, Filled(16, Color.gray)).AddComponent<Painting3D>().stamp = Filled(8, Color.white);
+		Kit.Quad("StainImage", stain.transform, MoppingStainAt, 2, Kit.Filled(16, Color.gray)).AddComponent<Painting3D>().stamp = Kit.Filled(8, Color.white);
 		Kit.Sparks(step.transform);
 		Kit.Add<MoppingAnimalPoint>("MoppingAnimalPoint", step.transform, new Vector3(-4, -2, 5));
 		Kit.Box("TouchPoint", null, Vector3.zero, Vector3.one).AddComponent<UnityInputDetectorBehaviour>();
@@ -70,12 +41,10 @@ public class Minigames11To14Tests
 		mop.mopPoint = Kit.Point("MopPoint", mop.transform, Vector3.zero);
 		Animation mopAnimation = Kit.Add<Animation>("MopModel", mop.transform);
 		foreach (string clip in new[] { "raccoon_idle", "raccoon_right" }) mopAnimation.AddClip(Kit.Clip(clip, 1), clip);
-		Kit.Add<AudioSource>("MoppingSound");
+		Kit.Sound("MoppingSound");
 		Kit.Add<MeshRenderer>("Shadow", Kit.Point("RacoonShadow", null, new Vector3(-4, -3, 6))).enabled = false;
 		// The dirt prefab (an asset: kept under an inactive holder).
-		Transform prefabs = Kit.Point("Prefabs", null, Vector3.zero);
-		prefabs.gameObject.SetActive(false);
-		GameObject dirt = Kit.Box("Dirt", prefabs, DirtAt, new Vector3(0.3f, 0.3f, 0.3f));
+		GameObject dirt = Kit.Box("Dirt", Kit.Prefabs(), DirtAt, new Vector3(0.3f, 0.3f, 0.3f));
 		dirt.AddComponent<Rigidbody>().useGravity = false;
 		Fade(dirt, "DestroyDirt");
 		dirt.AddComponent<DirtScript>();
@@ -111,18 +80,12 @@ public class Minigames11To14Tests
 	// The hand that brings things in: it stops at OnHandIn until what it holds is taken.
 	static PandaHand Hand(Transform parent)
 	{
-		PandaHand hand = Kit.Add<PandaHand>("PandaHand", parent, new Vector3(3, 3, -1));
-		Kit.Point("Anchor", Kit.Add<tk2dSprite>("Sprite", hand.transform, hand.transform.position).transform, hand.transform.position);
-		Kit.Add<AudioSource>("HandInSound", hand.transform);
-		Kit.Add<AudioSource>("HandOverSound", hand.transform);
-		Fade(hand.gameObject, "OnHandOver").clip.AddEvent(new AnimationEvent { time = 0.2f, functionName = "OnHandIn" });
-		return hand;
+		return Kit.Hand<PandaHand>("PandaHand", parent, new Vector3(3, 3, -1), Kit.Clip("fade", 0.5f, 0.5f, "OnHandOver", 0.2f, "OnHandIn"));
 	}
 
 	static void WaterTheFlowerScene()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Game12Step1 step = Kit.Step<Game12Step1>("Step1", camera);
+		Game12Step1 step = Kit.FirstStep<Game12Step1>();
 		step.areaSparks = Kit.Sparks(step.transform);
 		Hand(step.transform);
 
@@ -138,7 +101,7 @@ public class Minigames11To14Tests
 		WaterTheFlowerGrassCutter cutter = Kit.Add<WaterTheFlowerGrassCutter>("GrassCutter");
 		cutter.fadeOutPercentage = 0.9f;
 		cutter.fingerPariticle = Kit.Add<ParticleSystem>("FingerParticle", cutter.transform);
-		Quad("Grass", cutter.transform, GrassAt, 2, Filled(16, Color.green)).AddComponent<Painting3D>().stamp = Filled(8, Color.white);
+		Kit.Quad("Grass", cutter.transform, GrassAt, 2, Kit.Filled(16, Color.green)).AddComponent<Painting3D>().stamp = Kit.Filled(8, Color.white);
 
 		GameObject mower = Kit.Box("Mower", null, new Vector3(-8, -2, -1), Vector3.one);
 		WaterTheFlowerMowingMachine machine = mower.AddComponent<WaterTheFlowerMowingMachine>();
@@ -148,7 +111,7 @@ public class Minigames11To14Tests
 		machine.MoveOutPoint = Kit.Point("MoveOutPoint", null, new Vector3(8, -2, -1));
 		machine.MowingPoint = Kit.Point("MowingPoint", mower.transform, mower.transform.position);
 		Kit.Add<ParticleSystem>("GrassParticle", mower.transform);
-		Kit.Add<AudioSource>("MowingSound", mower.transform);
+		Kit.Sound("MowingSound", mower.transform);
 
 		GameObject jug = Kit.Box("Jug", null, new Vector3(10, 10, -2), new Vector3(0.5f, 0.5f, 0.5f));
 		WaterTheFlowerJug water = jug.AddComponent<WaterTheFlowerJug>();
@@ -158,8 +121,8 @@ public class Minigames11To14Tests
 		water.MoveOutPoint = Kit.Point("JugOutPoint", null, new Vector3(10, 10, -2));
 		water.waterParticle = Kit.Add<ParticleSystem>("Water", jug.transform);
 		water.fingerParticle = Kit.Add<ParticleSystem>("Finger", jug.transform);
-		water.waterSound = Kit.Add<AudioSource>("WaterSound", jug.transform);
-		water.starMagicSound = Kit.Add<AudioSource>("StarSound", jug.transform);
+		water.waterSound = Kit.Sound("WaterSound", jug.transform);
+		water.starMagicSound = Kit.Sound("StarSound", jug.transform);
 	}
 
 	[Fact]
@@ -192,12 +155,9 @@ public class Minigames11To14Tests
 	// the mower with the animal riding behind it (out of the way of touches), the bee far off.
 	static void LawnMazeScene()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Game12Step1Old step = Kit.Step<Game12Step1Old>("Step1", camera);
+		Game12Step1Old step = Kit.FirstStep<Game12Step1Old>();
 		step.areaSparks = Kit.Sparks(step.transform);
-		Transform prefabs = Kit.Point("Prefabs", null, Vector3.zero);
-		prefabs.gameObject.SetActive(false);
-		GameObject cell = Kit.Box("Cell", prefabs, Vector3.zero, new Vector3(1, 1, 0.1f));
+		GameObject cell = Kit.Box("Cell", Kit.Prefabs(), Vector3.zero, new Vector3(1, 1, 0.1f));
 		cell.AddComponent<LawnMazeCell>();
 		cell.AddComponent<UnityInputDetectorBehaviour>();
 		Kit.Add<MeshRenderer>("Bush", cell.transform);
@@ -207,7 +167,7 @@ public class Minigames11To14Tests
 		maze.mazeSize = new Vector2(5, 5);
 		maze.startPosition = Kit.Point("MazeStart", maze.transform, new Vector3(-2.5f, 2.5f, 0));
 		maze.completePercentage = 1;
-		Quad("Lawn", maze.transform, new Vector3(0, 0, 5), 5, Filled(20, Color.green)).AddComponent<Painting3D>().gameObject.AddComponent<LawnTexturePainter>();
+		Kit.Quad("Lawn", maze.transform, new Vector3(0, 0, 5), 5, Kit.Filled(20, Color.green)).AddComponent<Painting3D>().gameObject.AddComponent<LawnTexturePainter>();
 
 		GameObject mower = Kit.Box("Mower", step.transform, new Vector3(-6, 0, 0), new Vector3(0.5f, 0.5f, 0.1f));
 		mower.AddComponent<Rigidbody>().useGravity = false;
@@ -273,13 +233,12 @@ public class Minigames11To14Tests
 
 	static void CleanWindowScene()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Game13Step1 step = Kit.Step<Game13Step1>("Step1", camera);
+		Game13Step1 step = Kit.FirstStep<Game13Step1>();
 		Kit.Sparks(step.transform);
 		GameObject stain = Kit.Box("Stain", step.transform, WindowStainAt, new Vector3(2, 2, 0.1f));
 		Fade(stain, "DestroyStain");
 		stain.AddComponent<CleanWindowStainScript>();
-		Quad("StainImage", stain.transform, WindowStainAt + new Vector3(0, 0, 0.5f), 2, Filled(16, Color.gray)).AddComponent<Painting3D>().stamp = Filled(8, Color.white);
+		Kit.Quad("StainImage", stain.transform, WindowStainAt + new Vector3(0, 0, 0.5f), 2, Kit.Filled(16, Color.gray)).AddComponent<Painting3D>().stamp = Kit.Filled(8, Color.white);
 		Kit.Add<CleanWindowAnimalPoint>("CleanWindowAnimalPoint", step.transform, new Vector3(-4, -2, 5));
 
 		GameObject cloth = Kit.Box("Cloth", null, new Vector3(8, 8, -1), new Vector3(0.6f, 0.6f, 0.1f));
@@ -305,7 +264,7 @@ public class Minigames11To14Tests
 		Kit.Box("Bucket", null, BucketAt, new Vector3(1.5f, 1.5f, 0.5f)).AddComponent<CleanWindowBucketScript>();
 		Kit.Box("WaterDip", null, BucketAt + new Vector3(0, 0, 1), new Vector3(1, 1, 0.5f)).AddComponent<CleanWindowWaterDip>();
 		Kit.Point("JumpHeight", Kit.Add<CleanWindowBGAnimalScript>("BGAnimal", null, new Vector3(4, 2, 6)).transform, new Vector3(4, 3, 6));
-		foreach (string sound in new[] { "WipingSound", "DippingSound", "ClimbLadderSound", "PlaceBucketSound" }) Kit.Add<AudioSource>(sound);
+		foreach (string sound in new[] { "WipingSound", "DippingSound", "ClimbLadderSound", "PlaceBucketSound" }) Kit.Sound(sound);
 		Kit.Point("BucketModel", null, BucketAt);
 		Kit.Point("EndingClothPos", null, BucketAt + new Vector3(0, 1.5f, -1));
 		Kit.Point("DippingCollider", null, BucketAt);
@@ -375,19 +334,17 @@ public class Minigames11To14Tests
 
 	static void FixToysScene()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Game14Step1 step = Kit.Step<Game14Step1>("Step1", camera);
+		Game14Step1 step = Kit.FirstStep<Game14Step1>();
 		Kit.Sparks(step.transform);
 		string[] points = { "FirstPoint", "SecondPoint", "ThirdPoint" };
 		for (int i = 0; i < 3; i++) Kit.Point(points[i], step.transform, new Vector3(4 * i - 4, 1, 0));
 		Kit.Point("PointBringPartsForward", step.transform, new Vector3(0, 0, -0.5f));
 		Kit.Point("AttachPoint", step.transform, Vector3.zero);
 		Kit.Box("FrontCollider", null, new Vector3(0, 0, -5), new Vector3(14, 10, 0.1f));
-		foreach (string sound in new[] { "TearPartsSound", "ConnectPartsSound", "WrongPartSound", "PartPickUpSound" }) Kit.Add<AudioSource>(sound);
+		foreach (string sound in new[] { "TearPartsSound", "ConnectPartsSound", "WrongPartSound", "PartPickUpSound" }) Kit.Sound(sound);
 		Kit.Box("Floor", null, new Vector3(0, -4, 0), new Vector3(14, 1, 10));
 		// The toy prefabs (assets: kept under an inactive holder).
-		Transform prefabs = Kit.Point("Prefabs", null, Vector3.zero);
-		prefabs.gameObject.SetActive(false);
+		Transform prefabs = Kit.Prefabs();
 		foreach (FixToysParts.Toys type in new[] { FixToysParts.Toys.Barbie, FixToysParts.Toys.Panda, FixToysParts.Toys.Robot })
 			step.toysPrefabs.Add(Toy(type, prefabs));
 	}

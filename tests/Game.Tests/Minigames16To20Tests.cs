@@ -12,23 +12,12 @@ public class Minigames16To20Tests
 		Kit.NewWorld();
 	}
 
-	static AreaSparks Sparks(Transform parent)
-	{
-		AreaSparks sparks = Kit.Add<AreaSparks>("AreaSparks", parent);
-		sparks.gameObject.AddComponent<AudioSource>();
-		sparks.gameObject.AddComponent<ParticleSystem>();
-		return sparks;
-	}
-
-	static AudioSource Sound(string name, Transform parent = null) { return Kit.Add<AudioSource>(name, parent); }
-
 	// ---- 16: the dishwasher holds a plate and a cup; each has its place on a shelf that slides in.
 	static void Dishwasher()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Game16Step1 game = Kit.Step<Game16Step1>("Step1", camera);
+		Game16Step1 game = Kit.FirstStep<Game16Step1>();
 		Transform step = game.transform;
-		game.areaSparks = Sparks(step);
+		game.areaSparks = Kit.Sparks(step);
 		game.cameraTraslatePosition = Kit.Point("CameraPoint", step, new Vector3(0, 1, -10));
 
 		GameObject machineObject = Kit.Box("Dishwasher", null, new Vector3(0, -2, 1), new Vector3(4, 2, 1));
@@ -37,9 +26,9 @@ public class Minigames16To20Tests
 		door.AddClip(Kit.Clip("open", 1), "open");
 		door.AddClip(Kit.Clip("close", 1), "close");
 		UnloadWashingMachine machine = machineObject.AddComponent<UnloadWashingMachine>();
-		machine.beepSound = Sound("Beep", machine.transform);
-		machine.pullSound = Sound("Pull", machine.transform);
-		machine.closeDoorSound = Sound("Close", machine.transform);
+		machine.beepSound = Kit.Sound("Beep", machine.transform);
+		machine.pullSound = Kit.Sound("Pull", machine.transform);
+		machine.closeDoorSound = Kit.Sound("Close", machine.transform);
 		machine.untensilParentTransform = Kit.Point("Rack", machine.transform, new Vector3(0, -2, 0));
 		machine.untensils = Kit.Point("Utensils", null, new Vector3(0, -2, 0));
 
@@ -65,8 +54,8 @@ public class Minigames16To20Tests
 			UnloadUtensilDrag drag = utensil.AddComponent<UnloadUtensilDrag>();
 			drag.targetTransform = drag.targetCollider = place;
 			drag.dragPlaneCentre = plane;
-			drag.pickupSound = Sound("Pickup", utensil.transform);
-			drag.placeSound = Sound("Place", utensil.transform);
+			drag.pickupSound = Kit.Sound("Pickup", utensil.transform);
+			drag.placeSound = Kit.Sound("Place", utensil.transform);
 		}
 		GameObject.Find("Plate").AddComponent<UnloadPlate>();
 	}
@@ -94,12 +83,11 @@ public class Minigames16To20Tests
 	// ---- 17: a book for the shelf and a teddy for the toy box lie on the floor; the animal watches.
 	static void Room()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Transform step = Kit.Step<Game17Step1>("Step1", camera).transform;
-		Sparks(step);
+		Transform step = Kit.FirstStep<Game17Step1>().transform;
+		Kit.Sparks(step);
 		Kit.Add<CleanupAnimalPoint>("CleanupAnimalPoint", step, new Vector3(0, -3, 4));
-		Sound("PickUpItemSound");
-		Sound("PlaceItemSound");
+		Kit.Sound("PickUpItemSound");
+		Kit.Sound("PlaceItemSound");
 		Item("Book", CleanupItemType.Shelf, new Vector3(-2, -2, 0), new Vector3(-4, 2, 2));
 		Item("Teddy", CleanupItemType.Toybox, new Vector3(2, -2, 0), new Vector3(4, 2, 2));
 	}
@@ -142,14 +130,13 @@ public class Minigames16To20Tests
 	// ---- 18: a bottle and a newspaper on the floor, the glass and paper bins roll in behind them.
 	static void Recycling()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Transform step = Kit.Step<Game18Step1>("Step1", camera).transform;
-		Sparks(step);
+		Transform step = Kit.FirstStep<Game18Step1>().transform;
+		Kit.Sparks(step);
 		Kit.Add<RecycleTrashManager>("RecycleTrashManager", step);
 		foreach (string sound in new[] { "RollInSound", "PlacedFoodSound", "PlacedGlassSound", "PlacedPaperSound", "PlacedPlasticSound", "PickupSound" })
-			Sound(sound);
+			Kit.Sound(sound);
 		foreach (string sound in new[] { "OpenBinSound", "CloseBinSound" })
-			Sound(sound).clip = new AudioClip(sound, 1);
+			Kit.Sound(sound).clip = new AudioClip(sound, 1);
 		Kit.Box("Floor", null, new Vector3(0, -4, 0), new Vector3(20, 1, 4));
 
 		Animation roll = Kit.Add<Animation>("Bins", null);
@@ -200,17 +187,15 @@ public class Minigames16To20Tests
 		camera.name = "Step1Camera";
 		camera.orthographicSize = 3;
 		Game19Step1 game = Kit.Step<Game19Step1>("Step1", camera);
-		Sparks(game.transform);
+		Kit.Sparks(game.transform);
 		Kit.Add<BathAnimalPoint>("BathAnimalPoint", game.transform, new Vector3(0, -2, 3));
 		foreach (string sound in new[] { "ShowerSound", "SlideInSound", "SlideOutSound", "SoapingSound" })
-			Sound(sound);
+			Kit.Sound(sound);
 		Kit.Add<ParticleSystem>("Flying", Kit.Point("Bubbles", null, Vector3.zero));
 		Kit.Point("ShowerPosition", null, new Vector3(1, 1.5f, 2));
 
 		// The raccoon's bubble layout, a prefab kept under an inactive holder.
-		Transform prefabs = Kit.Point("Prefabs", null, Vector3.zero);
-		prefabs.gameObject.SetActive(false);
-		BathCommonBubbleScript layout = Kit.Add<BathCommonBubbleScript>("RaccoonBubbles", prefabs);
+		BathCommonBubbleScript layout = Kit.Add<BathCommonBubbleScript>("RaccoonBubbles", Kit.Prefabs());
 		layout.animalType = AnimalType.Raccoon;
 		foreach (float x in new[] { -0.6f, -0.2f, 0.2f, 0.6f })
 		{
@@ -240,18 +225,6 @@ public class Minigames16To20Tests
 		water.AddComponent<BathShowerWaterScript>();
 	}
 
-	// Presses and moves the finger in ten steps, still down at the end.
-	static void Hold(Vector3 from, Vector3 to)
-	{
-		Host.TouchDown(Kit.Screen(from));
-		Host.Step();
-		for (int i = 1; i <= 10; i++)
-		{
-			Host.TouchMove(Kit.Screen(Vector3.Lerp(from, to, i / 10f)));
-			Host.Step();
-		}
-	}
-
 	[Fact]
 	public void Minigame19Bath_SoapTheAnimalShowerItCleanAndPressComplete()
 	{
@@ -265,12 +238,12 @@ public class Minigames16To20Tests
 		Host.Run(2);   // the shower slides in
 
 		Vector3 showerAt = new Vector3(1, 1.5f, 2);
-		Hold(showerAt, new Vector3(1, 2.5f, 2));   // beside the animal: it sits on, nothing is rinsed
+		Kit.Hold(showerAt, new Vector3(1, 2.5f, 2));   // beside the animal: it sits on, nothing is rinsed
 		Assert.True(animal.IsPlayingAnimation("sitdown_idle"));
 		Assert.Equal(4, game.notClearedBubbles.Count);
 		Host.TouchUp(Kit.Screen(new Vector3(1, 2.5f, 2)));
 		Host.Run(1);
-		Hold(showerAt, new Vector3(-0.8f, 1.5f, 2));
+		Kit.Hold(showerAt, new Vector3(-0.8f, 1.5f, 2));
 		Assert.True(animal.IsPlayingAnimation("sitdown_happy"));
 		Assert.Empty(game.notClearedBubbles);
 		Host.TouchUp(Kit.Screen(new Vector3(-0.8f, 1.5f, 2)));
@@ -290,17 +263,16 @@ public class Minigames16To20Tests
 
 	static void Clock()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Transform step = Kit.Step<Game20Step1>("Step1", camera).transform;
+		Transform step = Kit.FirstStep<Game20Step1>().transform;
 		Kit.Add<SetClockAnimalPoint>("SetClockAnimalPoint", null, new Vector3(-4, -2, 3)).type = AnimalType.Raccoon;
 		BoxCollider cover = Kit.Box("CoverStop", null, new Vector3(-4, 0, 1), Vector3.one).GetComponent<BoxCollider>();
 		cover.enabled = false;
 		cover.gameObject.AddComponent<SetClockAnimalCoverStop>().type = AnimalType.Raccoon;
-		Sound("MoveHourPointerSound");
+		Kit.Sound("MoveHourPointerSound");
 		Kit.Box("FrontCollider", null, ClockAt - new Vector3(0, 0, 2), new Vector3(5, 5, 0.1f));
 
 		Transform clock = Kit.Point("AlarmClock", null, ClockAt);
-		Sparks(clock);
+		Kit.Sparks(clock);
 		Kit.Box("Face", clock, ClockAt, new Vector3(5, 5, 1)).AddComponent<SetClockAlarmClockCollider>();
 		GameObject pointer = Kit.Box("HourPointer", step, ClockAt, new Vector3(0.2f, 0.2f, 0.2f));
 		pointer.AddComponent<UnityInputDetectorBehaviour>();
@@ -320,8 +292,7 @@ public class Minigames16To20Tests
 			cloud.type = type;
 			cloud.gameObject.AddComponent<tk2dSprite>();
 		}
-		Transform prefabs = Kit.Point("Prefabs", null, Vector3.zero);
-		prefabs.gameObject.SetActive(false);
+		Transform prefabs = Kit.Prefabs();
 		for (int hour = 6; hour <= 8; hour++)
 		{
 			SetClockNumbersBehaviour number = Kit.Add<SetClockNumbersBehaviour>("Number" + hour, prefabs);

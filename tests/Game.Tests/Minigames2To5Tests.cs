@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -9,38 +7,6 @@ using Xunit;
 public class Minigames2To5Tests
 {
 	public Minigames2To5Tests() { Kit.NewWorld(); }
-
-	// OnStepsCompleted reached: main loaded, the completion saved; no script threw on the way.
-	static void Completed(MinigameType minigame)
-	{
-		List<string> log = Kit.Log;
-		Kit.AssertCompleted(minigame);
-		Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
-	}
-
-	// Prefabs (inspector fields) are kept under an inactive root: not in play, copied active.
-	static Transform Prefabs()
-	{
-		Transform prefabs = new GameObject("Prefabs").transform;
-		prefabs.gameObject.SetActive(false);
-		return prefabs;
-	}
-
-	static AreaSparks Sparks(string name, Transform parent)
-	{
-		AreaSparks sparks = Kit.Add<AreaSparks>(name, parent, parent.position);
-		Kit.Add<AudioSource>("Sound", sparks.transform);
-		Kit.Add<ParticleSystem>("Particles", sparks.transform);
-		return sparks;
-	}
-
-	static Animation Clip(GameObject owner, AnimationClip clip)
-	{
-		Animation animation = owner.AddComponent<Animation>();
-		animation.playAutomatically = false;
-		animation.clip = clip;
-		return animation;
-	}
 
 	// The finger goes down at from, then rubs to and fro around to for the given time, then lifts.
 	static void Rub(Vector3 from, Vector3 to, float width, float seconds)
@@ -60,17 +26,12 @@ public class Minigames2To5Tests
 	// the left with the brush, the glass falling onto the sink on the right when it is dropped in.
 	static void BrushTeethScene()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Game2Step1 step = Kit.Step<Game2Step1>("Step1", camera);
+		Game2Step1 step = Kit.FirstStep<Game2Step1>();
 		Transform s = step.transform;
-		Clip(step.gameObject, Kit.Clip("StepIn", 1, 1f, "OnStepAnimatedIn"));
+		Kit.Clips(step.gameObject, Kit.Clip("StepIn", 1, 1f, "OnStepAnimatedIn"));
 		Kit.Add<TeethAnimalPoint>("TeethAnimalPoint", s, new Vector3(0, 0, 5));
 
-		PandaHand hand = Kit.Add<PandaHand>("PandaHand", s, new Vector3(-5, -2, 0));
-		Clip(hand.gameObject, Kit.Clip("HandIn", 2, 1f, "OnHandIn", 2f, "OnHandOver"));
-		Kit.Point("Anchor", Kit.Add<MeshRenderer>("Sprite", hand.transform, hand.transform.position).transform, hand.transform.position);
-		Kit.Add<AudioSource>("HandInSound", hand.transform);
-		Kit.Add<AudioSource>("HandOverSound", hand.transform);
+		Kit.Hand<PandaHand>("PandaHand", s, new Vector3(-5, -2, 0), Kit.Clip("HandIn", 2, 1f, "OnHandIn", 2f, "OnHandOver"));
 
 		GameObject brush = Kit.Box("TeethToothBrush", s, new Vector3(-8, -2, 0), new Vector3(0.3f, 1, 0.3f));
 		brush.AddComponent<Rigidbody>().isKinematic = true;
@@ -83,16 +44,16 @@ public class Minigames2To5Tests
 		glass.AddComponent<Rigidbody>().useGravity = false;
 		glass.AddComponent<PhysicDrag>().enabled = false;
 		glass.AddComponent<TeethGlass>().glassWaterRenderer = Kit.Add<MeshRenderer>("Water", glass.transform, glass.transform.position);
-		Clip(glass, Kit.Clip("GlassEmpty", 0.5f));
+		Kit.Clips(glass, Kit.Clip("GlassEmpty", 0.5f));
 		GameObject touchPoint = Kit.Box("GlassTouchPoint", glass.transform, glass.transform.position, new Vector3(0.6f, 0.8f, 0.6f));
 		touchPoint.AddComponent<UnityInputDetectorBehaviour>();
 		touchPoint.AddComponent<ColliderEventListener>();
 		Kit.Box("Sink", s, new Vector3(0, -3.5f, 0), new Vector3(20, 1, 1));
-		Sparks("FinalSparks", s);
+		Kit.Sparks(s, "FinalSparks");
 
 		// The mouth parts for the raccoon: the brushing area (trigger, deep enough to reach the brush and
 		// the glass in front of the animal) with three bubbles, and the mouth water.
-		Transform prefabs = Prefabs();
+		Transform prefabs = Kit.Prefabs();
 		TeethBrushingArea area = Kit.Add<TeethBrushingArea>("BrushingArea", prefabs);
 		area.animalType = AnimalType.Raccoon;
 		BoxCollider areaCollider = area.gameObject.AddComponent<BoxCollider>();
@@ -107,13 +68,13 @@ public class Minigames2To5Tests
 			Kit.Add<tk2dSprite>("Sprite", bubble.transform, bubble.transform.position);
 		}
 		Kit.Add<ParticleSystem>("FallingBubbles", area.transform);
-		Kit.Add<AudioSource>("BrushingSound", area.transform);
-		Sparks("Sparks", area.transform);
+		Kit.Sound("BrushingSound", area.transform);
+		Kit.Sparks(area.transform, "Sparks");
 		step.brushingAreaPrefabs.Add(area);
 		TeethMouthWater water = Kit.Add<TeethMouthWater>("MouthWater", prefabs);
 		water.animalType = AnimalType.Raccoon;
 		Kit.Add<ParticleSystem>("Particles", water.transform);
-		Kit.Add<AudioSource>("WaterSound", water.transform);
+		Kit.Sound("WaterSound", water.transform);
 		step.mouthWaterPrefabs.Add(water);
 	}
 
@@ -141,18 +102,17 @@ public class Minigames2To5Tests
 		Assert.True(glass.IsFull());
 		Kit.Drag(glass.gameObject, new Vector3(0, 0, 0));
 		Assert.False(glass.IsFull());
-		Completed(MinigameType.Minigame2BrushTeeth);
+		Kit.AssertCompletedWithoutExceptions(MinigameType.Minigame2BrushTeeth);
 	}
 
 	// The bedroom: the animal in the middle, the closet at the right edge with a shirt and a pair of
 	// shoes in each set (the raccoon's, the elephant's); it slides in and moves the animal left.
 	static void DressupScene()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Game4Step1 step = Kit.Step<Game4Step1>("Step1", camera);
-		step.areaSparks = Sparks("Sparks", step.transform);
-		Kit.Add<AudioSource>("PickupSound");
-		Kit.Add<AudioSource>("PutOnClothSound");
+		Game4Step1 step = Kit.FirstStep<Game4Step1>();
+		step.areaSparks = Kit.Sparks(step.transform, "Sparks");
+		Kit.Sound("PickupSound");
+		Kit.Sound("PutOnClothSound");
 
 		DressupAnimal animal = Kit.Add<DressupAnimal>("DressupAnimal", null, new Vector3(0, -2, 2));
 		animal.originalPosition = Kit.Point("OriginalPosition", null, new Vector3(0, -2, 2));
@@ -216,7 +176,7 @@ public class Minigames2To5Tests
 		Kit.Drag(GameObject.Find(set + "/Shoes"), animal.tranferPosition.position + new Vector3(0, 2, 0));
 		Host.Run(1);
 		Kit.TapButton<CompleteButton>();
-		Completed(MinigameType.Minigame4Dressup);
+		Kit.AssertCompletedWithoutExceptions(MinigameType.Minigame4Dressup);
 	}
 
 	// Seen through one orthographic camera, nearest first: the animal room (the animal at the lower
@@ -226,18 +186,18 @@ public class Minigames2To5Tests
 		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
 		Game5Step1 step = Kit.Step<Game5Step1>("Step1", camera);
 		Transform s = step.transform;
-		Transform prefabs = Prefabs();
+		Transform prefabs = Kit.Prefabs();
 		step.thinkingCloudPrefab = Kit.Add<FindKeyThinkingCloud>("ThinkingCloud", prefabs);
 		Kit.Add<tk2dSprite>("Cloud", Kit.Point("Sprites", step.thinkingCloudPrefab.transform, Vector3.zero));
 
 		FindKeyRoomAnimal roomAnimal = Kit.Add<FindKeyRoomAnimal>("RoomAnimal", s);
 		roomAnimal.roomAnimalCamera = camera;
-		Clip(roomAnimal.gameObject, Kit.Clip("ShowAnimal", 0.5f, 0.5f, "OnAnimalShown"));
+		Kit.Clips(roomAnimal.gameObject, Kit.Clip("ShowAnimal", 0.5f, 0.5f, "OnAnimalShown"));
 		Kit.Point("RoomKeyPoint", roomAnimal.transform, new Vector3(0, 0, 1));
 		Kit.Add<HouseAnimalPoint>("HouseAnimalPoint", roomAnimal.transform, new Vector3(-4, -2, 2));
 
 		FindKeyRoomCover cover = Kit.Add<FindKeyRoomCover>("Cover", s, new Vector3(0, 0, 5));
-		Clip(cover.gameObject, Kit.Clip("Cover", 1, 0.5f, "OnCoverShown", 1f, "OnCoverHidden"));
+		Kit.Clips(cover.gameObject, Kit.Clip("Cover", 1, 0.5f, "OnCoverShown", 1f, "OnCoverHidden"));
 		Kit.Point("CoverSprite", cover.transform, cover.transform.position);
 		Kit.Box("CoverArea", cover.transform, cover.transform.position, new Vector3(14, 10, 0.1f)).AddComponent<UnityInputDetectorBehaviour>();
 		GameObject circle = Kit.Box("LightCircle", cover.transform, new Vector3(2, 0, 4.5f), new Vector3(2, 2, 0.1f));
@@ -245,7 +205,7 @@ public class Minigames2To5Tests
 		circle.AddComponent<FindKeyLightCircle>().animalCamera = camera;
 		Kit.Add<tk2dSprite>("Halo", circle.transform, circle.transform.position);
 		Transform sounds = Kit.Add<FindKeySounds>("Sounds", circle.transform).transform;
-		foreach (string sound in new[] { "PowerSwitchSound", "KeyShakeSound", "PickupSound" }) Kit.Add<AudioSource>(sound, sounds);
+		foreach (string sound in new[] { "PowerSwitchSound", "KeyShakeSound", "PickupSound" }) Kit.Sound(sound, sounds);
 
 		Transform room = Kit.Add<FindKeyRoom>("Room", s, new Vector3(0, 0, 8)).transform;
 		Kit.Point("RoomKeyPoint", room, room.position);
@@ -255,7 +215,7 @@ public class Minigames2To5Tests
 		Kit.Add<tk2dSprite>("KeySprite", key.transform, key.transform.position);
 		Kit.Add<FindKeyRoomSpot>("Shelf", room, new Vector3(4, 3, 8));
 		Kit.Add<FindKeyRoomSpot>("Drawer", room, new Vector3(5, -3, 8));
-		Sparks("Sparks", s);
+		Kit.Sparks(s, "Sparks");
 	}
 
 	[Fact]
@@ -278,6 +238,6 @@ public class Minigames2To5Tests
 		Assert.Equal("RoomAnimal", key.transform.parent.name);   // found: handed over to the animal room
 
 		Kit.Drag(key.gameObject, animal.transform.position);
-		Completed(MinigameType.Minigame5FindKey);
+		Kit.AssertCompletedWithoutExceptions(MinigameType.Minigame5FindKey);
 	}
 }

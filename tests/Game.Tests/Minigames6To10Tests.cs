@@ -11,24 +11,6 @@ public class Minigames6To10Tests
 {
 	public Minigames6To10Tests() { Kit.NewWorld(); }
 
-	// OnStepsCompleted reached: main loaded, the completion saved; no script threw on the way.
-	static void Completed(MinigameType minigame)
-	{
-		List<string> log = Kit.Log;
-		Kit.AssertCompleted(minigame);
-		Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
-	}
-
-	// An animation that plays when told: the first clip is its default one.
-	static Animation Clips(GameObject owner, params AnimationClip[] clips)
-	{
-		Animation animation = owner.AddComponent<Animation>();
-		animation.playAutomatically = false;
-		animation.clip = clips[0];   // the default clip
-		foreach (AnimationClip clip in clips.Skip(1)) animation.AddClip(clip, clip.name);
-		return animation;
-	}
-
 	// The finger goes down at the first point, moves through the others a little each frame, rests a moment
 	// (a body dragged by its rigidbody catches up) and lifts.
 	static void Stroke(float step, params Vector3[] points)
@@ -65,10 +47,10 @@ public class Minigames6To10Tests
 		Game6Step1 step = Kit.Step<Game6Step1>("Step1", camera);
 		step.mainCamera = camera;
 		Kit.Add<CategorizeAnimalPoint>("CategorizeAnimalPoint", step.transform, new Vector3(-5, -3, 4));
-		Kit.Sparks(step.transform).name = "BigAreaSparks";
+		Kit.Sparks(step.transform, "BigAreaSparks");
 		foreach (string sound in new[] { "PlaceSound", "PickUpSound", "WrongMoveSound", "OpenFridgeDoorSound",
 			"CloseFridgeDoorSound", "OpenNormalDoorSound", "CloseNormalDoorSound" })
-			Kit.Add<AudioSource>(sound);
+			Kit.Sound(sound);
 		Kit.Point("InitialPosition", null, new Vector3(3, -2, 0));
 		Kit.Box("Floor", null, new Vector3(0, -4.5f, 0), new Vector3(14, 1, 10));
 
@@ -146,7 +128,7 @@ public class Minigames6To10Tests
 			Host.Run(2);
 			Assert.Equal(bag < 2 ? 4 : 0, Loose().Count);   // the next bag's items are out
 		}
-		Completed(MinigameType.Minigame6SortGroceries);
+		Kit.AssertCompletedWithoutExceptions(MinigameType.Minigame6SortGroceries);
 	}
 
 	// From the tool to the 4 x 4 square of dirt in the middle, then to and fro over it in rows 0.8 apart.
@@ -161,37 +143,10 @@ public class Minigames6To10Tests
 		return points.ToArray();
 	}
 
-	// The panda's hand that brings the tools in: it stops at OnHandIn until the tool is taken.
-	static void PandaHand(Transform parent, Vector3 at)
-	{
-		PandaHand hand = Kit.Add<PandaHand>("PandaHand", parent, at);
-		Clips(hand.gameObject, Kit.Clip("HandIn", 2, 1f, "OnHandIn", 2f, "OnHandOver"));
-		Kit.Point("Anchor", Kit.Add<tk2dSprite>("Sprite", hand.transform, at).transform, at);
-		Kit.Add<AudioSource>("HandInSound", hand.transform);
-		Kit.Add<AudioSource>("HandOverSound", hand.transform);
-	}
-
-	// A material showing a square texture of one colour (the dirt), or just the texture (a stamp).
-	static Material Filled(int texels, Color color)
-	{
-		Texture2D texture = new Texture2D(texels, texels, TextureFormat.RGBA32, false);
-		for (int y = 0; y < texels; y++) for (int x = 0; x < texels; x++) texture.SetPixel(x, y, color);
-		texture.Apply();
-		return new Material(Shader.Find("Diffuse")) { mainTexture = texture };
-	}
-
 	// A square of dirt (4 x 4, uv 0..1) facing the camera, with its own texture and a MeshCollider.
 	static GameObject Dirt(string name, Transform parent, Vector3 at, int texels)
 	{
-		GameObject dirt = Kit.Point(name, parent, at).gameObject;
-		Mesh mesh = new Mesh();
-		mesh.vertices = new[] { new Vector3(-2, -2, 0), new Vector3(2, -2, 0), new Vector3(2, 2, 0), new Vector3(-2, 2, 0) };
-		mesh.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
-		mesh.triangles = new[] { 0, 2, 1, 0, 3, 2 };
-		dirt.AddComponent<MeshFilter>().sharedMesh = mesh;
-		dirt.AddComponent<MeshRenderer>().sharedMaterial = Filled(texels, new Color(0.4f, 0.3f, 0.2f, 1));
-		dirt.AddComponent<MeshCollider>();
-		return dirt;
+		return Kit.Quad(name, parent, at, 4, Kit.Filled(texels, new Color(0.4f, 0.3f, 0.2f, 1)));
 	}
 
 	// ---- 9 Clean the toilet
@@ -203,26 +158,26 @@ public class Minigames6To10Tests
 	// switch top left.
 	static void ToiletScene()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Game9Step1 step = Kit.Step<Game9Step1>("Step1", camera);
+		Game9Step1 step = Kit.FirstStep<Game9Step1>();
 		Transform s = step.transform;
 		step.areaSparks = Kit.Sparks(s);
 		Kit.Add<ToiletGameEventManager>("EventManager");
-		Kit.Add<AudioSource>("BacterialEvilLaugh");
-		Kit.Add<AudioSource>("BacterialScream");
-		for (int i = 1; i <= 3; i++) Kit.Add<AudioSource>("BacterialScream" + i).gameObject.AddComponent<AudioVolumeControl>();
+		Kit.Sound("BacterialEvilLaugh");
+		Kit.Sound("BacterialScream");
+		for (int i = 1; i <= 3; i++) Kit.Sound("BacterialScream" + i).gameObject.AddComponent<AudioVolumeControl>();
 		Vector3 hand = new Vector3(-5, -3, -1);
-		PandaHand(s, hand);
+		// The panda's hand that brings the tools in: it stops at OnHandIn until the tool is taken.
+		Kit.Hand<PandaHand>("PandaHand", s, hand, Kit.Clip("HandIn", 2, 1f, "OnHandIn", 2f, "OnHandOver"));
 
 		Vector3 outside = new Vector3(-8, -6, -1);
 		GameObject spray = Kit.Box("ToiletSpray", s, hand, new Vector3(1, 1, 0.4f));
 		spray.AddComponent<Drag>();
-		Clips(spray, Kit.Clip("toiletspray", 0.3f, 0.3f, "StopParticle"));
+		Kit.Clips(spray, Kit.Clip("toiletspray", 0.3f, 0.3f, "StopParticle"));
 		ToiletSpray sprayScript = spray.AddComponent<ToiletSpray>();
 		sprayScript.moveOutPosition = Kit.Point("SprayOut", s, outside);
 		sprayScript.bacterialDetectPosition = Kit.Point("Nozzle", spray.transform, hand + Nozzle);
 		sprayScript.particles = Kit.Add<ParticleSystem>("SprayParticles", spray.transform, hand);
-		Kit.Add<AudioSource>("SpraySound", spray.transform);
+		Kit.Sound("SpraySound", spray.transform);
 
 		GameObject dirt = Dirt("Dirt", null, new Vector3(0, 0, 2), 64);
 		dirt.AddComponent<Painting3D>();
@@ -246,7 +201,7 @@ public class Minigames6To10Tests
 		brushScript.heightOffset = 0.1f;
 		brushScript.centerOffset = 0.3f;
 		brushScript.brushMaxScale = 1.5f;
-		Kit.Add<AudioSource>("BrushSound", brush.transform);
+		Kit.Sound("BrushSound", brush.transform);
 
 		GameObject flush = Kit.Box("ToiletSwitch", s, new Vector3(-5, 3, -1), new Vector3(1, 1, 0.2f));
 		flush.AddComponent<UnityInputDetectorBehaviour>();
@@ -254,7 +209,7 @@ public class Minigames6To10Tests
 		ToiletSwitch switchScript = flush.AddComponent<ToiletSwitch>();
 		switchScript.highlightParticle = Kit.Add<ParticleSystem>("Highlight", flush.transform, flush.transform.position);
 		switchScript.highlightParticle.gameObject.AddComponent<MeshRenderer>();
-		Kit.Add<AudioSource>("SwitchSound", flush.transform);
+		Kit.Sound("SwitchSound", flush.transform);
 
 		// The water: its local y points up out of the bowl (-z), as it sinks along -y.
 		GameObject water = Kit.Box("Water", null, new Vector3(4.5f, 0, 3), new Vector3(3, 0.5f, 4));
@@ -263,14 +218,14 @@ public class Minigames6To10Tests
 		waterScript.targetHeight = 3.5f;
 		waterScript.heightOffset = 0.05f;
 		waterScript.waterRender = Kit.Add<MeshRenderer>("WaterRender", water.transform, water.transform.position).gameObject;
-		Clips(waterScript.waterRender, Kit.Clip("flush", 1));
-		Kit.Add<AudioSource>("FlushSound", water.transform);
+		Kit.Clips(waterScript.waterRender, Kit.Clip("flush", 1));
+		Kit.Sound("FlushSound", water.transform);
 
 		Transform prefabs = Kit.Prefabs();
 		GameObject germ = Kit.Point("Germ", prefabs, Vector3.zero).gameObject;
 		germ.AddComponent<Rigidbody>();
 		germ.AddComponent<SphereCollider>().radius = 0.4f;
-		Clips(germ, Kit.Clip("ToiletBacterialScared", 0.5f), Kit.Clip("ToiletBacterialIdle", 1));
+		Kit.Clips(germ, Kit.Clip("ToiletBacterialScared", 0.5f), Kit.Clip("ToiletBacterialIdle", 1));
 		ToiletBacteria germScript = germ.AddComponent<ToiletBacteria>();
 		germScript.maxHeight = 4;
 		germScript.minScale = 0.5f;
@@ -304,7 +259,7 @@ public class Minigames6To10Tests
 
 		Kit.Tap(flush.gameObject);
 		Assert.True(flush.useMotor);
-		Completed(MinigameType.Minigame9CleanToilet);
+		Kit.AssertCompletedWithoutExceptions(MinigameType.Minigame9CleanToilet);
 	}
 
 	// ---- 10 Clean the sink
@@ -313,8 +268,7 @@ public class Minigames6To10Tests
 	// murky water in the middle, the chain hanging on the left, the sponge waiting off the right edge.
 	static void SinkScene()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Game10Step1 step = Kit.Step<Game10Step1>("Step1", camera);
+		Game10Step1 step = Kit.FirstStep<Game10Step1>();
 		Transform s = step.transform;
 		step.areaSparks = Kit.Sparks(s);
 		step.cleanDirt = Kit.Add<SinkCleanDirt>("CleanDirt", s);
@@ -322,10 +276,10 @@ public class Minigames6To10Tests
 		step.cleanDirt.dirtParent = Kit.Point("DirtParent", s, Vector3.zero).gameObject;
 		step.sinkCutOutImage = Kit.Add<SinkCutOutImage>("Dirt", step.cleanDirt.dirtParent.transform, new Vector3(0, 0, 2));
 		step.sinkCutOutImage.maskTexSizeX = step.sinkCutOutImage.maskTexSizeY = 64;
-		step.sinkCutOutImage.stampTex = (Texture2D)Filled(16, Color.white).mainTexture;
+		step.sinkCutOutImage.stampTex = Kit.Filled(16, Color.white);
 		step.sinkCutOutImage.gameObject.AddComponent<tk2dSprite>().scale = new Vector3(4, 4, 1);
-		step.sinkCutOutImage.renderer.sharedMaterial = Filled(64, new Color(0.3f, 0.3f, 0.2f, 1));
-		Kit.Add<AudioSource>("ScrubSound", step.cleanDirt.transform);
+		step.sinkCutOutImage.renderer.sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = Kit.Filled(64, new Color(0.3f, 0.3f, 0.2f, 1)) };
+		Kit.Sound("ScrubSound", step.cleanDirt.transform);
 		GameObject sponge = Kit.Box("Sponge", s, new Vector3(8, -3, -1), new Vector3(1, 1, 0.4f));
 		sponge.AddComponent<Rigidbody>().isKinematic = true;
 		step.cleanDirt.sponge = sponge.AddComponent<PhysicDrag>();
@@ -335,19 +289,19 @@ public class Minigames6To10Tests
 		step.cleanDirt.spongeOriginalPosition = Kit.Point("SpongeOut", s, sponge.transform.position);
 
 		step.water = Kit.Add<SinkWater>("Water", s, new Vector3(0, 0, 1));
-		Clips(step.water.gameObject, Kit.Clip("swirl", 1));
+		Kit.Clips(step.water.gameObject, Kit.Clip("swirl", 1));
 		SkinnedMeshRenderer swirl = Kit.Add<SkinnedMeshRenderer>("ExtraSwirl", step.water.transform, new Vector3(0, 0, 1));
 		swirl.sharedMesh = new Mesh();
 		swirl.sharedMaterial = new Material(Shader.Find("Diffuse"));
 		step.water.extraSwirlFade = swirl.gameObject.AddComponent<SinkFade>();
-		step.water.extraSwirl = Clips(swirl.gameObject, Kit.Clip("swirl-1", 2));
-		step.water.waterDownAudioSource = Kit.Add<AudioSource>("WaterDownSound", step.water.transform);
+		step.water.extraSwirl = Kit.Clips(swirl.gameObject, Kit.Clip("swirl-1", 2));
+		step.water.waterDownAudioSource = Kit.Sound("WaterDownSound", step.water.transform);
 
 		GameObject plug = Kit.Box("Plug", s, new Vector3(0, -0.5f, 1.5f), new Vector3(0.6f, 0.6f, 0.3f));
 		SinkVavle valve = plug.AddComponent<SinkVavle>();
 		valve.drag = plug.AddComponent<PhysicDrag3d>();
 		valve.movingTarget = Kit.Point("PlugOut", s, new Vector3(1.5f, 1.5f, 1.5f));
-		Kit.Add<AudioSource>("UnplugSound", plug.transform);
+		Kit.Sound("UnplugSound", plug.transform);
 
 		GameObject chain = Kit.Point("Chain", s, new Vector3(-2, 1, 1)).gameObject;
 		step.chain = chain.AddComponent<SinkChain>();
@@ -368,7 +322,7 @@ public class Minigames6To10Tests
 		step.findingVavle.dirtyZ = Kit.Point("DirtyZ", s, new Vector3(0, 0, 2));
 		step.findingVavle.bubbles = Kit.Add<ParticleSystem>("Bubbles", s);
 		step.findingVavle.draggingDistance = 1.5f;
-		Kit.Add<AudioSource>("BubbleSound", step.findingVavle.transform);
+		Kit.Sound("BubbleSound", step.findingVavle.transform);
 		step.findingVavle.waterRings = Kit.Add<SinkWaterRings>("WaterRings", s);
 		step.findingVavle.waterRings.gameObject.AddComponent<ParticleSystem>();
 		step.findingVavle.waterRings.subParticle = Kit.Add<ParticleSystem>("SubRings", step.findingVavle.waterRings.transform);
@@ -394,6 +348,6 @@ public class Minigames6To10Tests
 
 		Stroke(0.2f, Rows(cleaner.sponge.transform.position));
 		Assert.False(cleaner.sponge.enabled);
-		Completed(MinigameType.Minigame10CleanSink);
+		Kit.AssertCompletedWithoutExceptions(MinigameType.Minigame10CleanSink);
 	}
 }

@@ -16,8 +16,6 @@ public class Minigames7And8Tests
 		foreach (string clip in new[] { "Idle", "WorryingIdle", "GentleSmile", "ShakeHead", "HappyOnce" }) Kit.AnimalClips.Add(Kit.Clip(clip, 1));
 	}
 
-	static AudioSource Sound(string name, Transform parent) { return Kit.Add<AudioSource>(name, parent); }
-
 	// A box with a Drag (and its detector); T is the info the game reads from it.
 	static T Draggable<T>(string name, Transform parent, Vector3 at, Vector3 size) where T : Component
 	{
@@ -51,14 +49,14 @@ public class Minigames7And8Tests
 		Game7Step1 step1 = Kit.Step<Game7Step1>("Step1", camera);
 		LaundryAnimalPopOut popOut = step1.animalPopingOut = Kit.Add<LaundryAnimalPopOut>("AnimalPopOut", null, new Vector3(-5.5f, 1.5f, 0));
 		popOut.shadow = Kit.Point("Shadow", popOut.transform, popOut.transform.position);
-		popOut.clothDropAudioSource = Sound("ClothDrop", popOut.transform);
+		popOut.clothDropAudioSource = Kit.Sound("ClothDrop", popOut.transform);
 		LaundrySortingClothes sorting = step1.sortingClothes = Kit.Add<LaundrySortingClothes>("Sorting", step1.transform);
 		sorting.whiteClothesParent = popOut.whiteClothesParent = Kit.Point("WhiteClothes", step1.transform, Vector3.zero).gameObject;
 		sorting.colorClothesParent = popOut.coloredClothesParent = Kit.Point("ColoredClothes", step1.transform, Vector3.zero).gameObject;
 		Cloth("Towel", sorting.whiteClothesParent.transform, new Vector3(-1, -2.5f, 0), ClothType.White).gameObject.AddComponent<Rigidbody>();
 		Cloth("RedSock", sorting.colorClothesParent.transform, new Vector3(1, -2.5f, 0), ClothType.Colored).gameObject.AddComponent<Rigidbody>();
-		sorting.pickUpAudioSource = Sound("PickUp", sorting.transform);
-		sorting.clothInAudioSource = Sound("ClothIn", sorting.transform);
+		sorting.pickUpAudioSource = Kit.Sound("PickUp", sorting.transform);
+		sorting.clothInAudioSource = Kit.Sound("ClothIn", sorting.transform);
 		// The basket comes up from below; each half holds the slot that the sorted clothes pile up in.
 		step1.basket = Kit.Add<LaundryBasket>("Basket", step1.transform, new Vector3(0, -10, 0));
 		Vector3 below = step1.basket.transform.position, basketSize = new Vector3(2, 1.5f, 1);
@@ -77,12 +75,12 @@ public class Minigames7And8Tests
 		piles.coloredBasketSlot = Kit.Point("ColoredSpot", step2.transform, ColoredBasket);
 		piles.whiteBasketColllider = Kit.Box("WhiteBasketTop", step2.transform, WhiteBasket + Vector3.forward, basketSize).GetComponent<BoxCollider>();
 		piles.coloredBasketCollider = Kit.Box("ColoredBasketTop", step2.transform, ColoredBasket + Vector3.forward, basketSize).GetComponent<BoxCollider>();
-		piles.dirtyClothInAudioSource = Sound("DirtyIn", piles.transform);
-		piles.pickUpAudioSource = Sound("PickUp", piles.transform);
-		piles.wetClothInAudioSource = Sound("WetIn", piles.transform);
+		piles.dirtyClothInAudioSource = Kit.Sound("DirtyIn", piles.transform);
+		piles.pickUpAudioSource = Kit.Sound("PickUp", piles.transform);
+		piles.wetClothInAudioSource = Kit.Sound("WetIn", piles.transform);
 		LaundryWashingMachine machine = step2.washingMachine =
 			Kit.Box("WashingMachine", step2.transform, Machine + 2 * Vector3.forward, new Vector3(2.5f, 2.5f, 1)).AddComponent<LaundryWashingMachine>();
-		machine.washingAudioSource = Sound("Washing", machine.transform);
+		machine.washingAudioSource = Kit.Sound("Washing", machine.transform);
 		piles.washingMachineCollider = machine.GetComponent<BoxCollider>();
 		piles.washingMachineSlot = Kit.Point("MachineSlot", machine.transform, Machine);
 		// The clean piles wait out of sight in the machine's slot until their wash ends.
@@ -97,17 +95,17 @@ public class Minigames7And8Tests
 		door.doorBar = Kit.Point("DoorBar", door.transform, Machine);
 		door.targetRotation = Kit.Point("DoorOpen", door.transform, Machine);
 		door.targetRotation.localRotation = Quaternion.Euler(0, 120, 0);
-		Sound("DoorSound", door.transform);
+		Kit.Sound("DoorSound", door.transform);
 		LaundryWashingMachinePowerButton power = step2.powerButton =
 			Kit.Box("PowerButton", machine.transform, new Vector3(1.5f, 3.5f, -0.5f), 0.5f * Vector3.one).AddComponent<LaundryWashingMachinePowerButton>();
 		power.gameObject.AddComponent<UnityInputDetectorBehaviour>();
 		power.flash = Kit.Point("Flash", power.transform, power.transform.position).gameObject;
 		power.flashInterval = 0.3f;
-		Sound("Beep", power.transform);
+		Kit.Sound("Beep", power.transform);
 
 		LaundryDraggingPowder powder = step2.draggingPowder = Kit.Add<LaundryDraggingPowder>("Powder", step2.transform);
-		powder.pickUpAudioSource = Sound("PickUp", powder.transform);
-		powder.wrongPickAudioSource = Sound("WrongPick", powder.transform);
+		powder.pickUpAudioSource = Kit.Sound("PickUp", powder.transform);
+		powder.wrongPickAudioSource = Kit.Sound("WrongPick", powder.transform);
 		powder.drawer = Kit.Box("Drawer", step2.transform, DrawerOut + Vector3.right, new Vector3(1, 0.5f, 0.5f)).GetComponent<BoxCollider>();
 		powder.drawerMovingFrom = Kit.Point("DrawerIn", step2.transform, DrawerOut + Vector3.right);
 		powder.drawerMovingTo = Kit.Point("DrawerOut", step2.transform, DrawerOut);
@@ -132,7 +130,7 @@ public class Minigames7And8Tests
 		// The line drops in from above; its second part waits on the left until the first is full.
 		LaundryClothesLine line = step3.line = Kit.Add<LaundryClothesLine>("Line", step3.transform, new Vector3(0, 10, 0));
 		line.ropeOringinalPos = Kit.Point("RopePlace", step3.transform, Vector3.zero);
-		line.ropeMovingAudioSource = Sound("RopeMoving", line.transform);
+		line.ropeMovingAudioSource = Kit.Sound("RopeMoving", line.transform);
 		line.movingRightDistance = 10;
 		LinePart(line.transform, LaundryLinePartType.Part1, 0);
 		LinePart(line.transform, LaundryLinePartType.Part2, -10);
@@ -143,8 +141,8 @@ public class Minigames7And8Tests
 		Cloth("Shirt", hanging.whiteClothesParent.transform, new Vector3(-5, -3, -0.5f), ClothType.CleanWhite);
 		Cloth("Sock1", hanging.coloredClothesParent.transform, new Vector3(5, -3, -0.6f), ClothType.CleanColored, true);
 		Cloth("Sock2", hanging.coloredClothesParent.transform, new Vector3(5, -3, -0.5f), ClothType.CleanColored, true);
-		hanging.pickUpAudioSource = Sound("PickUp", hanging.transform);
-		hanging.clipAudioSource = Sound("Clip", hanging.transform);
+		hanging.pickUpAudioSource = Kit.Sound("PickUp", hanging.transform);
+		hanging.clipAudioSource = Kit.Sound("Clip", hanging.transform);
 		// The finger's collider (a body, so that it meets the clips) and the one that times its stay on a clip.
 		LaundryTouchCollider touch = hanging.touchCollider =
 			Kit.Box("TouchCollider", step3.transform, Vector3.zero, new Vector3(0.1f, 0.1f, 1)).AddComponent<LaundryTouchCollider>();
@@ -196,22 +194,6 @@ public class Minigames7And8Tests
 		return clip;
 	}
 
-	// Drags and rests on the end a while before the finger lifts.
-	static void Carry(GameObject body, Vector3 to, float rest)
-	{
-		Vector2 a = Kit.Screen(body.transform.position), b = Kit.Screen(to);
-		Host.TouchDown(a);
-		Host.Step();
-		for (int i = 1; i <= 10; i++)
-		{
-			Host.TouchMove(Vector2.Lerp(a, b, i / 10f));
-			Host.Step();
-		}
-		Host.Run(rest);
-		Host.TouchUp(b);
-		Host.Step();
-	}
-
 	// One wash: the pile into the machine, the powder into the drawer, power, the clean pile to its basket.
 	static void Wash(string pile, string powder, Vector3 basket)
 	{
@@ -248,10 +230,10 @@ public class Minigames7And8Tests
 		Assert.Contains(Kit.Log, l => l.Contains("Step 1 complete"));
 
 		Host.Run(1.5f);   // the line drops in
-		Carry(GameObject.Find("Shirt"), DoubleClip, 0.5f);   // fills the first part: the line moves on
+		Kit.Carry(GameObject.Find("Shirt"), DoubleClip, 0.5f);   // fills the first part: the line moves on
 		Host.Run(2.5f);
-		Carry(GameObject.Find("Sock1"), Clip1, 0.5f);
-		Carry(GameObject.Find("Sock2"), Clip2, 0.5f);
+		Kit.Carry(GameObject.Find("Sock1"), Clip1, 0.5f);
+		Kit.Carry(GameObject.Find("Sock2"), Clip2, 0.5f);
 		Host.Run(0.5f);
 		// The clip under the sock closed on it (each clip is found by its own name in the part).
 		Assert.Equal("close", GameObject.Find("Line/Part2/SingleClips/Single2/Front").GetComponent<tk2dAnimatedSprite>().CurrentClip?.name);
@@ -263,19 +245,18 @@ public class Minigames7And8Tests
 
 	static void Dishwasher()
 	{
-		Camera camera = Kit.MainCamera(new Vector3(0, 0, -10));
-		Game8Step1 game = Kit.Step<Game8Step1>("Step1", camera);
+		Game8Step1 game = Kit.FirstStep<Game8Step1>();
 		Transform step = game.transform;
 		game.sparks = Kit.Sparks(step);
 		game.animal = Kit.Add<WashingMachineAnimal>("WashingAnimal", step);
-		game.cameraTargetTransform0 = Kit.Point("MachineView", step, camera.transform.position);
-		game.cameraTargetTransform1 = Kit.Point("DoorView", step, camera.transform.position + Vector3.down);
+		game.cameraTargetTransform0 = Kit.Point("MachineView", step, new Vector3(0, 0, -10));   // where the camera is
+		game.cameraTargetTransform1 = Kit.Point("DoorView", step, new Vector3(0, -1, -10));
 		game.washingMachine = Kit.Add<WashingMachineMachine>("Machine", step, new Vector3(0, 0, 3));
-		game.washingMachine.washingAudioSource = Sound("Washing", game.washingMachine.transform);
+		game.washingMachine.washingAudioSource = Kit.Sound("Washing", game.washingMachine.transform);
 
 		WashingMachineDraggingUtencils loading = game.draggingUtencils = Kit.Add<WashingMachineDraggingUtencils>("Loading", step);
-		loading.generalPickUpAudioSource = Sound("PickUp", loading.transform);
-		loading.draggingAudioSource = Sound("Place", loading.transform);
+		loading.generalPickUpAudioSource = Kit.Sound("PickUp", loading.transform);
+		loading.draggingAudioSource = Kit.Sound("Place", loading.transform);
 		loading.platesSlotsParent = Rack("PlatesRack", step, PlatesRack);
 		loading.cupsGlassesSlotsParent = Rack("CupsRack", step, CupsRack);
 		game.utencilsParent = loading.utencilsParent = Kit.Point("Counter", step, Vector3.zero).gameObject;
@@ -293,13 +274,13 @@ public class Minigames7And8Tests
 		door.rightBasketCollider = (BoxCollider)loading.cupsGlassesSlotsParent.collider;
 		game.drawer = Kit.Add<WashingMachineDrawer>("Drawer", step);
 		game.drawer.door = door;
-		game.drawer.drawerAudioSource = Sound("DrawerSound", game.drawer.transform);
+		game.drawer.drawerAudioSource = Kit.Sound("DrawerSound", game.drawer.transform);
 		Animation drawer = game.drawer.gameObject.AddComponent<Animation>();
 		drawer.AddClip(Kit.Clip("open", 0.5f), "open");
 		drawer.AddClip(Kit.Clip("close", 0.5f), "close");
 		game.powerButton = Kit.Box("PowerButton", step, new Vector3(4, -3, 0), new Vector3(0.6f, 0.6f, 0.2f)).AddComponent<WashingMachinePowerButton>();
 		game.powerButton.hoverPowerButton = Kit.Point("Hover", game.powerButton.transform, game.powerButton.transform.position).gameObject;
-		Sound("Beep", game.powerButton.transform);
+		Kit.Sound("Beep", game.powerButton.transform);
 	}
 
 	// A rack: its collider behind the counter, with two slots.

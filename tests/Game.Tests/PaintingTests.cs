@@ -25,39 +25,14 @@ public class StainListener : MonoBehaviour
 public class PaintingTests
 {
 	// Orthographic size 1 on the default 1024 x 768 screen: 384 pixels per world unit, centre (512, 384).
-	static Camera MakeCamera()
-	{
-		var go = new GameObject("Main Camera");
-		go.tag = "MainCamera";
-		go.transform.position = new Vector3(0, 0, -10);
-		var cam = go.AddComponent<Camera>();
-		cam.orthographic = true;
-		cam.orthographicSize = 1;
-		return cam;
-	}
+	static void MakeCamera() { Kit.MainCamera(new Vector3(0, 0, -10)).orthographicSize = 1; }
 
 	static Vector2 Screen(float x, float y) { return new Vector2(512 + x * 384, 384 + y * 384); }
-
-	static Texture2D Filled(int w, int h, Color c)
-	{
-		var t = new Texture2D(w, h, TextureFormat.RGBA32, false);
-		for (int y = 0; y < h; y++) for (int x = 0; x < w; x++) t.SetPixel(x, y, c);
-		return t;
-	}
 
 	// A 2 x 2 quad centred on its object, uv 0..1, with a dirt texture and a MeshCollider.
 	static GameObject Dirt(string name, Transform parent, int size)
 	{
-		var go = new GameObject(name);
-		go.transform.parent = parent;
-		var mesh = new Mesh();
-		mesh.vertices = new[] { new Vector3(-1, -1, 0), new Vector3(1, -1, 0), new Vector3(1, 1, 0), new Vector3(-1, 1, 0) };
-		mesh.uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) };
-		mesh.triangles = new[] { 0, 2, 1, 0, 3, 2 };
-		go.AddComponent<MeshFilter>().sharedMesh = mesh;
-		go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = Filled(size, size, new Color(0.4f, 0.3f, 0.2f, 1)) };
-		go.AddComponent<MeshCollider>();
-		return go;
+		return Kit.Quad(name, parent, Vector3.zero, 2, Kit.Filled(size, new Color(0.4f, 0.3f, 0.2f, 1)));
 	}
 
 	[Fact]
@@ -69,15 +44,11 @@ public class PaintingTests
 			MakeCamera();
 			listener = new GameObject("Listener").AddComponent<StainListener>();
 			var go = new GameObject("Stain");
-			var fade = new AnimationClip { name = "fade", length = 0.5f };
-			fade.AddEvent(new AnimationEvent { time = 0.5f, functionName = "DestroyStain" });
-			var anim = go.AddComponent<Animation>();
-			anim.playAutomatically = false;
-			anim.clip = fade;
+			Kit.Clips(go, Kit.Clip("fade", 0.5f, 0.5f, "DestroyStain"));
 			stain = go.AddComponent<MoppingStainScript>();
 			stain.AddEventListener(listener.gameObject);
 			painting = Dirt("StainImage", go.transform, 32).AddComponent<Painting3D>();
-			painting.stamp = Filled(8, 8, Color.white);
+			painting.stamp = Kit.Filled(8, Color.white);
 		});
 		Host.Run(0.3f);   // the stain counts its pixels after 0.2 s, then lets painting start
 		// The mop wipes rows 8 texels (0.5 world) apart, as MoppingAnimalScript moves the pen.
@@ -103,7 +74,7 @@ public class PaintingTests
 			var dirt = new GameObject("Dirt").AddComponent<CleanWindowDirtScript>();
 			var go = Dirt("DirtImage", dirt.transform, 32);
 			image = go.AddComponent<ClearImage>();
-			go.GetComponent<Painting3D>().stamp = Filled(8, 8, Color.white);
+			go.GetComponent<Painting3D>().stamp = Kit.Filled(8, Color.white);
 		});
 		Host.Step();
 		Assert.Equal(1f, image.GetRemainingPercentage());
@@ -125,9 +96,9 @@ public class PaintingTests
 		Host.Build(() => {
 			MakeCamera();
 			var go = new GameObject("Canvas");
-			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = Filled(64, 64, Color.white) };
+			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = Kit.Filled(64, Color.white) };
 			painting = go.AddComponent<Painting>();
-			painting.stamp = Filled(8, 8, Color.red);
+			painting.stamp = Kit.Filled(8, Color.red);
 			go.AddComponent<FingerPainter>();
 		});
 		Host.Step(); Host.Step();
@@ -151,14 +122,14 @@ public class PaintingTests
 		Host.Build(() => {
 			MakeCamera();
 			var go = new GameObject("Sprite");
-			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = Filled(64, 64, Color.white) };
+			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = Kit.Filled(64, Color.white) };
 			var sprite = go.AddComponent<tk2dSprite>();
 			// One world unit square showing the lower right quarter of a 64 x 64 atlas.
 			sprite.collection = new tk2dSpriteCollectionData { spriteDefinitions = new[] { new tk2dSpriteDefinition {
 				positions = new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(0, 1, 0), new Vector3(1, 1, 0) },
 				uvs = new[] { new Vector2(0.5f, 0), new Vector2(1, 0), new Vector2(0.5f, 0.5f), new Vector2(1, 0.5f) } } } };
 			painting = go.AddComponent<tk2dPainting>();
-			painting.stamp = Filled(4, 4, Color.red);
+			painting.stamp = Kit.Filled(4, Color.red);
 			go.AddComponent<FingerPainter>();
 		});
 		Host.Step(); Host.Step();

@@ -43,12 +43,11 @@ public class ShopTests
 		Kit.Add<RewardScene>("RewardScene").usedCamera = camera;
 		foreach (string sound in Toys.Select(toy => toy + "Sound").Concat(new[] { "ScrollingSound", "BuyingSound" }))
 		{
-			AudioSource source = Kit.Add<AudioSource>(sound);
+			AudioSource source = Kit.Sound(sound);
 			source.playOnAwake = false;
 			source.clip = new AudioClip(sound, 1);
 		}
-		Transform prefabs = Kit.Point("Prefabs", null, Vector3.zero);
-		prefabs.gameObject.SetActive(false);
+		Transform prefabs = Kit.Prefabs();
 		GameObject slot = Slot(prefabs);
 		RewardPage page = Kit.Add<RewardPage>("Page", prefabs);
 		page.toySlotPrefab = slot;
@@ -198,7 +197,7 @@ public class ShopTests
 
 		Host.TouchUp(Kit.Screen(new Vector3(1, -4.3f, 0)));
 		Host.Step();
-		Kit.Tap(back.Find("Button").position, back.Find("ButtonCamera").camera);
+		Kit.TapButton<BackButton>();
 		Host.Run(2);
 		Assert.Equal(HouseLevelName.main, Application.loadedLevelName);
 	}
