@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// BathAnimalScript, BathBrushScript, BathDuckScript, BathShowerScript, Game19Step1 and
-// RecycleTrashScript import this namespace; none of the types they use lives in it.
-namespace SGEngine {}
-
 /// <summary>
 /// A MonoBehaviour that sends its events as messages to the GameObjects listening to it. The list
 /// exists from construction, so listeners may register before this object's Awake.

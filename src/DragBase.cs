@@ -108,17 +108,17 @@ public abstract class DragBase : DispatchingMonoBehaviour
 	}
 	
 	
-	/// <summary>
-	/// Gives the rigidbody (looked up each time, as a script may add it later) the speed that
-	/// brings it to the target by the next physics step, at most maxSpeed; a kinematic or missing
-	/// body is placed there.
-	/// </summary>
 	protected virtual void MoveTo(Vector3 target)
 	{
 		MoveBodyTo(target, Mathf.Infinity);
 	}
 	
 	
+	/// <summary>
+	/// Gives the rigidbody (looked up each time, as a script may add it later) the speed that
+	/// brings it to the target by the next physics step, at most maxSpeed; a kinematic or missing
+	/// body is placed there.
+	/// </summary>
 	protected void MoveBodyTo(Vector3 target, float maxSpeed)
 	{
 		Rigidbody body = rigidbody;

@@ -9,6 +9,5 @@ public interface IMainScreenOverlayConnector
 	void SetShowPromotion(bool on);
 	void SetSoundEnabled(bool on);
 	void SetMusicEnabled(bool on);
-	void CloseParentsPage();
 	void OpenParentsPage();
 }

@@ -24,13 +24,8 @@ public class NativeTextureDrawer : MonoBehaviour
 	public void SetTextureSize(int width, int height)
 	{
 		texture = new Texture2D(width, height, TextureFormat.RGBA32, false);
-		for (int y = 0; y < height; y++)
-		{
-			for (int x = 0; x < width; x++)
-			{
-				texture.SetPixel(x, y, Color.clear);
-			}
-		}
+		// A new Color is Color.clear.
+		texture.SetPixels(new Color[width * height]);
 		texture.Apply();
 	}
 
@@ -131,7 +126,7 @@ public class NativeTextureDrawer : MonoBehaviour
 
 	private bool Draw(Texture2D image, Vector2 centre, int mode, bool drawOnEmpty, bool modifyAlpha)
 	{
-		if (!enabled || texture == null)
+		if (!enabled || texture == null || (mode == Restore && restoreTexture == null))
 		{
 			return false;
 		}
@@ -162,10 +157,6 @@ public class NativeTextureDrawer : MonoBehaviour
 				}
 				else if (mode == Restore)
 				{
-					if (restoreTexture == null)
-					{
-						return false;
-					}
 					target = Color.Lerp(target, restoreTexture.GetPixel(x, y), source.a);
 				}
 				else if (drawOnEmpty || target.a > 0f)

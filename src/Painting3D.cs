@@ -128,11 +128,7 @@ public class Painting3D : MonoBehaviour
 		if (current != null && current != texture)
 		{
 			texture = new Texture2D(current.width, current.height, TextureFormat.RGBA32, false);
-			Color[] pixels = current.GetPixels();
-			for (int i = 0; i < pixels.Length; i++)
-			{
-				texture.SetPixel(i % current.width, i / current.width, pixels[i]);
-			}
+			texture.SetPixels(current.GetPixels());
 			texture.Apply();
 			renderer.material.mainTexture = texture;
 		}

@@ -19,9 +19,10 @@ public sealed class TrackerServer : IDisposable
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		string root = "http://127.0.0.1:" + port + "/";
+		listener.Prefixes.Add(root);
 		listener.Start();
-		Url = "http://127.0.0.1:" + port + "/game-client/trackminigame";
+		Url = root + "game-client/trackminigame";
 		Serve();
 	}
 

@@ -1,7 +1,7 @@
 // Stand-in for the iTween plugin: each running tween is an iTween component on the tweened object,
 // advanced in Update by Time.deltaTime. Hashtable keys are read case-insensitively: position, path,
 // rotation, scale, amount, color, alpha, from, to, time (default 1 s), speed (overrides time for
-// moves and rotations), delay, easetype (default easeOutExpo), islocal, name, oncomplete /
+// moves and rotations), delay, easetype (default easeOutExpo), islocal, oncomplete /
 // onupdate (+ "target", default the tweened object, + "params"), sent by SendMessage. A ValueTo's
 // onupdate gets the current value. Time 0 completes at its first Update, the next frame. A new tween
 // of the same type (move, rotate, scale, color; punch and shake per method) on an object replaces
@@ -128,11 +128,12 @@ public class iTween : MonoBehaviour
 			elapsed -= delay;
 			Begin();
 		}
-		if (elapsed >= time) {
-			Finish();
-		} else {
-			apply(type == "punch" || type == "shake" ? elapsed / time : Ease(easeType, elapsed / time));
-			Call("onupdate", type == "value" ? value : Arg("onupdateparams"));
+		bool end = elapsed >= time;
+		apply(end ? 1f : type == "punch" || type == "shake" ? elapsed / time : Ease(easeType, elapsed / time));
+		Call("onupdate", type == "value" ? value : Arg("onupdateparams"));
+		if (end) {
+			Kill();
+			Call("oncomplete", Arg("oncompleteparams"));
 		}
 	}
 
@@ -142,19 +143,10 @@ public class iTween : MonoBehaviour
 		Destroy(this);
 	}
 
-	private void Finish()
-	{
-		apply(1f);
-		Call("onupdate", type == "value" ? value : Arg("onupdateparams"));
-		Kill();
-		Call("oncomplete", Arg("oncompleteparams"));
-	}
-
 	private void Call(string key, object parameter)
 	{
 		string message = Arg(key) as string;
-		object target = Arg(key + "target");
-		GameObject receiver = target is Component ? ((Component)target).gameObject : target as GameObject ?? gameObject;
+		GameObject receiver = Arg(key + "target") as GameObject ?? gameObject;
 		if (!string.IsNullOrEmpty(message) && receiver != null) {
 			receiver.SendMessage(message, parameter, SendMessageOptions.DontRequireReceiver);
 		}
@@ -224,7 +216,7 @@ public class iTween : MonoBehaviour
 				if (method == "to") {
 					ends[i] = (Color)Arg("color");
 				} else {
-					ends[i].a = Float("alpha", Float("amount", 0f));
+					ends[i].a = Float("alpha", 0f);
 				}
 			}
 			apply = f => {
@@ -302,11 +294,7 @@ public class iTween : MonoBehaviour
 	private Vector3 Vec(string key, Vector3 fallback)
 	{
 		object v = Arg(key);
-		Transform t = v as Transform;
-		if (t != null) {
-			return key == "rotation" ? t.eulerAngles : key == "scale" ? t.localScale : t.position;
-		}
-		return v is Vector3 ? (Vector3)v : fallback;
+		return v is Transform ? ((Transform)v).position : v is Vector3 ? (Vector3)v : fallback;
 	}
 
 	private void UseSpeed(float distance)

@@ -16,12 +16,10 @@ public class tk2dSpriteAnimationClip
 {
 	public enum WrapMode { Loop, Once }
 
-	public string name = "";
-	public float fps = 30f;
-	public tk2dSpriteAnimationFrame[] frames = new tk2dSpriteAnimationFrame[0];
-	public WrapMode wrapMode = WrapMode.Loop;
-
-	public tk2dSpriteAnimationClip() {}
+	public string name;
+	public float fps;
+	public tk2dSpriteAnimationFrame[] frames;
+	public WrapMode wrapMode;
 
 	/// <summary>A clip of frameCount frames showing sprite ids 0 .. frameCount-1.</summary>
 	public tk2dSpriteAnimationClip(string name, int frameCount, float fps, WrapMode wrapMode)
@@ -51,8 +49,6 @@ public class tk2dAnimatedSprite : tk2dSprite
 	private bool paused;
 
 	public tk2dSpriteAnimationClip CurrentClip { get { return currentClip; } }
-	/// <summary>Host-side: playing and not paused.</summary>
-	public bool Playing { get { return playing && !paused; } }
 	/// <summary>Host-side: the frame shown (also kept without clips, as SetFrame set it).</summary>
 	public int CurrentFrame { get { return frame; } }
 
@@ -66,22 +62,14 @@ public class tk2dAnimatedSprite : tk2dSprite
 		}
 	}
 
-	public void Play(int id)
+	/// <summary>Starts the clip from its first frame, also when it is already playing.</summary>
+	private void Play(int id)
 	{
 		clipId = id;
-		Play(id >= 0 && id < clips.Count ? clips[id] : null);
-	}
-
-	/// <summary>Starts the clip from its first frame, also when it is already playing.</summary>
-	public void Play(tk2dSpriteAnimationClip clip)
-	{
-		if (clip != null && clips.Contains(clip)) {
-			clipId = clips.IndexOf(clip);
-		}
-		currentClip = clip;
+		currentClip = id >= 0 && id < clips.Count ? clips[id] : null;
 		clipTime = 0f;
 		paused = false;
-		playing = clip != null && clip.frames.Length > 0;
+		playing = currentClip != null && currentClip.frames.Length > 0;
 		if (playing) {
 			ShowFrame(0);
 		}
@@ -89,7 +77,6 @@ public class tk2dAnimatedSprite : tk2dSprite
 
 	public void Stop() { playing = false; }
 	public void Pause() { paused = true; }
-	public void Resume() { paused = false; }
 
 	public void SetFrame(int currFrame)
 	{

@@ -1,9 +1,9 @@
 // Stand-in for the engine's Android Java bridge: no Java here; every call goes to Host-settable AndroidJavaObject.Handler
-// (target, member name, arguments) -> answer. Without an answer a call gives 0/false/"" or a new plain object.
+// (target, member name, arguments) -> answer. Without an answer a call gives 0 or a new plain object.
 using System;
 
 namespace UnityEngine {
-	public class AndroidJavaObject : IDisposable {
+	public class AndroidJavaObject {
 		public static Func<AndroidJavaObject, string, object[], object> Handler;
 		public readonly string className;
 		public readonly object[] args;
@@ -14,16 +14,12 @@ namespace UnityEngine {
 			object r = Handler == null ? null : Handler(this, member, a);
 			if (r is T t) return t;
 			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + member);
-			if (typeof(T) == typeof(string)) return (T)(object)"";
 			return default(T);
 		}
 		public void Call(string methodName, params object[] args) { Ask<object>(methodName, args); }
 		public T Call<T>(string methodName, params object[] args) { return Ask<T>(methodName, args); }
-		public void CallStatic(string methodName, params object[] args) { Ask<object>(methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { return Ask<T>(methodName, args); }
-		public T Get<T>(string fieldName) { return Ask<T>(fieldName, new object[0]); }
 		public T GetStatic<T>(string fieldName) { return Ask<T>(fieldName, new object[0]); }
-		public void Dispose() {}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject {

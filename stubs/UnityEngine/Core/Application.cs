@@ -1,5 +1,5 @@
-// Stand-in for the engine's Application, AsyncOperation, SystemInfo and LayerMask: platform answers come from Host;
-// scene loads are queued for the end of the frame and built from the host's scene table.
+// Stand-in for the engine's Application, AsyncOperation, SystemInfo and LayerMask: platform answers come from Host,
+// the language is English; scene loads are queued for the end of the frame and built from the host's scene table.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -17,16 +17,13 @@ namespace UnityEngine {
 
 	public class AsyncOperation : YieldInstruction {
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 
 	public static class Application {
 		public static bool isEditor { get { return Host.IsEditor; } }
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return Host.Platform; } }
-		public static SystemLanguage systemLanguage { get { return Host.Language; } }
+		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isLoadingLevel { get { return Host.pendingLevel != null; } }
 		public static void Quit() { Debug.Log("Application.Quit"); }
@@ -38,7 +35,6 @@ namespace UnityEngine {
 			Host.pendingLevelOps.Add(op);
 			return op;
 		}
-		public static void LoadLevelAdditive(string name) { Host.pendingLoads.Add(new KeyValuePair<string, AsyncOperation>(name, null)); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) {
 			var op = new AsyncOperation();
 			Host.pendingLoads.Add(new KeyValuePair<string, AsyncOperation>(name, op));
@@ -52,16 +48,11 @@ namespace UnityEngine {
 
 	public struct LayerMask {
 		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
-		int m_Mask;
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-		public static implicit operator int(LayerMask m) { return m.m_Mask; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { m_Mask = v }; }
 		// Layers named by the scripts get numbers from 8 on, in the order first asked.
 		public static int NameToLayer(string layerName) {
 			int i = names.IndexOf(layerName);
 			if (i < 0 && names.Count < 32) { names.Add(layerName); i = names.Count - 1; }
 			return i;
 		}
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] : ""; }
 	}
 }

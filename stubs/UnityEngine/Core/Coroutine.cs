@@ -1,4 +1,4 @@
-// Stand-in for the engine's coroutines: yield null/0, WaitForSeconds, nested coroutines, WWW and AsyncOperation waits.
+// Stand-in for the engine's coroutines: yield null/0 (next frame) and WaitForSeconds.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,25 +9,22 @@ namespace UnityEngine {
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction {}   // resumes next frame here
-	public sealed class WaitForFixedUpdate : YieldInstruction {}  // resumes next frame here
 
 	public sealed class Coroutine : YieldInstruction {
 		static readonly List<Coroutine> running = new List<Coroutine>();
-		internal MonoBehaviour owner;
-		internal IEnumerator routine;
-		internal string method;
-		internal bool done;
+		MonoBehaviour owner;
+		IEnumerator routine;
+		bool done;
 		object wait;
 		int frame;
 		double until;
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method) {
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine) {
 			if (!owner.gameObject.activeInHierarchy) {
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, routine = routine, method = method };
+			var c = new Coroutine { owner = owner, routine = routine };
 			running.Add(c);
 			c.Advance();
 			return c;
@@ -38,17 +35,12 @@ namespace UnityEngine {
 			try { more = routine.MoveNext(); } catch (Exception e) { Debug.LogException(e); more = false; }
 			if (!more) { done = true; return; }
 			wait = routine.Current;
-			if (wait is IEnumerator nested) wait = Start(owner, nested, null);
 			frame = Time.frameCount;
 			if (wait is WaitForSeconds w) until = Time.now + w.seconds;
 		}
 
 		bool Ready() {
-			if (wait is WaitForSeconds) return Time.now >= until - 1e-5;
-			if (wait is Coroutine c) return c.done;
-			if (wait is WWW www) return www.isDone;
-			if (wait is AsyncOperation op) return op.isDone;
-			return Time.frameCount > frame;
+			return wait is WaitForSeconds ? Time.now >= until - 1e-5 : Time.frameCount > frame;
 		}
 
 		internal static void RunAll() {
@@ -60,9 +52,6 @@ namespace UnityEngine {
 			running.RemoveAll(c => c.done);
 		}
 
-		internal static void Stop(Predicate<Coroutine> which) {
-			foreach (Coroutine c in running) if (which(c)) c.done = true;
-		}
 		internal static void Clear() { running.Clear(); }
 	}
 }

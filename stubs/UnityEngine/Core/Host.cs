@@ -1,6 +1,6 @@
-// Stand-in for the engine's player loop (host side, not engine API): world reset, scene table, frame step, input feed.
+// Stand-in for the engine's player loop (host side, not engine API): world reset (script statics too), scene table,
+// frame step, the components' life cycle and destruction, serializer defaults, input feed.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -18,7 +18,6 @@ namespace UnityEngine {
 
 		public static bool IsEditor;
 		public static RuntimePlatform Platform = RuntimePlatform.Android;
-		public static SystemLanguage Language = SystemLanguage.English;
 		public static Action<string> Log = Console.WriteLine;
 
 		// Destroys everything (no messages), clears scenes, resources, input and time; PlayerPrefs are read back
@@ -43,7 +42,6 @@ namespace UnityEngine {
 			Screen.height = 768;
 			IsEditor = false;
 			Platform = RuntimePlatform.Android;
-			Language = SystemLanguage.English;
 			Application.loadedLevelName = "";
 			AndroidJavaObject.Handler = null;
 			Physics.Reset();
@@ -54,15 +52,16 @@ namespace UnityEngine {
 		}
 
 		// The script assemblies (the engine's Assembly-CSharp and its first-pass plugins) start each play
-		// session with fresh statics, as after a domain reload: fields cleared, static initializers run again.
+		// session with fresh statics, as after a domain reload: fields cleared, static initializers run again
+		// (through their function pointer: reflection's Invoke does not run an initializer a second time).
 		static readonly string[] scriptAssemblies = { "Game", "Plugins" };
 
 		static unsafe void ReloadScriptStatics() {
-			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
 				if (Array.IndexOf(scriptAssemblies, a.GetName().Name) < 0) continue;
 				foreach (Type t in a.GetTypes()) {
 					if (t.ContainsGenericParameters || t.Name.StartsWith("<")) continue;
-					foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 						if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 					if (t.TypeInitializer != null) ((delegate*<void>)t.TypeInitializer.MethodHandle.GetFunctionPointer())();
 				}
@@ -103,7 +102,6 @@ namespace UnityEngine {
 				if (c is MonoBehaviour && c.live && c.started && !c.destroyed) Messages.CallLifecycle(c, message);
 		}
 
-
 		static void EndOfFrame() {
 			for (int guard = 0; guard < 100 && pendingDestroys.Any(p => p.Value <= Time.now + 1e-5); guard++) {
 				var list = pendingDestroys.ToList();
@@ -123,7 +121,7 @@ namespace UnityEngine {
 			}
 			var loads = pendingLoads.ToList();
 			pendingLoads.Clear();
-			foreach (var l in loads) { LoadScene(l.Key); if (l.Value != null) l.Value.isDone = true; }
+			foreach (var l in loads) { LoadScene(l.Key); l.Value.isDone = true; }
 		}
 
 		static void LoadScene(string name) {
@@ -164,7 +162,6 @@ namespace UnityEngine {
 				foreach (Component c in go.components) { c.destroyed = true; components.Remove(c); }
 				if (t.parentT != null) t.parentT.children.Remove(t);
 			} else if (o is Component comp) {
-				if (comp is Transform) { Debug.LogError("Destroying the transform component is not permitted."); return; }
 				Teardown(comp);
 				comp.destroyed = true;
 				components.Remove(comp);

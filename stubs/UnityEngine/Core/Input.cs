@@ -1,5 +1,5 @@
 // Stand-in for the engine's Input: touches and keys queued by the host, applied one event per finger/key per frame;
-// the mouse (button 0, mousePosition) mirrors finger 0.
+// the mouse (button 0, mousePosition) mirrors finger 0; of the keys only releases are read (GetKeyUp).
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -8,25 +8,16 @@ namespace UnityEngine {
 	public struct Touch {
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
-	public enum KeyCode {
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319,
-		Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
-	}
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public static class Input {
 		internal struct Event { public int kind, id; public Vector2 pos; }   // kind: 0 down, 1 move, 2 up, 3 key down, 4 key up
 		internal static readonly List<Event> queue = new List<Event>();
 		static readonly List<Touch> current = new List<Touch>();
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 		static Vector3 mouse;
 		static bool mouseHeld, mouseDown, mouseUp;
 
@@ -38,14 +29,10 @@ namespace UnityEngine {
 		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool anyKey { get { return held.Count > 0 || mouseHeld; } }
-		public static bool anyKeyDown { get { return down.Count > 0 || mouseDown; } }
 
 		internal static void Reset() {
-			queue.Clear(); current.Clear(); held.Clear(); down.Clear(); up.Clear();
+			queue.Clear(); current.Clear(); up.Clear();
 			mouse = Vector3.zero;
 			mouseHeld = mouseDown = mouseUp = false;
 			multiTouchEnabled = true;
@@ -56,11 +43,8 @@ namespace UnityEngine {
 			for (int k = 0; k < current.Count; k++) {
 				Touch t = current[k];
 				t.phase = TouchPhase.Stationary;
-				t.deltaPosition = Vector2.zero;
-				t.deltaTime = Time.deltaTime;
 				current[k] = t;
 			}
-			down.Clear();
 			up.Clear();
 			var changed = new HashSet<int>();
 			int i = 0;
@@ -69,17 +53,15 @@ namespace UnityEngine {
 				int key = e.kind <= 2 ? e.id : -1 - e.id;
 				if (!changed.Add(key)) break;   // one event per finger and key per frame; the rest waits
 				if (e.kind >= 3) {
-					var k = (KeyCode)e.id;
-					if (e.kind == 3) { held.Add(k); down.Add(k); } else { held.Remove(k); up.Add(k); }
+					if (e.kind == 4) up.Add((KeyCode)e.id);
 					continue;
 				}
 				int idx = current.FindIndex(x => x.fingerId == e.id);
 				if (e.kind == 0) {
 					if (idx >= 0) current.RemoveAt(idx);
-					current.Add(new Touch { fingerId = e.id, position = e.pos, phase = TouchPhase.Began, tapCount = 1, deltaTime = Time.deltaTime });
+					current.Add(new Touch { fingerId = e.id, position = e.pos, phase = TouchPhase.Began });
 				} else if (idx >= 0) {
 					Touch t = current[idx];
-					t.deltaPosition = e.pos - t.position;
 					t.position = e.pos;
 					t.phase = e.kind == 1 ? TouchPhase.Moved : TouchPhase.Ended;
 					current[idx] = t;

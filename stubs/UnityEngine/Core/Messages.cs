@@ -1,6 +1,5 @@
 // Stand-in for the engine's script messaging: methods found by name (private too), overload choice, SendMessageOptions.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -26,53 +25,39 @@ namespace UnityEngine {
 			return v == null ? !p.IsValueType || Nullable.GetUnderlyingType(p) != null : p.IsInstanceOfType(v);
 		}
 
-		static readonly Dictionary<(Type, string), MethodInfo> paramlessCache = new Dictionary<(Type, string), MethodInfo>();
-
+		// Only a parameterless method when paramless (life-cycle messages, Invoke).
 		static MethodInfo Pick(Type t, string name, object value, bool paramless) {
 			MethodInfo zero = null, one = null;
-			if (paramless && paramlessCache.TryGetValue((t, name), out zero)) return zero;
 			foreach (MethodInfo m in Methods(t, name)) {
 				ParameterInfo[] ps = m.GetParameters();
 				if (ps.Length == 0) { if (zero == null) zero = m; }
 				else if (!paramless && one == null && Takes(ps[0].ParameterType, value)) one = m;
 			}
-			if (paramless) paramlessCache[(t, name)] = zero;
 			return value == null ? zero ?? one : one ?? zero;
 		}
 
-		internal static object NoReceiver = new object();
-
-		// Calls the method (an IEnumerator result is started as a coroutine); NoReceiver when there is none.
-		internal static object Call(MonoBehaviour mb, string name, object value, bool paramless, bool startCoroutine = true) {
+		// Calls the method; false when there is none.
+		internal static bool Call(MonoBehaviour mb, string name, object value, bool paramless) {
 			MethodInfo m = Pick(mb.GetType(), name, value, paramless);
-			if (m == null) return NoReceiver;
-			object r = null;
+			if (m == null) return false;
 			try {
-				r = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value });
+				m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value });
 			} catch (TargetInvocationException e) {
 				Debug.LogException(e.InnerException);
-				return null;
 			}
-			if (startCoroutine && r is IEnumerator e2) mb.StartCoroutine(e2);
-			return r;
+			return true;
 		}
 
 		internal static bool CallLifecycle(Component c, string name) {
-			return !(c is MonoBehaviour mb) || Call(mb, name, null, true) != NoReceiver;
+			return !(c is MonoBehaviour mb) || Call(mb, name, null, true);
 		}
 
-		internal static void Deliver(IEnumerable<GameObject> targets, string name, object value, SendMessageOptions options) {
-			bool received = false, any = false;
-			foreach (GameObject g in targets.ToArray()) {
-				if (g.destroyed || !g.activeInHierarchy) continue;
-				any = true;
-				foreach (Component c in g.components.ToArray())
-					if (c is MonoBehaviour mb && !c.destroyed && Pick(mb.GetType(), name, value, false) != null) {
-						received = true;
-						Call(mb, name, value, false);
-					}
-			}
-			if (any && !received && options == SendMessageOptions.RequireReceiver)
+		internal static void Deliver(GameObject g, string name, object value, SendMessageOptions options) {
+			if (g.destroyed || !g.activeInHierarchy) return;
+			bool received = false;
+			foreach (Component c in g.components.ToArray())
+				if (c is MonoBehaviour mb && !c.destroyed && Call(mb, name, value, false)) received = true;
+			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
 	}

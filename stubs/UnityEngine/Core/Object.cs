@@ -29,24 +29,20 @@ namespace UnityEngine {
 
 		public static void Destroy(Object o, float t = 0f) { if (Alive(o)) Host.pendingDestroys.Add(new KeyValuePair<Object, float>(o, Time.time + t)); }
 		public static void DestroyObject(Object o, float t = 0f) { Destroy(o, t); }
-		public static void DestroyImmediate(Object o) { Host.DestroyNow(o); }
-		public static void DestroyImmediate(Object o, bool allowDestroyingAssets) { Host.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o) {
 			GameObject go = o as GameObject ?? (o as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
 		}
 
-		public static Object Instantiate(Object o) { return Clone(o, false, default(Vector3), default(Quaternion)); }
 		public static Object Instantiate(Object o, Vector3 p, Quaternion r) { return Clone(o, true, p, r); }
 		public static T Instantiate<T>(T o) where T : Object { return (T)Clone(o, false, default(Vector3), default(Quaternion)); }
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type t) { return Found(t).FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Found(typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] FindObjectsOfType(Type t) { return Found(t).ToArray(); }
 		static IEnumerable<Object> Found(Type t) {
-			if (t == typeof(GameObject)) return Host.objects.Where(g => g.activeInHierarchy).ToList();
-			return Host.components.Where(c => t.IsInstanceOfType(c) && !c.destroyed && c.gameObject.activeInHierarchy).ToList();
+			if (t == typeof(GameObject)) return Host.objects.Where(g => g.activeInHierarchy);
+			return Host.components.Where(c => t.IsInstanceOfType(c) && !c.destroyed && c.gameObject.activeInHierarchy);
 		}
 
 		// ---- Instantiate: MemberwiseClone of every object and component, then references into the original re-pointed.

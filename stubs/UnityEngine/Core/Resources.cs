@@ -1,5 +1,5 @@
-// Stand-in for the engine's Resources, TextAsset and PlayerPrefs: assets registered by the host, else files under a
-// Resources/ folder (text as TextAsset), else a blank asset; preferences kept in a file in the host's folder.
+// Stand-in for the engine's Resources, TextAsset and PlayerPrefs: assets registered by the host, else .txt files under
+// the Resources/ folder beside the program (as TextAsset), else a blank asset; preferences kept in a file in the host's folder.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,9 +9,7 @@ using System.Text;
 
 namespace UnityEngine {
 	public class TextAsset : Object {
-		public string text { get; set; } = "";
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
-		public TextAsset() {}
+		public string text { get; }
 		public TextAsset(string text) { this.text = text; }
 		public override string ToString() { return text; }
 	}
@@ -19,9 +17,7 @@ namespace UnityEngine {
 	public static class Resources {
 		internal static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();   // files and blanks, per path and type
-		static readonly string[] textExtensions = { ".txt", ".json", ".xml", ".csv", ".bytes", ".html", ".htm", ".yaml" };
 
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path) { return Load(path, null); }
 		// An untyped load of a missing asset gives null (the caller casts it to what it expects).
 		public static Object Load(string path, Type type) {
@@ -30,9 +26,8 @@ namespace UnityEngine {
 			string key = path + "|" + type;
 			if (loaded.TryGetValue(key, out o) && o) return o;
 			if (type == null || type.IsAssignableFrom(typeof(TextAsset))) {
-				string file = Folders().Select(d => Path.Combine(d, path.Replace('/', Path.DirectorySeparatorChar)))
-					.SelectMany(p => textExtensions.Select(e => p + e)).FirstOrDefault(File.Exists);
-				if (file != null) o = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+				string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
+				if (File.Exists(file)) o = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
 			}
 			if (o == null && type != null && !type.IsAbstract) {
 				o = (Object)Activator.CreateInstance(type, true);
@@ -40,13 +35,6 @@ namespace UnityEngine {
 			}
 			if (o != null) loaded[key] = o;
 			return o;
-		}
-		static IEnumerable<string> Folders() {
-			yield return Path.Combine(AppContext.BaseDirectory, "Resources");
-			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent) {
-				yield return Path.Combine(d.FullName, "Resources");
-				yield return Path.Combine(d.FullName, "src", "Resources");
-			}
 		}
 		internal static void Clear() { registered.Clear(); loaded.Clear(); }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
@@ -57,7 +45,7 @@ namespace UnityEngine {
 	}
 
 	public static class PlayerPrefs {
-		static readonly Dictionary<string, string> values = new Dictionary<string, string>();   // value prefixed by its type: s, i, f
+		static readonly Dictionary<string, string> values = new Dictionary<string, string>();   // value prefixed by its type: s, i
 		static string file;
 
 		internal static void Load(string folder) {
@@ -94,13 +82,9 @@ namespace UnityEngine {
 
 		public static void SetString(string key, string value) { Set(key, "s" + value); }
 		public static void SetInt(string key, int value) { Set(key, "i" + value.ToString(CultureInfo.InvariantCulture)); }
-		public static void SetFloat(string key, float value) { Set(key, "f" + value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, 's') ?? defaultValue; }
 		public static int GetInt(string key, int defaultValue = 0) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
-		public static float GetFloat(string key, float defaultValue = 0f) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); Write(); }
-		public static void DeleteAll() { values.Clear(); Write(); }
 		public static void Save() { Write(); }
 	}
 }

@@ -4,20 +4,15 @@ namespace UnityEngine {
 		internal static double now;   // Time.time kept in double so that waits do not drift
 		public static float time { get { return (float)now; } }
 		public static float deltaTime { get; private set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 
 		internal static void Advance(float dt) {
 			frameCount++;
-			deltaTime = dt * timeScale;
-			now += deltaTime;
-			realtimeSinceStartup += dt;
+			deltaTime = dt;
+			now += dt;
 		}
 		internal static void Reset() {
-			now = 0; deltaTime = 0; timeScale = 1f; frameCount = 0; realtimeSinceStartup = 0; fixedDeltaTime = 0.02f;
+			now = 0; deltaTime = 0; frameCount = 0;
 		}
 	}
 

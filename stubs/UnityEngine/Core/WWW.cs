@@ -5,15 +5,13 @@ using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
-	public class WWW : IDisposable {
+	public class WWW {
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task task;
 		byte[] body;
 		string failure;
 
-		public string url { get; private set; }
 		public WWW(string url) {
-			this.url = url;
 			task = Task.Run(async () => {
 				try {
 					using (HttpResponseMessage r = await client.GetAsync(url)) {
@@ -26,10 +24,7 @@ namespace UnityEngine {
 			});
 		}
 		public bool isDone { get { return task.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return isDone ? failure : null; } }
-		public byte[] bytes { get { return isDone && body != null ? body : new byte[0]; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-		public void Dispose() {}
+		public string text { get { return isDone && body != null ? Encoding.UTF8.GetString(body) : ""; } }
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the engine's Camera: perspective/orthographic projection between world, viewport
-// (0..1 over the camera's rect) and screen (pixels, origin bottom-left); z is the depth along the view.
+// (0..1 over the screen) and screen (pixels, origin bottom-left); z is the depth along the view.
 using System;
 using System.Linq;
 
@@ -9,28 +9,18 @@ namespace UnityEngine {
 	public class Camera : Behaviour {
 		public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
 		public bool orthographic;
-		public int cullingMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-		public Rect rect = new Rect(0, 0, 1, 1);
-		float fixedAspect = -1f;
 
-		public Rect pixelRect => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
-		public int pixelWidth => (int)pixelRect.width;
-		public int pixelHeight => (int)pixelRect.height;
-		// Pixel width / height unless set (ResetAspect goes back to that).
-		public float aspect {
-			get { if (fixedAspect > 0f) return fixedAspect; Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; }
-			set { fixedAspect = value; }
-		}
-		public void ResetAspect() { fixedAspect = -1f; }
+		// The whole screen.
+		public Rect pixelRect => new Rect(0, 0, Screen.width, Screen.height);
+		// Pixel width / height.
+		public float aspect { get { Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
 
 		// The enabled camera on an active object tagged "MainCamera" (first created), else null.
 		public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
 		public static Camera mainCamera => main;
 		// Enabled cameras on active objects, by depth.
 		public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).OrderBy(c => c.depth).ToArray();
-		public static int allCamerasCount => allCameras.Length;
 
 		// Half extents of the view at depth z (1 for perspective means: at distance 1).
 		Vector2 HalfSize(float z) {

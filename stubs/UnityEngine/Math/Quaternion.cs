@@ -34,7 +34,6 @@ namespace UnityEngine {
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		public static float Angle(Quaternion a, Quaternion b) => (float)Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1f)) * 2f * Mathf.Rad2Deg;
 		Quaternion Normalized() {
 			float n = (float)Math.Sqrt(Dot(this, this));
 			return n < 1e-9f ? identity : new Quaternion(x / n, y / n, z / n, w / n);
@@ -49,9 +48,6 @@ namespace UnityEngine {
 			if (d > 0.9995f) return Lerp(a, b, t);
 			double th = Math.Acos(d), s = Math.Sin(th); float ka = (float)(Math.Sin((1 - t) * th) / s), kb = (float)(Math.Sin(t * th) / s);
 			return new Quaternion(a.x * ka + b.x * kb, a.y * ka + b.y * kb, a.z * ka + b.z * kb, a.w * ka + b.w * kb).Normalized();
-		}
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegrees) {
-			float a = Angle(from, to); return a < 1e-4f ? to : Slerp(from, to, Math.Min(1f, maxDegrees / a));
 		}
 		public static Quaternion FromToRotation(Vector3 from, Vector3 to) {
 			Vector3 a = from.normalized, b = to.normalized, axis = Vector3.Cross(a, b);

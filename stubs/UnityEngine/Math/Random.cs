@@ -6,7 +6,6 @@ namespace UnityEngine {
 		public static int seed { get { return s; } set { s = value; gen = new System.Random(value); } }
 		// Called by the host's reset: an unseeded generator, as in a new process.
 		internal static void Reset() { seed = System.Environment.TickCount; }
-		public static float value => (float)gen.NextDouble();
 		// Both ends included.
 		public static float Range(float min, float max) => min + (max - min) * (float)(gen.Next(0, (1 << 24) + 1) / (double)(1 << 24));
 		// max excluded; min when the range is empty.

@@ -1,4 +1,4 @@
-// Stand-in for the engine's audio (AudioSource, AudioClip, AudioListener): no sound is made; a source
+// Stand-in for the engine's audio (AudioSource, AudioClip): no sound is made; a source
 // "plays" for its clip's length, as the frame step advances its time.
 using System.Collections.Generic;
 
@@ -12,23 +12,14 @@ namespace UnityEngine
 		public float length { get; set; }
 	}
 
-	public sealed class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
-	}
-
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
-		public float time;
-		bool playing, paused;
-		float delay;
+		bool playing;
+		float time, delay;
 		List<float> oneShots = new List<float>();   // remaining seconds of each PlayOneShot
 
 		public bool isPlaying { get { return playing || oneShots.Count > 0; } }
@@ -36,13 +27,11 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (clip == null) return;
-			if (!paused) time = 0f;
-			playing = true; paused = false; delay = 0f;
+			time = 0f; playing = true; delay = 0f;
 		}
 		public void PlayDelayed(float delay) { Play(); if (playing) this.delay = delay; }
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { if (clip != null) oneShots.Add(clip.length); }
-		public void Stop() { playing = paused = false; time = 0f; delay = 0f; oneShots.Clear(); }
-		public void Pause() { if (playing) { playing = false; paused = true; } }
+		public void Stop() { playing = false; time = 0f; delay = 0f; oneShots.Clear(); }
 
 		protected internal override void EngineAwake() { if (playOnAwake) Play(); }
 
@@ -51,10 +40,10 @@ namespace UnityEngine
 		protected internal override void EngineUpdate(float dt)
 		{
 			for (int i = oneShots.Count - 1; i >= 0; i--)
-				if ((oneShots[i] -= dt * pitch) <= 0f) oneShots.RemoveAt(i);
+				if ((oneShots[i] -= dt) <= 0f) oneShots.RemoveAt(i);
 			if (!playing) return;
 			if (delay > 0f) { delay -= dt; if (delay > 0f) return; dt = -delay; delay = 0f; }
-			time += dt * pitch;
+			time += dt;
 			float len = clip != null ? clip.length : 0f;
 			if (time < len) return;
 			if (loop && len > 0f) time %= len;

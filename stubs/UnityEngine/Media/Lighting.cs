@@ -6,12 +6,7 @@ namespace UnityEngine
 {
 	public enum LightmapsMode { Single = 0, Dual = 1, Directional = 2 }
 
-	public sealed class Light : Behaviour
-	{
-		public Color color = new Color(1f, 1f, 1f, 1f);
-		public float intensity = 1f;
-		public float range = 10f;
-	}
+	public sealed class Light : Behaviour { }
 
 	public sealed class LightmapData
 	{

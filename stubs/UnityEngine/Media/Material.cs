@@ -21,8 +21,6 @@ namespace UnityEngine
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
 		/// <summary>Blank material, with the default shader.</summary>
 		Material() : this(Shader.Find("Diffuse")) { }
@@ -31,7 +29,6 @@ namespace UnityEngine
 		{
 			name = source.name;
 			shader = source.shader;
-			renderQueue = source.renderQueue;
 			CopyFrom(source);
 		}
 		void CopyFrom(Material m)
@@ -39,23 +36,12 @@ namespace UnityEngine
 			colors = new Dictionary<string, Color>(m.colors);
 			floats = new Dictionary<string, float>(m.floats);
 			textures = new Dictionary<string, Texture>(m.textures);
-			offsets = new Dictionary<string, Vector2>(m.offsets);
-			scales = new Dictionary<string, Vector2>(m.scales);
 		}
 		protected internal override void OnInstantiated() { CopyFrom(this); }
 
 		public Shader shader { get; set; }
-		public int renderQueue { get; set; } = 2000;
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset {
-			get { Vector2 v; return offsets.TryGetValue("_MainTex", out v) ? v : new Vector2(0f, 0f); }
-			set { offsets["_MainTex"] = value; }
-		}
-		public Vector2 mainTextureScale {
-			get { Vector2 v; return scales.TryGetValue("_MainTex", out v) ? v : new Vector2(1f, 1f); }
-			set { scales["_MainTex"] = value; }
-		}
 
 		/// <summary>An unset colour reads as white.</summary>
 		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : new Color(1f, 1f, 1f, 1f); }
@@ -64,9 +50,5 @@ namespace UnityEngine
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
 		public Texture GetTexture(string propertyName) { Texture t; return textures.TryGetValue(propertyName, out t) ? t : null; }
 		public void SetTexture(string propertyName, Texture texture) { textures[propertyName] = texture; }
-		public bool HasProperty(string propertyName)
-		{
-			return colors.ContainsKey(propertyName) || floats.ContainsKey(propertyName) || textures.ContainsKey(propertyName);
-		}
 	}
 }

@@ -12,9 +12,6 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public bool useLightProbes { get; set; }
 		public int lightmapIndex { get; set; } = -1;
-		public bool castShadows { get; set; } = true;
-		public bool receiveShadows { get; set; } = true;
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial {
 			get { return mats.Length > 0 ? mats[0] : null; }

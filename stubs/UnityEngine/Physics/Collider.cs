@@ -4,10 +4,9 @@ using System;
 
 namespace UnityEngine {
 	public class Collider : Component {
-		bool on = true;
-		public bool enabled { get { return on; } set { on = value; } }
+		public bool enabled { get; set; } = true;
 		public bool isTrigger;
-		public PhysicMaterial material, sharedMaterial;
+		public PhysicMaterial material;
 		// The nearest Rigidbody on this object or above it.
 		public Rigidbody attachedRigidbody {
 			get {
@@ -22,8 +21,8 @@ namespace UnityEngine {
 		}
 		internal virtual Bounds WorldBounds() => new Bounds(transform.position, Vector3.zero);
 		internal virtual bool Cast(Ray ray, float maxDistance, out RaycastHit hit) { hit = default(RaycastHit); return false; }
-		internal bool Hit(Ray ray, float t, Vector3 normal, float maxDistance, out RaycastHit hit) {
-			hit = new RaycastHit { point = ray.GetPoint(t), normal = normal.normalized, distance = t, collider = this };
+		internal bool Hit(Ray ray, float t, float maxDistance, out RaycastHit hit) {
+			hit = new RaycastHit { point = ray.GetPoint(t), distance = t, collider = this };
 			return t >= 0f && t <= maxDistance;
 		}
 		internal static Bounds BoundsOf(Vector3[] pts) {
@@ -55,29 +54,28 @@ namespace UnityEngine {
 			if (Math.Abs(m.determinant3x3) < 1e-12f) return false;
 			Matrix4x4 inv = m.inverse;
 			Vector3 o = inv.MultiplyPoint3x4(ray.origin), d = inv.MultiplyVector(ray.direction);
-			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity; Vector3 n = Vector3.zero;
+			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			for (int i = 0; i < 3; i++) {
 				float lo = center[i] - Math.Abs(size[i]) * 0.5f, hi = center[i] + Math.Abs(size[i]) * 0.5f;
 				if (Math.Abs(d[i]) < 1e-12f) { if (o[i] < lo || o[i] > hi) return false; continue; }
 				float t1 = (lo - o[i]) / d[i], t2 = (hi - o[i]) / d[i];
 				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-				if (t1 > tmin) { tmin = t1; n = Vector3.zero; n[i] = d[i] > 0f ? -1f : 1f; }
+				if (t1 > tmin) tmin = t1;
 				if (t2 < tmax) tmax = t2;
 			}
 			if (tmin > tmax || tmin < 0f) return false;
-			return Hit(ray, tmin, inv.transpose.MultiplyVector(n), maxDistance, out hit);
+			return Hit(ray, tmin, maxDistance, out hit);
 		}
 	}
 
 	public class SphereCollider : Collider {
 		public Vector3 center; public float radius = 0.5f;
-		Vector3 WorldCenter => transform.TransformPoint(center);
+		internal Vector3 WorldCenter => transform.TransformPoint(center);
 		internal float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)); } }
-		internal Vector3 worldCenter => WorldCenter;
 		internal override Bounds WorldBounds() => new Bounds(WorldCenter, Vector3.one * (2f * WorldRadius));
 		internal override bool Cast(Ray ray, float maxDistance, out RaycastHit hit) {
-			hit = default(RaycastHit); Vector3 c = WorldCenter; float t;
-			return SphereCast(ray, c, WorldRadius, out t) && Hit(ray, t, ray.GetPoint(t) - c, maxDistance, out hit);
+			hit = default(RaycastHit); float t;
+			return SphereCast(ray, WorldCenter, WorldRadius, out t) && Hit(ray, t, maxDistance, out hit);
 		}
 	}
 
@@ -105,22 +103,21 @@ namespace UnityEngine {
 			Vector3 oc = ray.origin - p0;
 			float s0 = Mathf.Clamp(Vector3.Dot(oc, u), 0f, len);
 			if (r <= 0f || (oc - u * s0).sqrMagnitude <= r * r) return false;
-			float best = float.PositiveInfinity, t; Vector3 n = Vector3.zero;
-			if (SphereCast(ray, p0, r, out t) && t < best) { best = t; n = ray.GetPoint(t) - p0; }
-			if (SphereCast(ray, p1, r, out t) && t < best) { best = t; n = ray.GetPoint(t) - p1; }
+			float best = float.PositiveInfinity, t;
+			if (SphereCast(ray, p0, r, out t) && t < best) best = t;
+			if (SphereCast(ray, p1, r, out t) && t < best) best = t;
 			Vector3 dp = ray.direction - u * Vector3.Dot(ray.direction, u), op = oc - u * Vector3.Dot(oc, u);
 			float A = dp.sqrMagnitude, B = Vector3.Dot(dp, op), C = op.sqrMagnitude - r * r, disc = B * B - A * C;
 			if (A > 1e-12f && disc >= 0f) {
 				t = (-B - (float)Math.Sqrt(disc)) / A; float s = Vector3.Dot(oc + ray.direction * t, u);
-				if (t >= 0f && s >= 0f && s <= len && t < best) { best = t; n = ray.GetPoint(t) - (p0 + u * s); }
+				if (t >= 0f && s >= 0f && s <= len && t < best) best = t;
 			}
-			return !float.IsInfinity(best) && Hit(ray, best, n, maxDistance, out hit);
+			return !float.IsInfinity(best) && Hit(ray, best, maxDistance, out hit);
 		}
 	}
 
 	public class MeshCollider : Collider {
 		Mesh mesh;
-		public bool convex, smoothSphereCollisions;
 		// Falls back to the object's MeshFilter mesh, as the editor fills it in when the collider is added.
 		public Mesh sharedMesh {
 			get { if (mesh == null) { MeshFilter f = GetComponent<MeshFilter>(); if (f != null) return f.sharedMesh; } return mesh; }
@@ -147,12 +144,7 @@ namespace UnityEngine {
 				float t = Vector3.Dot(e2, q) / det;
 				if (t >= 0f && t < best) { best = t; bi = i; bu = fu; bv = fv; }
 			}
-			if (bi < 0) return false;
-			Vector3 va = v[tri[bi]], nrm = Vector3.Cross(v[tri[bi + 1]] - va, v[tri[bi + 2]] - va);
-			if (Vector3.Dot(nrm, d) > 0f) nrm = -nrm;
-			if (!Hit(ray, best, nrm, maxDistance, out hit)) return false;
-			hit.barycentricCoordinate = new Vector3(1f - bu - bv, bu, bv);
-			hit.triangleIndex = bi / 3;
+			if (bi < 0 || !Hit(ray, best, maxDistance, out hit)) return false;
 			if (uv != null && uv.Length == v.Length)
 				hit.textureCoord = uv[tri[bi]] * (1f - bu - bv) + uv[tri[bi + 1]] * bu + uv[tri[bi + 2]] * bv;
 			return true;

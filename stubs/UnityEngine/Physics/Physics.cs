@@ -7,28 +7,23 @@ using System.Linq;
 namespace UnityEngine {
 	public struct RaycastHit {
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
-		public Vector3 barycentricCoordinate { get; set; }
-		public int triangleIndex { get; set; }
 		public Vector2 textureCoord { get; set; }
 		public Collider collider { get; set; }
-		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-		// The rigidbody's object when there is one, else the collider's.
-		public Transform transform { get { Rigidbody r = rigidbody; return r != null ? r.transform : collider != null ? collider.transform : null; } }
+		// The collider's rigidbody object when there is one, else the collider's.
+		public Transform transform { get { Rigidbody r = collider != null ? collider.attachedRigidbody : null; return r != null ? r.transform : collider != null ? collider.transform : null; } }
 	}
 
 	public class Collision {
 		public Collider collider { get; internal set; }
 		public Rigidbody rigidbody { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
 		// The other side's rigidbody object when it has one, else its collider's object.
 		public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
 		public GameObject gameObject => transform.gameObject;
 	}
 
 	public static class Physics {
-		public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = ~IgnoreRaycastLayer, AllLayers = -1;
+		public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		static readonly Vector3 defaultGravity = new Vector3(0f, -9.81f, 0f);
 		public static Vector3 gravity = defaultGravity;
 
@@ -52,12 +47,8 @@ namespace UnityEngine {
 			hitInfo = all.Length > 0 ? all[0] : default(RaycastHit);
 			return all.Length > 0;
 		}
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-			RaycastAll(ray, maxDistance, layerMask).Length > 0;
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
 			Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-			Raycast(new Ray(origin, direction), maxDistance, layerMask);
 
 		// Touching pairs of the last step, by the two instance ids (lower first): the colliders and whether a trigger pair.
 		static Dictionary<(int, int), (Collider a, Collider b, bool trigger)> pairs = new Dictionary<(int, int), (Collider, Collider, bool)>();
@@ -71,7 +62,7 @@ namespace UnityEngine {
 			foreach (Camera cam in Camera.allCameras.Reverse()) {
 				if (!cam.pixelRect.Contains(mousePosition)) continue;
 				RaycastHit hit;
-				if (Raycast(cam.ScreenPointToRay(mousePosition), out hit, cam.farClipPlane, cam.cullingMask & DefaultRaycastLayers)) {
+				if (Raycast(cam.ScreenPointToRay(mousePosition), out hit, cam.farClipPlane)) {
 					hit.collider.gameObject.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
 					return;
 				}
@@ -85,50 +76,48 @@ namespace UnityEngine {
 			foreach (Collider c in cols) body[c] = c.attachedRigidbody;
 			foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>()) {
 				Vector3 acc = rb.pendingAcceleration; rb.pendingAcceleration = Vector3.zero;
-				if (rb.isKinematic || rb.sleeping || dt <= 0f) continue;
+				if (rb.isKinematic || dt <= 0f) continue;
 				if (rb.useGravity) acc += gravity;
 				foreach (ConstantForce cf in rb.GetComponents<ConstantForce>())
 					if (cf.enabled) acc += (cf.force + rb.transform.rotation * cf.relativeForce) / (rb.mass > 0f ? rb.mass : 1f);
-				Vector3 v = (rb.velocity + acc * dt) * Math.Max(0f, 1f - rb.drag * dt), w = rb.angularVelocity * Math.Max(0f, 1f - rb.angularDrag * dt);
-				for (int i = 0; i < 3; i++) {
-					if ((rb.constraints & (RigidbodyConstraints)(2 << i)) != 0) v[i] = 0f;
-					if ((rb.constraints & (RigidbodyConstraints)(16 << i)) != 0) w[i] = 0f;
-				}
-				if (w.sqrMagnitude > 1e-12f) rb.transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * rb.transform.rotation;
-				rb.velocity = Move(rb, v, dt, cols, body); rb.angularVelocity = w;
+				Vector3 v = (rb.velocity + acc * dt) * Math.Max(0f, 1f - rb.drag * dt);
+				for (int i = 0; i < 3; i++) if (Frozen(rb, i)) v[i] = 0f;
+				rb.velocity = Move(rb, v, dt, cols, body);
 			}
-			Contacts(Live(), body);
+			Contacts(cols, body);
 		}
 
-		// Moves axis by axis; a move into a solid collider it was clear of pushes that collider's free body (not kinematic,
-		// not frozen on that axis) ahead as far as it can go, then stops at the face and zeroes that velocity component.
+		// Moves axis by axis. A body without a solid collider of its own moves freely; one with colliders stops at the
+		// face of a solid collider it was clear of and loses that velocity component, after pushing that collider's
+		// free body (not kinematic, not frozen on that axis) ahead as far as it can go.
 		static Vector3 Move(Rigidbody rb, Vector3 v, float dt, Collider[] cols, Dictionary<Collider, Rigidbody> body) {
-			Collider[] own = cols.Where(c => !c.isTrigger && Body(c, body) == rb).ToArray();
-			Collider[] solid = rb.detectCollisions && own.Length > 0
-				? cols.Where(c => !c.isTrigger && Body(c, body) != rb && (Body(c, body) == null || Body(c, body).detectCollisions)).ToArray() : new Collider[0];
+			Collider[] own = cols.Where(c => !c.isTrigger && body[c] == rb).ToArray();
+			if (own.Length == 0) { rb.transform.position += v * dt; return v; }
+			Collider[] solid = cols.Where(c => !c.isTrigger && body[c] != rb).ToArray();
 			Bounds[] solidBounds = solid.Select(c => c.bounds).ToArray();
-			if (own.Length == 0) { rb.transform.position += v * dt; return v; }   // no collider of its own: nothing stops it
 			for (int i = 0; i < 3; i++) {
 				float step = v[i] * dt; if (step == 0f) continue;
 				Bounds before = Union(own);
 				Vector3 p = rb.transform.position; p[i] += step; rb.transform.position = p;
 				Bounds after = Union(own);
 				for (int k = 0; k < solid.Length; k++) {
-					Bounds ob = solidBounds[k]; Rigidbody other = Body(solid[k], body);
-					if (!Overlap(after, ob, -1e-4f) || Overlap(before, ob, -1e-4f)) continue;
-					if (other != null && !other.isKinematic && (other.constraints & (RigidbodyConstraints)(2 << i)) == 0) {
-						Vector3 push = Vector3.zero; push[i] = (step > 0f ? after.max[i] - ob.min[i] : after.min[i] - ob.max[i]) / dt;
+					if (!Overlap(after, solidBounds[k], -1e-4f) || Overlap(before, solidBounds[k], -1e-4f)) continue;
+					Rigidbody other = body[solid[k]];
+					if (other != null && !other.isKinematic && !Frozen(other, i)) {
+						Vector3 push = Vector3.zero; push[i] = Depth(after, solidBounds[k], i, step) / dt;
 						Move(other, push, dt, cols, body);
-						solidBounds = solid.Select(c => c.bounds).ToArray(); ob = solidBounds[k];
-						if (!Overlap(after, ob, -1e-4f)) continue;
+						solidBounds = solid.Select(c => c.bounds).ToArray();
+						if (!Overlap(after, solidBounds[k], -1e-4f)) continue;
 					}
-					float back = step > 0f ? after.max[i] - ob.min[i] : after.min[i] - ob.max[i];
+					float back = Depth(after, solidBounds[k], i, step);
 					p[i] -= back; rb.transform.position = p; Vector3 c = after.center; c[i] -= back; after.center = c; v[i] = 0f;
 				}
 			}
 			return v;
 		}
-		static Rigidbody Body(Collider c, Dictionary<Collider, Rigidbody> body) { Rigidbody r; return body.TryGetValue(c, out r) ? r : c.attachedRigidbody; }
+		static bool Frozen(Rigidbody rb, int axis) => (rb.constraints & (RigidbodyConstraints)(2 << axis)) != 0;   // FreezePositionX, Y, Z
+		// How far a box moved by step along axis i went into b.
+		static float Depth(Bounds a, Bounds b, int i, float step) => step > 0f ? a.max[i] - b.min[i] : a.min[i] - b.max[i];
 		static Bounds Union(Collider[] cs) { Bounds b = cs[0].bounds; foreach (Collider c in cs) b.Encapsulate(c.bounds); return b; }
 		// Overlap of the boxes grown by margin on every side (negative: must overlap by more than -margin).
 		static bool Overlap(Bounds a, Bounds b, float margin) {
@@ -139,8 +128,8 @@ namespace UnityEngine {
 			var sa = a as SphereCollider; var sb = b as SphereCollider;
 			if (sa == null && sb == null) return Overlap(ab, bb, 1e-3f);
 			if (sa == null) { sa = sb; b = a; bb = ab; }
-			Vector3 c = sa.worldCenter; float r = sa.WorldRadius + 1e-3f;
-			if (b is SphereCollider s2) { float rr = r + s2.WorldRadius; return (s2.worldCenter - c).sqrMagnitude <= rr * rr; }
+			Vector3 c = sa.WorldCenter; float r = sa.WorldRadius + 1e-3f;
+			if (b is SphereCollider s2) { float rr = r + s2.WorldRadius; return (s2.WorldCenter - c).sqrMagnitude <= rr * rr; }
 			Vector3 q = Vector3.Max(bb.min, Vector3.Min(bb.max, c));
 			return (q - c).sqrMagnitude <= r * r;
 		}
@@ -151,8 +140,8 @@ namespace UnityEngine {
 			Bounds[] bs = cols.Select(c => c.bounds).ToArray();
 			for (int i = 0; i < cols.Length; i++)
 				for (int j = i + 1; j < cols.Length; j++) {
-					Collider a = cols[i], b = cols[j]; Rigidbody ra = Body(a, body), rb = Body(b, body);
-					if ((ra != null && ra == rb) || (ra != null && !ra.detectCollisions) || (rb != null && !rb.detectCollisions)) continue;
+					Collider a = cols[i], b = cols[j]; Rigidbody ra = body[a], rb = body[b];
+					if (ra != null && ra == rb) continue;
 					bool trig = a.isTrigger || b.isTrigger;
 					if (trig ? ra == null && rb == null : !(ra != null && !ra.isKinematic) && !(rb != null && !rb.isKinematic)) continue;
 					if (!Touching(a, b, bs[i], bs[j])) continue;
@@ -176,9 +165,8 @@ namespace UnityEngine {
 		// To the collider's object and to its rigidbody's object when that is another one.
 		static void Send(Collider self, Collider other, string phase, bool trigger, Dictionary<Collider, Rigidbody> body) {
 			if (self == null || other == null) return;
-			Rigidbody mine = Body(self, body), theirs = Body(other, body);
-			object arg = trigger ? (object)other : new Collision { collider = other, rigidbody = theirs,
-				relativeVelocity = (theirs != null ? theirs.velocity : Vector3.zero) - (mine != null ? mine.velocity : Vector3.zero) };
+			Rigidbody mine = body[self];
+			object arg = trigger ? (object)other : new Collision { collider = other, rigidbody = body[other] };
 			string msg = (trigger ? "OnTrigger" : "OnCollision") + phase;
 			self.gameObject.SendMessage(msg, arg, SendMessageOptions.DontRequireReceiver);
 			if (mine != null && mine.gameObject != self.gameObject) mine.gameObject.SendMessage(msg, arg, SendMessageOptions.DontRequireReceiver);
