@@ -145,10 +145,9 @@ public class BreakfastBreadSliceBehaviour : DispatchingMonoBehaviour {
 	void UpdateAlpha (float alpha)
 	{
 		breadAlpha = alpha;
-		// Setting sharedMaterial changes every object sharing these materials, not just this
-		// slice.
-		rendererNormal.sharedMaterial.SetFloat("_OverallAlpha",breadAlpha);
-		rendererReady.sharedMaterial.SetFloat("_OverallAlpha",breadAlpha);
+		// material is this slice's own copy, so other objects sharing the material keep their alpha.
+		rendererNormal.material.SetFloat("_OverallAlpha",breadAlpha);
+		rendererReady.material.SetFloat("_OverallAlpha",breadAlpha);
 	}
 
 	void CheckAlpha ()
@@ -177,8 +176,8 @@ public class BreakfastBreadSliceBehaviour : DispatchingMonoBehaviour {
 	void NewAlpha (float alpha)
 	{
 		breadAlpha = alpha;
-		rendererNormal.sharedMaterial.SetFloat("_OverallAlpha",breadAlpha);
-		rendererReady.sharedMaterial.SetFloat("_OverallAlpha",breadAlpha);
+		rendererNormal.material.SetFloat("_OverallAlpha",breadAlpha);
+		rendererReady.material.SetFloat("_OverallAlpha",breadAlpha);
 	}
 
 	public void RotateBread ()

@@ -96,12 +96,16 @@ public class BreakfastMuesliBehaviour : DispatchingMonoBehaviour {
 			if(hit.transform != null && hit.transform.GetComponent<BreakfastSlotBehaviour>())
 			{
 				BreakfastSlotBehaviour breakfastSlotBehaviour = hit.transform.GetComponent<BreakfastSlotBehaviour>();
-				// When the ray hits something that is not a slot, nothing runs, and dragMuesli and
-				// gravity stay as they were.
 				breakfastSlotBehaviour.AttachMuesliToSlot(gameObject);
 				rigidbody.useGravity = false;
 				rigidbody.isKinematic = true;
 				inSlot = true;
+			}
+			else
+			{
+				// Something that is not a slot (a wall, a shelf) is let go of as over nothing.
+				dragMuesli = false;
+				rigidbody.useGravity = true;
 			}
 		}
 		else

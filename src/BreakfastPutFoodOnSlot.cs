@@ -88,6 +88,12 @@ public class BreakfastPutFoodOnSlot : DispatchingMonoBehaviour {
                 rigidbody.isKinematic = true;
                 inSlot = true;
             }
+            else
+            {
+                dragFood = false;
+                rigidbody.useGravity = true;
+                rigidbody.isKinematic = false;
+            }
         }
         else
         {
@@ -138,7 +144,7 @@ public class BreakfastPutFoodOnSlot : DispatchingMonoBehaviour {
     	// The fade takes 0.2 s; both colliders are turned off at once so the item cannot be
     	// touched again during it.
     	iTween.ColorTo(item.gameObject, new Color(1f,1f,1f,0), 0.2f);
-    	touchPoint.collider.enabled = false;
+    	if (touchPoint != null) touchPoint.collider.enabled = false;
     	collider.enabled = false;
     }
     

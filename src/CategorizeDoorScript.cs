@@ -57,6 +57,8 @@ public class CategorizeDoorScript : DispatchingMonoBehaviour
 			iTween.RotateTo(gameObject, hash.ToHash());
 			isDoorClosed = false;
 
+			// A close still pending from an earlier opening would shut this one early.
+			CancelInvoke("CloseDoor");
 			Invoke("CloseDoor", 2);
 		}
 

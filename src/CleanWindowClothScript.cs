@@ -63,9 +63,8 @@ public class CleanWindowClothScript : DispatchingMonoBehaviour {
     /// </summary>
     void LateUpdate() {
         if (IsDipping()) {
-            Vector3 newPos = transform.localPosition;
-            // While dipping, x is pinned to the water and y and z are taken from the local
-            // position.
+            Vector3 newPos = transform.position;
+            // While dipping, x is pinned to the water and y and z are kept.
             transform.position = new Vector3(waterdippos.x, newPos.y, newPos.z);
             
             // Clamps the cloth so it cannot sink below the water surface.
@@ -110,13 +109,13 @@ public class CleanWindowClothScript : DispatchingMonoBehaviour {
     void SetCloth() {
         if (stainImg != null) {
             if (isWet) {
-                // A wet cloth paints with a cutout threshold of 0 and a dry one with 110; both
-                // draw at the wet point.
+                // A wet cloth paints with a cutout threshold of 0 at the wet point and a dry one
+                // with 110 at the dry point.
                 stainImg.cutoutTreshold = 0;
                 stainImg.LineTo(drawpointWet.position);
             } else {
                 stainImg.cutoutTreshold = 110;
-                stainImg.LineTo(drawpointWet.position);
+                stainImg.LineTo(drawpointDry.position);
             }
         }
     }

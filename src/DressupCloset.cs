@@ -176,7 +176,7 @@ public class DressupCloset : DispatchingMonoBehaviour
 
 	public void ToggleCollision(bool enable)
 	{
-		gameObject.collider.enabled = enabled;
+		gameObject.collider.enabled = enable;
 	}
 
 	public float OffsetToOrigin()

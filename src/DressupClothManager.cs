@@ -85,6 +85,7 @@ public class DressupClothManager : DispatchingMonoBehaviour
 	
 	private void OnAttachToAnimal(DressupDragCloth cloth)
 	{
+		UnityObjectHelper.FindObjectByType<DressupCloset>().ToggleCollision(true);
 		isDraggingCloth = false;
 		if (cloth.type == DressupDragCloth.DressupClothType.Clothes)
 		{

@@ -126,7 +126,10 @@ public class FeedRabbitsAnimalHand : DispatchingMonoBehaviour
 
         if (holdedObject != null)
         {
-            Show(holdedObject, offset);
+            // Cleared first: the stored object never left its parent, so Show must not put it back.
+            GameObject stored = holdedObject;
+            holdedObject = null;
+            Show(stored, offset);
         }
     }
 

@@ -53,9 +53,9 @@ public class FeedRabbitsChangeStuff : MonoBehaviour
         // that's mean we only one food now
         if (avaiStuff == null)
         {
-            // With no spare package, the hand shows again what it holds; if it holds nothing, Show
-            // gets null and throws.
-            if (type == StuffType.Package)
+            // With no spare package, the hand shows again what it holds; if it holds nothing, it
+            // is logged below.
+            if (type == StuffType.Package && animalHand.HasObject())
             {
                 animalHand.Show(animalHand.GetHandInObject());
             }

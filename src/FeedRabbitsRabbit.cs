@@ -148,6 +148,16 @@ public class FeedRabbitsRabbit : MonoBehaviour {
     {
         this.haySlot = slot;
         sleepPoint = haySlot.GetHayPoint();
+        // Every point of the hay is taken: the rabbit does not go to sleep, and settles as if let
+        // go elsewhere.
+        if (null == sleepPoint)
+        {
+            if (isInGround)
+            {
+                ChangeState(new FeedRabbitsRabbitStateWaiting());
+            }
+            return;
+        }
         // While dragged and off the ground, the order waits until the rabbit lands. Update carries
         // it out on the next ground collision.
         if (stateMachine.GetCurrentStateType() == FeedRabbitsRabbitStateType.Dragged && !isInGround)

@@ -14,13 +14,14 @@ public class FeedRasbbitsWaterBottle : FeedRabbitsStuff {
     public FeedRabbitsRabbit curDrinkingRabbit;
 
     private bool hasDrunk = false;
+    private bool drinkTimesSet = false;
 
     private ParticleSystem bubbles;
 
     public int DrinkTimesLeft
     {
         // Write-only. Read the state through IsEmpty and CanDrink.
-        set { this.drinkTimesLeft = value; }
+        set { this.drinkTimesLeft = value; drinkTimesSet = true; }
     }
 
     public Transform GetBubblePlane()
@@ -64,8 +65,11 @@ public class FeedRasbbitsWaterBottle : FeedRabbitsStuff {
 
     private void Awake()
     {
-        // Every bottle starts full here.
-        drinkTimesLeft = 5;
+        // Every bottle starts full here, unless its slot's Awake, run first, has set the count.
+        if (!drinkTimesSet)
+        {
+            drinkTimesLeft = 5;
+        }
         targetAnimation = gameObject.GetComponentInChildren<Animation>();
         targetAnimation.gameObject.GetComponent<FeedRabbitsWaterAnimation>().AddEventListener(gameObject);
     }

@@ -47,8 +47,8 @@ public class FindKeyAnimal : MonoBehaviour {
 	}
 	
 	public void OnWorryingCompleted() {
-		// Won't go to WorryingIdle if Happy has begun by the time Worrying ends.
-		if(!houseAnimal.IsPlayingAnimation("Happy")){
+		// Won't go to WorryingIdle if HappyOnce has begun by the time Worrying ends.
+		if(!houseAnimal.IsPlayingAnimation("HappyOnce")){
 				GetHouseAnimal().CrossFadeAnimation("WorryingIdle");
 		}
 	} 

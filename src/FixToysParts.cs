@@ -217,6 +217,8 @@ public class FixToysParts : DispatchingMonoBehaviour
 		par.onComplete = "MoveToFallPosition";
 		par.onCompleteTarget = gameObject;
 		iTween.ShakePosition(gameObject, par.ToHash());
+		// A shaken-off part no longer holds the slot, which the correct part may fill next.
+		isAttached = false;
 
 		wrongPartSound.Play();
 	}

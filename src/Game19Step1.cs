@@ -65,7 +65,7 @@ public class Game19Step1 : DispatchingMonoBehaviour {
 	}
 	
 	private void ScaleAnimal(HouseAnimal animal) {
-		if(animal.animalType.Equals(AnimalType.Elephant)) {
+		if(animal.animalType.Equals(AnimalType.Elephant) || animal.animalType.Equals(AnimalType.ElephantFemale)) {
 			animal.transform.localScale = 1.3f * Vector3.one;	
 		} else {
 			animal.transform.localScale = 1.5f * Vector3.one;

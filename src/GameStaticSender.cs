@@ -10,6 +10,8 @@ public class GameStaticSender: MonoBehaviour {
 
 	WWW																		www;
 
+	string																	sentRecord;
+
 	public class GameInfo
 	{	
 		public string															minigameName;
@@ -39,9 +41,12 @@ public class GameStaticSender: MonoBehaviour {
 			{
 				Debug.Log ("MiniGame Tracker Successfully!");  
 				Debug.Log ("MiniGame Tracker!!!" + www.text);
-				// On success the queued backlog is cleared. On failure it stays stored and is
-				// resent with the next report.
-				PlayerPrefs.SetString ("playerJsonData", string.Empty);
+				// On success the records sent up to this one are removed from the queued backlog;
+				// records that later senders added stay. On failure it stays stored and is resent
+				// with the next report.
+				string backlog = PlayerPrefs.GetString ("playerJsonData");
+				int sentIndex = backlog.IndexOf (sentRecord);
+				PlayerPrefs.SetString ("playerJsonData", sentIndex < 0 ? backlog : backlog.Substring (sentIndex + sentRecord.Length).TrimStart (','));
 			}
 			else 
 			{
@@ -69,6 +74,7 @@ public class GameStaticSender: MonoBehaviour {
 			gi.platform = PlatformChecker.GetPlatform ().ToString ();
 			gi.timestamp = DateTime.Now.ToString ("yyyy-MM-dd");
 			string jsonBase = JsonMapper.ToJson (gi);
+			sentRecord = jsonBase;
 			www = new WWW (url);
 
 			string leftObject = "[";

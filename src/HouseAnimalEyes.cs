@@ -38,7 +38,7 @@ public class HouseAnimalEyes : MonoBehaviour
         initialRightEyeRotation = rightEyeRotation;
 
         initialLeftEyeForward = leftEyeBone.parent.InverseTransformDirection(leftEyeBone.forward);
-        initialRightEyeForward = leftEyeBone.parent.InverseTransformDirection(rightEyeBone.forward);
+        initialRightEyeForward = rightEyeBone.parent.InverseTransformDirection(rightEyeBone.forward);
     }
 
     private Camera GetCamera()

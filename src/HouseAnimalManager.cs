@@ -69,9 +69,10 @@ public class HouseAnimalManager
 			if(limitedMinigameAnimalsDictionary.TryGetValue(limitedMinigameType, out animalsForMinigame))
 			{
 				AnimalType selectedAnimal = animalsForMinigame.GetAny();
+				// When every animal in the limited list is already taken, one of them is shared.
+				bool hasFreeAnimal = animalsForMinigame.GetSource().Exists(animal => !minigameAnimalsDictionary.ContainsValue(animal));
 				
-				// This loop never ends if every animal in the limited list is already taken.
-				while(selectUniqueAnimals && minigameAnimalsDictionary.ContainsValue(selectedAnimal))
+				while(selectUniqueAnimals && hasFreeAnimal && minigameAnimalsDictionary.ContainsValue(selectedAnimal))
 				{
 					selectedAnimal = animalsForMinigame.GetAny();
 				}

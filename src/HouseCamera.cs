@@ -154,8 +154,9 @@ public class HouseCamera : DispatchingMonoBehaviour
         if (Input.GetMouseButtonUp(0))
         {
             // A tap without movement re-rolls to the same floor, which also finishes any tween
-            // that the touch stopped.
-            MoveToFloor(currentFloorId);
+            // that the touch stopped; previousFloorId is kept, so a changed floor is still reported.
+            RollToCurrentFloor();
+            state = State.RollingToFloor;
         }
         else
         {
@@ -373,7 +374,7 @@ public class HouseCamera : DispatchingMonoBehaviour
     /// </summary>
     void OnRollTween()
     {
-        bool isLocked = state == State.RollingToFloorThenLock;
+        bool isLocked = state == State.RollingToFloorThenLock || state == State.Locked;
         state = isLocked ? State.Locked :State.InActive;
         this.DispatchMessage("OnMovedToFloor", this);
         if(AssertFloorChanged())
@@ -407,7 +408,7 @@ public class HouseCamera : DispatchingMonoBehaviour
 
     /// <summary>
     /// Passing false locks at once without stopping any running tween. The roll still ends in
-    /// OnRollTween, which then sets the state to InActive.
+    /// OnRollTween, which then keeps the state Locked.
     /// </summary>
     public void Lock(bool rollToCurrentFloor)
     {

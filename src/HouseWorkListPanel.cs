@@ -94,11 +94,14 @@ public class HouseWorkListPanel : DispatchingMonoBehaviour
 	
 	private void InitPanelItems(List<MinigameType> minigameTypes)
 	{
-		// Items past the end of the list keep their used flag from earlier calls, so
-		// HideNotUsedPanelItems hides only items that were never shown or were hidden before.
+		// Items past the end of the list are hidden, so a shorter list shows no chores of a longer
+		// one shown before.
 		for (int i = 0; i < minigameTypes.Count; i++) {
 			MinigameType minigameType = minigameTypes[i];
 			panelItems[i].ShowItemEmpty(minigameType);
+		}
+		for (int i = minigameTypes.Count; i < panelItems.Count; i++) {
+			panelItems[i].HideItem();
 		}
 	}
 	

@@ -147,6 +147,8 @@ public class IntroPig : DispatchingMonoBehaviour
     private void OnWaveToMopCompleted()
     {
         iTween.Resume(gameObject, "MoveTo");
+        // The resumed pass keeps its target, so its animation keeps its direction too.
+        animationSpeed = -animationSpeed;
         Mopping();
     }
 

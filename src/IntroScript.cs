@@ -158,13 +158,17 @@ public class IntroScript : DispatchingMonoBehaviour
     public void OnLoadAnimationComplete(HouseLoader houseLoader)
     {
         isWaitingForLoader = false;
-        StartIntroAnimation();
+        // Before the overlay is found, TryToInitializeAndStart starts the animation later.
+        if (isInitialized)
+        {
+            StartIntroAnimation();
+        }
     }
 
     private void StartIntroAnimation()
     {
         // Without a loader this runs once the overlay is found; with one it runs when the load
-        // animation ends.
+        // animation ends and the overlay is found.
         if (!isWaitingForLoader)
         {
             raccoon.MoveIn();

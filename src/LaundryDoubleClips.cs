@@ -23,10 +23,19 @@ public class LaundryDoubleClips : LaundryClips
         //For double clip there are two colliders need to disable
         
         BoxCollider previousBox = curCollider.GetComponent<LaundryDoubleCollidersConnection>().previousCollider;
-        (previousBox.gameObject.GetComponent<LaundryDoubleCollidersConnection>().previousCollider).enabled = false;
+        BoxCollider outerPreviousBox = previousBox != null ? previousBox.gameObject.GetComponent<LaundryDoubleCollidersConnection>().previousCollider : null;
+        if (outerPreviousBox != null)
+        {
+            outerPreviousBox.enabled = false;
+        }
 
-        // This assumes both neighbours exist and have their own connection, or it throws.
+        // At an end of the line a neighbour, or the one beyond it, is missing and is skipped; each
+        // neighbour present has its own connection.
         BoxCollider nextBox = curCollider.GetComponent<LaundryDoubleCollidersConnection>().nextCollider;
-        (nextBox.gameObject.GetComponent<LaundryDoubleCollidersConnection>().nextCollider).enabled = false;
+        BoxCollider outerNextBox = nextBox != null ? nextBox.gameObject.GetComponent<LaundryDoubleCollidersConnection>().nextCollider : null;
+        if (outerNextBox != null)
+        {
+            outerNextBox.enabled = false;
+        }
     }
 }

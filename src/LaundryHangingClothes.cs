@@ -111,13 +111,13 @@ public class LaundryHangingClothes : MonoBehaviour
 	
 	/// <summary>
 	/// The cloth gets its unhung look back only once it has arrived, then all clothes can be
-	/// dragged again.
+	/// dragged again unless hanging was stopped meanwhile.
 	/// </summary>
 	private void OnMoveClothBackComplete()
 	{
         LaundryClothInfo info = selectedClothDrag.gameObject.GetComponent<LaundryClothInfo>();
         info.ShowUnhangedCloth();
-        EnableDrag(true);
+        EnableDrag(canStartHanging);
 	}
     #endregion
 

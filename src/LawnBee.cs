@@ -32,6 +32,8 @@ public class LawnBee : DispatchingMonoBehaviour {
 		if (!catchedAnimal && collider.gameObject.GetComponentInChildren<LawnAnimal>() != null) {
 			catchedAnimal = true;
             DispatchMessage("OnBeeStingAnimal", this);
+			// The pending beat is dropped: Stun starts the chase again after the stun.
+			StopAllCoroutines();
 			StartCoroutine(Stun());
 		}
 	}

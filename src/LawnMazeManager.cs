@@ -92,8 +92,8 @@ public class LawnMazeManager : DispatchingMonoBehaviour {
 	private void CheckFinished()
 	{
 		// With 40 open cells and completePercentage 0.8, the step finishes on the 32nd pass.
-		// Repeat passes of one cell also count.
-		if(passedCellCount>=totalPassCell*completePercentage)
+		// Repeat passes of one cell also count. Passes after that do not report it again.
+		if(!isFinished && passedCellCount>=totalPassCell*completePercentage)
 		{
 			isFinished = true;
 			DispatchMessage("OnCompleted",this);
@@ -303,8 +303,8 @@ public class LawnMazeManager : DispatchingMonoBehaviour {
 		
 	/// <summary>
 	/// Maps a 1-based cell ID to its list index, subtracting the cells skipped by rectangular
-	/// invalid areas in earlier rows. Example: 5 columns, one area x 2..3, y 2..3; cell (1,4) gives
-	/// 15 - 2*2 = 11.
+	/// invalid areas in earlier rows and to its left in its own row. Example: 5 columns, one area
+	/// x 2..3, y 2..3; cell (1,4) gives 15 - 2*2 = 11, and cell (4,3) gives 13 - 2 - 2 = 9.
 	/// </summary>
 	private int getListIndex(Vector2 cellID)
 	{
@@ -316,9 +316,11 @@ public class LawnMazeManager : DispatchingMonoBehaviour {
 			{
 				index -= (invalidAreas[i].endCellId.y-invalidAreas[i].startCellId.y+1) * (invalidAreas[i].endCellId.x - invalidAreas[i].startCellId.x + 1);
 			}
-			else if(cellID.y>invalidAreas[i].startCellId.y)
+			else if(cellID.y>=invalidAreas[i].startCellId.y)
 			{
 				index -= (cellID.y - invalidAreas[i].startCellId.y) * (invalidAreas[i].endCellId.x - invalidAreas[i].startCellId.x + 1);
+				if(cellID.x > invalidAreas[i].endCellId.x)
+					index -= invalidAreas[i].endCellId.x - invalidAreas[i].startCellId.x + 1;
 			}
 			
 		}

@@ -28,12 +28,12 @@ public class RewardManager {
 	private Dictionary<ToyScript, bool> ownedToys = new Dictionary<ToyScript, bool>(); 
 
 	public RewardManager() {
-		// Order matters: prices are checked against coinAmount, which is still 0 at this point
-		// because LoadData runs last.
+		// Order matters: LoadData needs the toys, and prices are checked against the loaded
+		// coinAmount.
 		InitiateAllToys();
+		LoadData();
 		availableToys = GetAvailableToys(allToys);
 		CheckAvailableToys();
-		LoadData();
 	}
 
 	/// <summary>
@@ -228,8 +228,7 @@ public class RewardManager {
 	/// <returns>The available toys.</returns>
 	/// <param name="dic">Dic.</param>
 	private Dictionary<ToyScript, bool> GetAvailableToys(Dictionary<ToyScript, bool> dic) {
-		// Evaluated in the constructor before LoadData, when coinAmount is still 0, so the result
-		// is always empty.
+		// Evaluated in the constructor after LoadData, against the saved balance.
 		Dictionary<ToyScript, bool> avaibleToys = dic.Where(x => x.Key.GetCost() <= coinAmount)
 									.ToDictionary( y => y.Key, y => y.Value);
 		return avaibleToys;

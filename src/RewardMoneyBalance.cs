@@ -58,7 +58,7 @@ public class RewardMoneyBalance : MonoBehaviour {
 			MoveCoin();
 			// The fade is timed to start as the 0.15 s scale up ends, while the 0.3 s drop is
 			// still running.
-			Invoke("FadeOutCoin", 0.15f);
+			FadeOutCoin(coin);
 		}
 		
 		/// <summary>
@@ -90,11 +90,12 @@ public class RewardMoneyBalance : MonoBehaviour {
 		/// <summary>
 		/// Starts an iTween that fades out the coin
 		/// </summary>
-		private void FadeOutCoin() {
+		private void FadeOutCoin(GameObject coin) {
 			Hashtable tweenConfig = new Hashtable();
 			tweenConfig.Add("alpha", 0f);
 			tweenConfig.Add("time", 0.15f);
-			iTween.FadeTo(currentCoin, tweenConfig);
+			tweenConfig.Add("delay", 0.15f);
+			iTween.FadeTo(coin, tweenConfig);
 		}
 		
 		/// <summary>

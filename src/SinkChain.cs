@@ -59,12 +59,12 @@ public class SinkChain : MonoBehaviour
 		Rigidbody[] childRigidbodys = gameObject.GetComponentsInChildren<Rigidbody>();
 		foreach (Rigidbody childRigidbody in childRigidbodys) {
 			// Built-in gravity is replaced by a ConstantForce set to the gravity field. Its
-			// relativeForce acts in each link's local axes.
+			// force acts in world axes, so it pulls the same way however the link turns.
 			childRigidbody.useGravity = false;
 			childRigidbody.mass = mass;
 			
 			ConstantForce constantForce = childRigidbody.gameObject.AddComponent<ConstantForce>();
-			constantForce.relativeForce = gravity;
+			constantForce.force = gravity;
 			
 			PhysicDrag drag = childRigidbody.gameObject.GetComponent<PhysicDrag>();
 			if (drag != null) {

@@ -90,16 +90,17 @@ public class SinkCutOutImage : MonoBehaviour {
 		mainTex = renderer.sharedMaterial.mainTexture as Texture2D;
 
 
-		maskTex = new Texture2D(maskTexSizeX, maskTexSizeY, TextureFormat.RGBA32, false);
+		// The mask is no larger than the main texture, so every mask pixel has a main pixel to cut it.
+		maskTex = new Texture2D(Mathf.Min(maskTexSizeX, mainTex.width), Mathf.Min(maskTexSizeY, mainTex.height), TextureFormat.RGBA32, false);
 		// Remaining starts at every mask pixel and drops for each pixel already transparent in the
 		// main texture.
 		remaining = maskTex.width * maskTex.height;
 		initialTotal = remaining;
 
-		// Integer division: a 1024-wide main texture over a 512-wide mask gives 2, but 700 over
-		// 512 gives 1.
-		xRatio = mainTex.width / maskTex.width;
-		yRatio = mainTex.height / maskTex.height;
+		// Float division: a 1024-wide main texture over a 512-wide mask gives 2, and 700 over 512
+		// gives 1.367.
+		xRatio = (float)mainTex.width / maskTex.width;
+		yRatio = (float)mainTex.height / maskTex.height;
 
 		for (int y = 0; y < maskTex.height; y ++)
 		{

@@ -30,9 +30,9 @@ public class TeethBubble : DispatchingMonoBehaviour {
 	/// </summary>
 	public void AppearBubble ()
 	{
-		// Skips while a tween is on this object, so a touch cannot restart an animation already
-		// running.
-		if(!GetComponent<iTween>() && !isAppeared)
+		// Skips while a tween is on the bubble sprite, so a touch cannot restart an animation
+		// already running.
+		if(!bubbleSprite.GetComponent<iTween>() && !isAppeared)
 		{
 			AnimateBubbleAppearance(true);
 		}

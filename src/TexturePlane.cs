@@ -12,6 +12,7 @@ public class TexturePlane : MonoBehaviour
     float pixelSize             = 0;
     Color prevColor;
     Vector2 prevTextureSize;
+    Mesh planeMesh;
 
     /// <summary>
     /// Creates an empty mesh first so the renderer has geometry before Update sizes it.
@@ -96,6 +97,12 @@ public class TexturePlane : MonoBehaviour
         mesh.RecalculateBounds();
 
         GetComponent<MeshFilter>().mesh     = mesh;
+        // The mesh made by the previous call is no longer used (Destroy is not allowed in edit mode).
+        if (planeMesh != null && Application.isPlaying)
+        {
+            Destroy(planeMesh);
+        }
+        planeMesh           = mesh;
 
         //HACK TO UPDATE RENDERER
         GetComponent<MeshRenderer>().enabled    = false;

@@ -82,7 +82,8 @@ public class ToiletDirtyCleaner : MonoBehaviour {
 	}
 	
 	public void OnDraw(RaycastHit info) {
-		if(hasCleanedDirty){
+		// Nothing is drawn before GetTotalPixels has cached the dirt texture.
+		if(hasCleanedDirty || mTexture==null){
 			return;
 		}
         // See where it hit  

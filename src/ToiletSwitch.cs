@@ -34,6 +34,10 @@ public class ToiletSwitch : MonoBehaviour {
 	}
 	
 	void OnTouch(UnityInputDetectorTouch touch){
+		// The lever flushes once; the motor stays on after the first press.
+		if(mJointComponent.useMotor){
+			return;
+		}
 		highlightParticle.renderer.enabled=false;
 		highlightParticle.Stop();
 		// Turning off the spring lets the motor swing the lever without being pulled back.

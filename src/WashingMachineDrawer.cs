@@ -45,7 +45,8 @@ public class WashingMachineDrawer : MonoBehaviour
 		AnimationEvent closeAnimaionFinishedCallback = new AnimationEvent();
 		closeAnimaionFinishedCallback.time = animation["close"].clip.length;
 		closeAnimaionFinishedCallback.functionName = "OnCloseAnimationFinished";
-		// AddEvent changes the shared clip, so each Start adds one more event to it.
+		// AddEvent changes the shared clip, so each Start adds one more event to it; the finish
+		// handlers send the callback once per push.
 		animation["close"].clip.AddEvent(closeAnimaionFinishedCallback);
 		
 		animation["open"].wrapMode = WrapMode.ClampForever;
@@ -71,13 +72,21 @@ public class WashingMachineDrawer : MonoBehaviour
 	
 	private void OnOpenAnimationFinished()
 	{
-		pushDrawerFinishedCallTarget.SendMessage(pushDrawerFinishedCallFuncName);
+		if (pushDrawerFinishedCallTarget != null)
+		{
+			pushDrawerFinishedCallTarget.SendMessage(pushDrawerFinishedCallFuncName);
+			pushDrawerFinishedCallTarget = null;
+		}
 		Debug.Log("OnOpenAnimationFinished");
 	}
 	
 	private void OnCloseAnimationFinished()
 	{
-		pushDrawerFinishedCallTarget.SendMessage(pushDrawerFinishedCallFuncName);
+		if (pushDrawerFinishedCallTarget != null)
+		{
+			pushDrawerFinishedCallTarget.SendMessage(pushDrawerFinishedCallFuncName);
+			pushDrawerFinishedCallTarget = null;
+		}
 		Debug.Log("OnCloseAnimationFinished");
 		
 	}

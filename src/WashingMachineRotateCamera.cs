@@ -26,9 +26,9 @@ public class WashingMachineRotateCamera : MonoBehaviour
 		finishCallbackTarget = callBackTarget;
 		targetFuncName = funcName;
 		
-		// With a duration of zero or less, the callback fires at once and Update does not move the
-		// camera.
-		if (duration <= 0)
+		// With a duration of zero or less, the callback (if any) fires at once and Update does not
+		// move the camera.
+		if (duration <= 0 && finishCallbackTarget != null)
 		{
 			finishCallbackTarget.SendMessage(targetFuncName);
 		}

@@ -35,7 +35,7 @@ public class BreakfastTests
 		}
 	}
 
-	// The kitchen: floor, front collider, sounds, the machine, teapot, milk and cereal boxes, an apple;
+	// The kitchen: floor, front collider, sounds, the machine, the shelf's back, teapot, milk and cereal boxes, an apple;
 	// the step holds the animal point, chewing effects, sparks, the cup, the bowl and the bread prefab.
 	static void Kitchen()
 	{
@@ -58,6 +58,7 @@ public class BreakfastTests
 		game.chewMaterial_2 = new Material(Shader.Find("Diffuse"));
 		game.chewMaterial_3 = new Material(Shader.Find("Diffuse"));
 		game.appleTextures = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+		game.breadTextures = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
 		Kit.Add<BreakfastAnimalPoint>("BreakfastAnimalPoint", step, new Vector3(3, -2, 5));
 		for (int i = 1; i <= 3; i++) Kit.Add<ParticleSystem>("AnimalChewingEffect_" + i, step);
 		Kit.Sparks(step);
@@ -67,6 +68,7 @@ public class BreakfastTests
 		GameObject slice = Draggable("ToastBread", Kit.Prefabs(), new Vector3(4.6f, -3.6f, 0), 0.8f);
 		slice.AddComponent<BreakfastBreadSliceBehaviour>();
 		Material toast = new Material(Shader.Find("Diffuse"));
+		toast.SetFloat("_OverallAlpha", 1);
 		Transform model = Kit.Point("Model", slice.transform, slice.transform.position);
 		Kit.Add<MeshRenderer>("ToastNormal", model).sharedMaterial = toast;
 		Kit.Add<MeshRenderer>("ToastReady", model).sharedMaterial = toast;
@@ -93,6 +95,9 @@ public class BreakfastTests
 		Sprites<tk2dAnimatedSprite>(bowl.transform, "BowlMilkSplashAnimation");
 		Kit.Point("PutMuesliPoint", bowl.transform, at + new Vector3(0, 1.5f, 0));
 		Kit.Point("BottomPoint", bowl.transform, at - new Vector3(0, 0.5f, 0));
+		// The trigger that catches what comes into the bowl.
+		Kit.Box("BowlTrigger", bowl.transform, at + new Vector3(0, 0.7f, 0), new Vector3(1, 0.5f, 5)).AddComponent<BreakfastBowlTrigger>().collider.isTrigger = true;
+		Kit.Box("ShelfBack", null, new Vector3(-4.5f, 6, 4), new Vector3(4, 3, 0.2f));
 
 		// The coffee machine: a thin trigger the cup is docked in, its button above it.
 		GameObject machine = Kit.Box("CoffeeMachine", null, new Vector3(-4, -3, 0), new Vector3(1.5f, 2, 0.5f));
@@ -117,9 +122,13 @@ public class BreakfastTests
 		GameObject milk = Draggable("MilkBox", null, new Vector3(-6, -3.5f, 0), 1);
 		milk.AddComponent<BreakfastMilkBoxBehaviour>();
 		Sprites<tk2dSprite>(milk.transform, "BoxSprite", "BoxSprite/MilkSprite");
-		GameObject muesli = Draggable("MuesliBox", null, new Vector3(-2.5f, 3.5f, 0), 1);
+		// The cereal box is touched on itself: its script takes no touches from a touch point.
+		GameObject muesli = Kit.Box("MuesliBox", null, new Vector3(-2.5f, 3.5f, 0), Vector3.one);
+		muesli.AddComponent<Rigidbody>();
+		muesli.AddComponent<PhysicDrag>();
 		muesli.AddComponent<BreakfastMuesliBehaviour>();
 		Sprites<tk2dSprite>(muesli.transform, "MuesliBoxSprite");
+		Kit.Point("BottomPoint", muesli.transform, muesli.transform.position - new Vector3(0, 0.5f, 0));
 		GameObject apple = Draggable("Apple", null, new Vector3(-5, 0, 0), 0.8f);
 		apple.AddComponent<BreakfastPutFoodOnSlot>();
 		Sprites<tk2dSprite>(apple.transform, "AppleSprite");
@@ -153,6 +162,14 @@ public class BreakfastTests
 		Assert.True(Animal().IsPlayingAnimation("Eat"));
 		Assert.False(apple.collider.enabled);
 		Assert.True(ButtonShown());
+
+		// A toast slice is eaten too: it fades out alone, the material that slices share keeps its alpha.
+		Host.Run(1.5f);
+		Material shared = UnityObjectHelper.FindObjectByType<Game3Step1>().breadSlicePrefab.transform.Find("Model/ToastNormal").renderer.sharedMaterial;
+		Kit.Carry(UnityObjectHelper.FindObjectByType<BreakfastBreadSliceBehaviour>().gameObject, Mouth);
+		Host.Run(0.5f);
+		Assert.Null(UnityObjectHelper.FindObjectByType<BreakfastBreadSliceBehaviour>());
+		Assert.Equal(1f, shared.GetFloat("_OverallAlpha"));
 		PressComplete();
 		Kit.AssertCompleted(MinigameType.Minigame3Breakfast);
 	}
@@ -185,5 +202,17 @@ public class BreakfastTests
 		Assert.True(ButtonShown());
 		PressComplete();
 		Kit.AssertCompleted(MinigameType.Minigame3Breakfast);
+	}
+
+	[Fact]
+	public void CerealBoxLetGoInFrontOfTheShelf_FallsOntoTheBowlWithoutPouring()
+	{
+		Kit.Play(MinigameType.Minigame3Breakfast, AnimalType.Raccoon, Kitchen);
+		GameObject box = GameObject.Find("MuesliBox");
+
+		// Let go above the bowl with the shelf's back behind it: it falls onto the bowl and, no longer dragged, does not pour.
+		Kit.Drag(box, new Vector3(-4.5f, 7, 0));
+		Host.Run(2);
+		Assert.True(box.collider.enabled);
 	}
 }

@@ -31,7 +31,8 @@ public class FeedRabbitsTests
 			foreach (string clip in new[] { "step0" + i, "surface0" + i }) animation.AddClip(Kit.Clip(clip, 1), clip);
 	}
 
-	// Added after what the slot holds, so that its Awake comes after theirs.
+	// Awake follows the order components are added in: the bottle slot is added before its bottle, the hay
+	// slot after its hay (a scene's load gives no order).
 	static T Slot<T>(GameObject box, StuffType type) where T : FeedRabbitsSlot
 	{
 		T slot = box.AddComponent<T>();
@@ -85,8 +86,8 @@ public class FeedRabbitsTests
 
 		Transform slots = Kit.Point("Slots", root, Vector3.zero);
 		GameObject bottleSlotBox = Kit.Box("WaterBottleSlot", slots, BottleSlotAt, new Vector3(1.5f, 2, 1));
-		Bottle("WaterBottle", bottleSlotBox.transform, BottleSlotAt, false);
 		FeedRabbitsWaterBottleSlot bottleSlot = Slot<FeedRabbitsWaterBottleSlot>(bottleSlotBox, StuffType.WaterBottle);
+		Bottle("WaterBottle", bottleSlotBox.transform, BottleSlotAt, false);
 		bottleSlot.bubbles = Kit.Add<ParticleSystem>("Bubbles", bottleSlotBox.transform, BottleSlotAt);
 		bottleSlot.bubbleColliderPlane = Kit.Point("BubbleColliderPlane", bottleSlotBox.transform, BottleSlotAt);
 		GameObject haySlotBox = Kit.Box("HaySlot", slots, HaySlotAt, new Vector3(2, 1.5f, 1));
@@ -148,6 +149,7 @@ public class FeedRabbitsTests
 			Kit.Drag(Middle("RabbitA"), BottleSlotAt);   // the bottle is empty: the hand brings a new one
 			Host.Run(1);
 			GameObject bottle = GameObject.Find("NewBottle");
+			Assert.Same(bottle, feeding.animalHand.GetHandInObject());
 			Kit.Drag(bottle, new Vector3(0, 2, -2));   // dropped off the slot: nothing changes
 			Host.Run(1);
 			Assert.False(change.BottleChanged);

@@ -337,11 +337,11 @@ public class HouseTests
 		FinishChore(minigame);
 	}
 
-	static void AssertChores(int period)
+	static void AssertChores(int period, int count = 3)
 	{
 		HouseManager manager = HouseManager.GetManager();
 		Assert.Equal(Periods[period], manager.GetTimePeriod());
-		Assert.Equal(Lists[period].OrderBy(m => m), manager.GetCurrentMinigames().OrderBy(m => m));
+		Assert.Equal(Lists[period].Take(count).OrderBy(m => m), manager.GetCurrentMinigames().OrderBy(m => m));
 		Assert.Equal(Periods[period].ToString(), PersistentData.GetData().timePeriod);
 	}
 
@@ -375,6 +375,18 @@ public class HouseTests
 			Assert.True(AnimalAt(Lists[0][floor - 1]).IsPlayingAnimation("GentleSmile"));
 			Assert.Equal(Lists[0].Select(m => m == Lists[0][floor - 1]), Lists[0].Select(m => AnimalAt(m).transform.Find("Voice").audio.isPlaying));
 		}
+		// A tap during the roll to floor 2 lets the roll end there, and the floor counts as shown.
+		Program.Touch(512, 600, 512, 200);
+		Host.Run(0.3f);
+		Program.Touch(512, 384, 512, 384);
+		Host.Run(1.5f);
+		Assert.Equal(2, HouseManager.GetManager().GetLastShownFloorId());
+		// A lock made during the roll back to floor 1 still holds when the roll ends.
+		houseCamera.MoveToFloor(1);
+		houseCamera.Lock(false);
+		Host.Run(1.5f);
+		Assert.True(houseCamera.IsLocked());
+		houseCamera.Unlock();
 
 		HouseAnimal animal = AnimalAt(Lists[0][0]);
 		Kit.Tap(animal.gameObject);
@@ -413,6 +425,8 @@ public class HouseTests
 		Assert.False(UnityObjectHelper.FindObjectByType<HouseCamera>().IsLocked());
 		Assert.Equal(Vector3.one, WorksButton().localScale);
 
+		// Two noon chores that only the pig can do: the first gets it, the second shares it.
+		foreach (MinigameType m in Lists[1].Take(2)) HouseAnimalManager.GetManager().AddLimitedMinigameAnimals(m, new List<AnimalType> { AnimalType.Pig });
 		OpenWorkList();
 		Press(UnityObjectHelper.FindObjectByType<HouseWorkListSkipButton>());
 		AssertChores(1);
@@ -421,6 +435,7 @@ public class HouseTests
 		Host.Run(3);
 		Assert.Equal(HouseLevelName.main, Application.loadedLevelName);
 		Assert.All(Lists[1], m => Assert.NotNull(AnimalAt(m)));
+		Assert.All(Lists[1].Take(2), m => Assert.Equal(AnimalType.Pig, AnimalAt(m).animalType));
 		Assert.All(Lists[0], m => Assert.Null(AnimalAt(m)));
 		Kit.AssertNoExceptions();
 	}
@@ -457,10 +472,11 @@ public class HouseTests
 	[Fact]
 	public void DayCycle_ADoneSetShowsTheLockedListThenThePiggyBank_ItsCoinAddsFiveCoins_TheClockEndsTheEveningWithTheSunrise()
 	{
+		HouseWorkListManager.GetManager().AddWorkListMinigames(HouseTimePeriod.Noon, Lists[1].Take(2).ToList());   // a noon of two chores
 		LoadMain();
 		foreach (MinigameType chore in Lists[0]) PlayFromList(chore);
 		// The set is done: the next period's chores are chosen, the locked list shows the finished set's stars.
-		AssertChores(1);
+		AssertChores(1, 2);
 		HouseWorkListPanel panel = UnityObjectHelper.FindObjectByType<HouseWorkListPanel>();
 		Assert.True(panel.IsOverScreen() && panel.IsLocked() && panel.IsOpenedForPreviousList());
 		Host.Run(0.5f);
@@ -478,6 +494,8 @@ public class HouseTests
 		Assert.Equal(GameObject.Find("JumpOutPosition").transform.position, GameObject.Find("PiggyBank").transform.position);
 		Assert.False(UnityObjectHelper.FindObjectByType<HouseCamera>().IsLocked());
 		Assert.Equal(Vector3.one, WorksButton().localScale);
+		OpenWorkList();   // the third item, left from the morning's longer list, is hidden
+		Assert.False(UnityObjectHelper.FindObjectsByType<HouseWorkListPanelItem>()[2].IsUsed());
 		Kit.Restart();
 		Assert.Equal(5, RewardManager.GetManager().GetCoinAmount());   // kept by a new process
 

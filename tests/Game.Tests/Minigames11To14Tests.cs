@@ -148,11 +148,13 @@ public class Minigames11To14Tests
 		Assert.DoesNotContain(flowers, f => f.isShow);
 		Kit.Drag(jug, new Vector3(-0.5f, -1.5f, -2));   // over the first two flowers, the water 0.5 below the jug
 		Assert.True(flowers.All(f => f.isShow));
+		Host.Run(1.5f);   // grown, each flower turned in steps of 45 degrees
+		Assert.All(flowers, f => Assert.Equal(0, Mathf.RoundToInt(f.GetComponentInChildren<tk2dSprite>().transform.eulerAngles.z) % 45));
 		Kit.AssertCompleted(MinigameType.Minigame12WaterTheFlower);
 	}
 
-	// ---- The older step of 12, the lawn maze: 5 x 5 cells of 1 unit from (-2.5, 2.5), the lawn picture behind them,
-	// the mower with the animal riding behind it (out of the way of touches), the bee far off.
+	// ---- The older step of 12, the lawn maze: 5 x 5 cells of 1 unit from (-2.5, 2.5) but none at (2, 2), the lawn picture
+	// behind them, the mower with the animal riding behind it (out of the way of touches), the bee far off.
 	static void LawnMazeScene()
 	{
 		Game12Step1Old step = Kit.FirstStep<Game12Step1Old>();
@@ -167,6 +169,7 @@ public class Minigames11To14Tests
 		maze.mazeSize = new Vector2(5, 5);
 		maze.startPosition = Kit.Point("MazeStart", maze.transform, new Vector3(-2.5f, 2.5f, 0));
 		maze.completePercentage = 1;
+		maze.invalidAreas = new[] { new LawnInvalidArea { startCellId = new Vector2(2, 2), endCellId = new Vector2(2, 2) } };
 		Kit.Quad("Lawn", maze.transform, new Vector3(0, 0, 5), 5, Kit.Filled(20, Color.green)).AddComponent<Painting3D>().gameObject.AddComponent<LawnTexturePainter>();
 
 		GameObject mower = Kit.Box("Mower", step.transform, new Vector3(-6, 0, 0), new Vector3(0.5f, 0.5f, 0.1f));
@@ -181,6 +184,9 @@ public class Minigames11To14Tests
 		machine.animalTransform = rider.transform;
 		LawnBee bee = Kit.Add<LawnBee>("Bee", step.transform, new Vector3(6, 4, -1));
 		bee.heartBeatTimeRange = new Vector2(600, 600);
+		bee.chaseSpeed = 20;
+		bee.stunDuration = 1;
+		bee.gameObject.AddComponent<BoxCollider>();
 		bee.animalTransform = rider.transform;
 	}
 
@@ -225,7 +231,28 @@ public class Minigames11To14Tests
 				}
 		}
 		Visit(start);
+		Assert.Equal(cells.Values.Count(c => !c.isShow), seen.Count);   // every open cell joined to the entrance
 		Kit.AssertCompleted(MinigameType.Minigame12WaterTheFlower);
+	}
+
+	[Fact]
+	public void LawnMaze_TheBeeStingsTheRiderAndRestsForTheStunAndAWholeBeat()
+	{
+		Kit.NewWorld();
+		Kit.AnimalClips.Add(Kit.Clip("LawnPigIdle", 1));
+		Kit.AnimalClips.Add(Kit.Clip("LawnPigMovLawn", 1));
+		Kit.Play(MinigameType.Minigame12WaterTheFlower, AnimalType.Pig, () =>
+		{
+			LawnMazeScene();
+			UnityObjectHelper.FindObjectByType<LawnBee>().heartBeatTimeRange = new Vector2(3, 3);
+		});
+		LawnBee bee = UnityObjectHelper.FindObjectByType<LawnBee>();
+		Vector3 at = bee.transform.position;
+		for (int i = 0; i < 150 && bee.transform.position == at; i++) Host.Step();   // off at the first beat
+		for (int i = 0; i < 150 && bee.transform.position != at; i++) { at = bee.transform.position; Host.Step(); }   // stopped by the sting
+		Assert.NotEqual(bee.animalTransform.position, at);
+		Host.Run(3);   // the stun (1 s) and the next whole beat (3 s) have not passed
+		Assert.Equal(at, bee.transform.position);
 	}
 
 	// ---- 13 Clean the window: the stain on the window, the bucket below right, the animal on its ladder at the left.
@@ -295,6 +322,23 @@ public class Minigames11To14Tests
 		Host.Run(1.5f);   // faded, the animal behind the window jumps up and smiles
 		Assert.True(animal.IsPlayingAnimation("GentleSmile"));
 		Kit.AssertCompleted(MinigameType.Minigame13CleanWindow);
+	}
+
+	[Fact]
+	public void CleanWindow_TheHandHoldsTheClothOverTheWater_TheClothStaysInTheHand()
+	{
+		Kit.NewWorld();
+		Kit.AnimalOwnClips.Add(Kit.Clip("Idle", 1));
+		Kit.Play(MinigameType.Minigame13CleanWindow, AnimalType.Monkey, () =>
+		{
+			CleanWindowScene();
+			// The hand brings the cloth in over the water in the bucket.
+			GameObject.Find("PandaHand").transform.position = BucketAt + new Vector3(0, 0.3f, -1);
+		});
+		Host.Run(2);
+		Transform cloth = GameObject.Find("Cloth").transform, anchor = GameObject.Find("PandaHand/Sprite/Anchor").transform;
+		Assert.Equal(anchor, cloth.parent);
+		Assert.Equal(anchor.position, cloth.position);
 	}
 
 	// ---- 14 Fix the toys: three toys in a row, each with its four slots (triggers, deep enough to reach the parts
@@ -380,6 +424,11 @@ public class Minigames11To14Tests
 		Assert.False(wrong.slot.isOccupied);
 		Assert.Equal(count, wrong.slot.parentToy.count);
 		Assert.True(wrong.part.transform.position.y < -2);
+		// Its own part then takes that slot; picking the fallen stranger up later leaves the slot held.
+		DragPart(parts.First(p => p.toysType == wrong.slot.toysID && p.partType == wrong.slot.partTrigger), wrong.slot.transform.position);
+		Assert.True(wrong.slot.isOccupied);
+		DragPart(wrong.part, new Vector3(wrong.part.transform.position.x, -2.5f, 0));
+		Assert.True(wrong.slot.isOccupied);
 
 		// Each part that is not on its own toy goes onto its slot there, a stranger on that slot first moved aside.
 		for (int i = 0; i < 24 && toys.Any(t => t.count != 4); i++)

@@ -161,6 +161,9 @@ public class Minigames2To5Tests
 		Assert.Equal(defaultCloth, body.mainTexture);
 
 		Kit.Tap(new Vector3(5.5f, 0, 3));   // the closet's edge
+		Collider closet = UnityObjectHelper.FindObjectByType<DressupCloset>().collider;
+		Host.Step();
+		Assert.False(closet.enabled);   // not touchable while it slides
 		Host.Run(1);
 		Assert.Equal(animal.tranferPosition.position.x, animal.transform.position.x, 3);
 		DressupDragCloth shirt = GameObject.Find(set + "/Clothes").GetComponent<DressupDragCloth>();
@@ -175,6 +178,9 @@ public class Minigames2To5Tests
 		Host.Run(1);
 		Kit.Drag(GameObject.Find(set + "/Shoes"), animal.tranferPosition.position + new Vector3(0, 2, 0));
 		Host.Run(1);
+		Kit.Tap(new Vector3(4.5f, 0, 3));   // the open closet, touchable again after the drops
+		Host.Run(1);
+		Assert.Equal(animal.originalPosition.position.x, animal.transform.position.x, 3);
 		Kit.TapButton<CompleteButton>();
 		Kit.AssertCompletedWithoutExceptions(MinigameType.Minigame4Dressup);
 	}

@@ -275,7 +275,8 @@ public class Minigames6To10Tests
 		step.cleanDirt.rubCollider = Dirt("Basin", s, new Vector3(0, 0, 3), 4).collider as MeshCollider;
 		step.cleanDirt.dirtParent = Kit.Point("DirtParent", s, Vector3.zero).gameObject;
 		step.sinkCutOutImage = Kit.Add<SinkCutOutImage>("Dirt", step.cleanDirt.dirtParent.transform, new Vector3(0, 0, 2));
-		step.sinkCutOutImage.maskTexSizeX = step.sinkCutOutImage.maskTexSizeY = 64;
+		step.sinkCutOutImage.maskTexSizeX = 128;   // wider than the dirt's 64 texels
+		step.sinkCutOutImage.maskTexSizeY = 64;
 		step.sinkCutOutImage.stampTex = Kit.Filled(16, Color.white);
 		step.sinkCutOutImage.gameObject.AddComponent<tk2dSprite>().scale = new Vector3(4, 4, 1);
 		step.sinkCutOutImage.renderer.sharedMaterial = new Material(Shader.Find("Diffuse")) { mainTexture = Kit.Filled(64, new Color(0.3f, 0.3f, 0.2f, 1)) };
@@ -340,6 +341,10 @@ public class Minigames6To10Tests
 		Assert.Equal(plugAt, plug.transform.position);
 
 		GameObject link = GameObject.Find("Link");
+		link.transform.rotation = Quaternion.Euler(0, 0, 180);   // a link turned over still hangs down on its hook
+		Vector3 linkAt = link.transform.position;
+		Host.Run(0.5f);
+		Assert.Equal(linkAt, link.transform.position);
 		Stroke(0.3f, link.transform.position, link.transform.position + new Vector3(-2, 2, 0));
 		Host.Run(2);
 		Assert.Equal(GameObject.Find("PlugOut").transform.position, plug.transform.position);
@@ -348,6 +353,8 @@ public class Minigames6To10Tests
 
 		Stroke(0.2f, Rows(cleaner.sponge.transform.position));
 		Assert.False(cleaner.sponge.enabled);
+		Texture2D mask = (Texture2D)UnityObjectHelper.FindObjectByType<SinkCutOutImage>().renderer.sharedMaterial.GetTexture("_MaskTex");
+		Assert.True(mask.GetPixels().Count(p => p.a > 0) <= mask.width * mask.height / 10);   // the wiped dirt is cut out of the mask
 		Kit.AssertCompletedWithoutExceptions(MinigameType.Minigame10CleanSink);
 	}
 }

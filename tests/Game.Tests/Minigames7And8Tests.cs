@@ -175,7 +175,8 @@ public class Minigames7And8Tests
 		LaundryDoubleCollidersConnection left = LineClip(LaundryClipColliderInfo.Single1, singles.transform, at + Clip1);
 		LaundryDoubleCollidersConnection middle = LineClip(LaundryClipColliderInfo.Double1, doubles.transform, at + DoubleClip);
 		LaundryDoubleCollidersConnection right = LineClip(LaundryClipColliderInfo.Single2, singles.transform, at + Clip2);
-		left.previousCollider = Kit.Box("LeftPost", part.transform, at + Clip1 + Vector3.left, new Vector3(0.2f, 1, 1)).GetComponent<BoxCollider>();
+		// The first part starts the line: no post before its first clip.
+		if (type == LaundryLinePartType.Part2) left.previousCollider = Kit.Box("LeftPost", part.transform, at + Clip1 + Vector3.left, new Vector3(0.2f, 1, 1)).GetComponent<BoxCollider>();
 		right.nextCollider = Kit.Box("RightPost", part.transform, at + Clip2 + Vector3.right, new Vector3(0.2f, 1, 1)).GetComponent<BoxCollider>();
 		left.nextCollider = right.previousCollider = middle.GetComponent<BoxCollider>();
 		middle.previousCollider = left.GetComponent<BoxCollider>();
@@ -231,6 +232,7 @@ public class Minigames7And8Tests
 
 		Host.Run(1.5f);   // the line drops in
 		Kit.Carry(GameObject.Find("Shirt"), DoubleClip, 0.5f);   // fills the first part: the line moves on
+		Assert.False(GameObject.Find("Line/Part1/RightPost").collider.enabled);   // the outer neighbour too, none on the left
 		Host.Run(2.5f);
 		Kit.Carry(GameObject.Find("Sock1"), Clip1, 0.5f);
 		Kit.Carry(GameObject.Find("Sock2"), Clip2, 0.5f);
@@ -276,12 +278,18 @@ public class Minigames7And8Tests
 		game.drawer.door = door;
 		game.drawer.drawerAudioSource = Kit.Sound("DrawerSound", game.drawer.transform);
 		Animation drawer = game.drawer.gameObject.AddComponent<Animation>();
-		drawer.AddClip(Kit.Clip("open", 0.5f), "open");
-		drawer.AddClip(Kit.Clip("close", 0.5f), "close");
+		drawer.AddClip(DrawerClips[0], "open");
+		drawer.AddClip(DrawerClips[1], "close");
+		game.gameObject.AddComponent<DrawerListener>();
 		game.powerButton = Kit.Box("PowerButton", step, new Vector3(4, -3, 0), new Vector3(0.6f, 0.6f, 0.2f)).AddComponent<WashingMachinePowerButton>();
 		game.powerButton.hoverPowerButton = Kit.Point("Hover", game.powerButton.transform, game.powerButton.transform.position).gameObject;
 		Kit.Sound("Beep", game.powerButton.transform);
 	}
+
+	// The drawer's clips are assets: each load of the scene uses the same ones.
+	static AnimationClip[] DrawerClips;
+
+	public class DrawerListener : MonoBehaviour { public int opened; void OnOpenDoorComplete() { opened++; } }
 
 	// A rack: its collider behind the counter, with two slots.
 	static Transform Rack(string name, Transform parent, Vector3 at)
@@ -295,10 +303,15 @@ public class Minigames7And8Tests
 	[Fact]
 	public void Minigame8LoadDishwasher_OpenLoadEachItemIntoItsRackCloseAndPressPower()
 	{
+		DrawerClips = new[] { Kit.Clip("open", 0.5f), Kit.Clip("close", 0.5f) };
+		Kit.Play(MinigameType.Minigame8LoadDishwasher, AnimalType.Raccoon, Dishwasher);
+		Kit.TapButton<BackButton>();   // back to the house and chosen again: the scene loads a second time
+		Host.Run(2);
 		Kit.Play(MinigameType.Minigame8LoadDishwasher, AnimalType.Raccoon, Dishwasher);
 		Host.Run(1.5f);   // the camera turns to the machine
 		Kit.Tap(DoorAt);
-		Host.Run(1);   // the drawer opens
+		Host.Run(1);   // the drawer opens, and tells so once
+		Assert.Equal(1, UnityObjectHelper.FindObjectByType<DrawerListener>().opened);
 		GameObject plate = GameObject.Find("Plates");
 		Vector3 onCounter = plate.transform.position;
 		Kit.Drag(plate, CupsRack);   // the cups' rack: the plate goes back to the counter
@@ -309,6 +322,7 @@ public class Minigames7And8Tests
 		Kit.Drag(GameObject.Find("Cups"), CupsRack);
 		Kit.Drag(GameObject.Find("Glasses"), CupsRack);
 		Host.Run(2);   // the camera turns to the door
+		Camera.main.GetComponent<WashingMachineRotateCamera>().StartRotate(GameObject.Find("DoorView").transform, 0);   // no time, no one to tell
 		Kit.Tap(DoorAt);
 		Host.Run(1);   // the drawer closes
 		Kit.Tap(GameObject.Find("PowerButton"));

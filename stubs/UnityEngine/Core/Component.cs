@@ -1,4 +1,4 @@
-// Stand-in for the engine's Component, Behaviour and MonoBehaviour: shortcuts, enable state, Invoke, StartCoroutine.
+// Stand-in for the engine's Component, Behaviour and MonoBehaviour: shortcuts, enable state, Invoke, StartCoroutine, StopAllCoroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -66,5 +66,6 @@ namespace UnityEngine {
 		}
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine); }
+		public void StopAllCoroutines() { Coroutine.StopAll(this); }
 	}
 }

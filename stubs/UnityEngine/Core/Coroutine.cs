@@ -52,6 +52,7 @@ namespace UnityEngine {
 			running.RemoveAll(c => c.done);
 		}
 
+		internal static void StopAll(MonoBehaviour owner) { foreach (Coroutine c in running) if (c.owner == owner) c.done = true; }
 		internal static void Clear() { running.Clear(); }
 	}
 }
