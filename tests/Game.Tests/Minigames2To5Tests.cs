@@ -227,7 +227,7 @@ public class Minigames2To5Tests
 	[Fact]
 	public void Minigame5FindKey_CircleKeptOffTheAnimal_TapOverTheKeyFindsIt_KeyDroppedOnTheAnimal()
 	{
-		Kit.AnimalOwnClips.AddRange(new[] { Kit.AnimalClip("Worrying", 1, 1, "OnWorryingCompleted"), Kit.Clip("WorryingIdle", 1),
+		Kit.AnimalOwnClips.AddRange(new[] { Kit.AnimalClip("Worrying", 10, 10, "OnWorryingCompleted"), Kit.Clip("WorryingIdle", 1),
 			Kit.AnimalClip("HappyOnce", 1, 1, "OnHappyOnceCompleted"), Kit.Clip("Idle", 1) });
 		Kit.Play(MinigameType.Minigame5FindKey, AnimalType.Raccoon, FindKeyScene);
 		Host.Run(3);
@@ -243,7 +243,12 @@ public class Minigames2To5Tests
 		Host.Run(3);
 		Assert.Equal("RoomAnimal", key.transform.parent.name);   // found: handed over to the animal room
 
-		Kit.Drag(key.gameObject, animal.transform.position);
+		Assert.True(animal.IsPlayingAnimation("Worrying"));
+		Kit.Drag(key.gameObject, animal.transform.position);   // given while Worrying still plays
+		Assert.True(animal.IsPlayingAnimation("HappyOnce"));
+		// In the engine the faded-out Worrying still ends and sends its event, as the stand-in sends clip events.
+		animal.animalModel.gameObject.SendMessage("Dispatch", "OnWorryingCompleted");
+		Assert.True(animal.IsPlayingAnimation("HappyOnce"));   // the happy reaction is not cut off
 		Kit.AssertCompletedWithoutExceptions(MinigameType.Minigame5FindKey);
 	}
 }
