@@ -24,12 +24,12 @@ public class LawnBee : DispatchingMonoBehaviour {
 		StartCoroutine(DetectAnimal());
 	}
 	
-	void OnCollisionEnter(Collision collider){
+	void OnCollisionEnter(Collision collision){
 		if (gameOver) {
 						return;
 				}
 		// catchedAnimal keeps one contact from stinging more than once until the stun ends.
-		if (!catchedAnimal && collider.gameObject.GetComponentInChildren<LawnAnimal>() != null) {
+		if (!catchedAnimal && collision.gameObject.GetComponentInChildren<LawnAnimal>() != null) {
 			catchedAnimal = true;
             DispatchMessage("OnBeeStingAnimal", this);
 			// The pending beat is dropped: Stun starts the chase again after the stun.

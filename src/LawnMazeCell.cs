@@ -32,13 +32,13 @@ public class LawnMazeCell : DispatchingMonoBehaviour {
     /// <summary>
     /// Reports PassCell only once per cell, and only for a cleared cell, not a bush.
     /// </summary>
-    void OnCollisionStay(Collision collider)
+    void OnCollisionStay(Collision collision)
     {
         //can't touch bush
         if(isShow){
             return;
         }
-        if (collider.gameObject.GetComponentInChildren<LawnMachine>() != null && !machinePassed)
+        if (collision.gameObject.GetComponentInChildren<LawnMachine>() != null && !machinePassed)
         {
             machinePassed = true;
             DispatchMessage("PassCell", this);

@@ -16,17 +16,17 @@ public class WaterTheFlowerBackButtonDetector : MonoBehaviour {
 		Invoke("AdjustBlockerPosition",0.2f);
 	}
 		
-	void OnCollisionEnter(Collision collider)
+	void OnCollisionEnter(Collision collision)
 	{
-		if(collider.transform == ButtonBlocker)
+		if(collision.transform == ButtonBlocker)
 		{
 			needAdjustPosition = true;
 		}
 	}
 	
-	void OnCollisionExit(Collision collider)
+	void OnCollisionExit(Collision collision)
 	{
-		if(collider.transform == ButtonBlocker)
+		if(collision.transform == ButtonBlocker)
 		{
 			needAdjustPosition = false;
 		}
