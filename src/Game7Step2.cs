@@ -22,9 +22,9 @@ public class Game7Step2 : MonoBehaviour {
 
 		// Reparenting keeps the local position values, so the animal sits at the same offset under
 		// this step.
-		var temp = animalParent.localPosition;
+		var localOffset = animalParent.localPosition;
 		animalParent.parent = transform;
-		animalParent.localPosition = temp;
+		animalParent.localPosition = localOffset;
 	}
 	
 	private void StartStep() {

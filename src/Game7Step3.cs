@@ -18,9 +18,9 @@ public class Game7Step3 : MonoBehaviour {
 	private void PrepareStep() {
 		areaSparks.AddEventListener(gameObject);
 
-		var temp = animalParent.localPosition;
+		var localOffset = animalParent.localPosition;
 		animalParent.parent = transform;
-		animalParent.localPosition = temp;
+		animalParent.localPosition = localOffset;
 	}
 	
 	private void StartStep() {

@@ -27,7 +27,7 @@ public class LaundryDraggingClothes : MonoBehaviour
 
     GameObject finishDraggingCallTarget;
     string finishDraggingCallFuncName;
-    bool canStartSragging;
+    bool canStartDragging;
 
     GameObject dirtyWhiteClothesParent;
     GameObject dirtyColoredClothedParent;
@@ -85,7 +85,7 @@ public class LaundryDraggingClothes : MonoBehaviour
 
     public void DisableDragging()
     {
-        canStartSragging = false;
+        canStartDragging = false;
     }
 
     /// <summary>
@@ -93,7 +93,7 @@ public class LaundryDraggingClothes : MonoBehaviour
     /// </summary>
     public void StartDraggingDirtyClothes(GameObject callbackTarget, string funcName)
     {
-        canStartSragging = true;
+        canStartDragging = true;
         finishDraggingCallTarget = callbackTarget;
         finishDraggingCallFuncName = funcName;
         if (!dirtyWhiteClothesParent.GetComponent<LaundryClothInfo>().hasBeenDragged)
@@ -111,7 +111,7 @@ public class LaundryDraggingClothes : MonoBehaviour
     /// </summary>
     public void StartDraggingCleanClothes(GameObject callbackTarget, string funcName)
     {
-        canStartSragging = true;
+        canStartDragging = true;
         finishDraggingCallTarget = callbackTarget;
         finishDraggingCallFuncName = funcName;
         if (!cleanWhiteClothesParent.GetComponent<LaundryClothInfo>().hasBeenDragged)
@@ -134,7 +134,7 @@ public class LaundryDraggingClothes : MonoBehaviour
         selectedClothesDrag = null;
         finishDraggingCallTarget = null;
         finishDraggingCallFuncName = string.Empty;
-        canStartSragging = false;
+        canStartDragging = false;
     }
 
     /// <summary>
@@ -142,7 +142,7 @@ public class LaundryDraggingClothes : MonoBehaviour
     /// </summary>
     void OnDragStart(Object sender)
     {
-        if (!canStartSragging)
+        if (!canStartDragging)
         {
             return;
         }
@@ -160,7 +160,7 @@ public class LaundryDraggingClothes : MonoBehaviour
     /// </summary>
     void OnDragEnd()
     {
-        if (selectedClothesDrag != null && canStartSragging)
+        if (selectedClothesDrag != null && canStartDragging)
         {
             ClothType clothType = selectedClothesDrag.gameObject.GetComponent<LaundryClothInfo>().type;
             switch (clothType)

@@ -27,10 +27,10 @@ public class LaundryDraggingPowder : MonoBehaviour
 	
     private ClothType clothType;
     private bool canStartDragging;
-    private Drag selectePowderDrag;
+    private Drag selectedPowderDrag;
     private GameObject draggingPowderFinishedCallTarget;
-    private string draggingPowerFinshedCallFuncName;
-    private bool pouringScuceed;
+    private string draggingPowderFinishedCallFuncName;
+    private bool pouringSucceeded;
     private bool hasDroppedIn;
     private tk2dAnimatedSprite pouringAnimation;
     private tk2dAnimatedSprite pouringLoopAnimation;
@@ -48,7 +48,7 @@ public class LaundryDraggingPowder : MonoBehaviour
             canStartDragging = true;
         }
         draggingPowderFinishedCallTarget = finishCallTarget;
-        draggingPowerFinshedCallFuncName = callFuncName;
+        draggingPowderFinishedCallFuncName = callFuncName;
         // Both in-box powder piles are hidden here so the matching one can grow from zero in
         // PlayPowderAppearAnimation.
         whitePowderInBox.transform.localScale = Vector3.zero;
@@ -56,7 +56,7 @@ public class LaundryDraggingPowder : MonoBehaviour
         PlayDrawerOutAnimation();
         // This runs after PlayDrawerOutAnimation has set the flag to true, so the flag is false
         // from here until the next drawer-out.
-        pouringScuceed = false;
+        pouringSucceeded = false;
     }
 
     private void Start()
@@ -66,7 +66,7 @@ public class LaundryDraggingPowder : MonoBehaviour
             drag.AddEventListener(this.gameObject);
         }
         canStartDragging = false;
-        selectePowderDrag = null;
+        selectedPowderDrag = null;
         hasDroppedIn = false;
     }
 
@@ -85,12 +85,12 @@ public class LaundryDraggingPowder : MonoBehaviour
                 GameObject shakingTarget = null;
                 // Takes the first box whose powder type matches the cloth type; shakingTarget
                 // stays null if no child matches.
-                foreach (LaundryPowderInfo retval in powderParent.GetComponentsInChildren<LaundryPowderInfo>())
+                foreach (LaundryPowderInfo powderInfo in powderParent.GetComponentsInChildren<LaundryPowderInfo>())
                 {
-                    if ((retval.type == LaundryPowderType.White && clothType == ClothType.White)
-                        || (retval.type == LaundryPowderType.Colored && clothType == ClothType.Colored))
+                    if ((powderInfo.type == LaundryPowderType.White && clothType == ClothType.White)
+                        || (powderInfo.type == LaundryPowderType.Colored && clothType == ClothType.Colored))
                     {
-                        shakingTarget = retval.gameObject;
+                        shakingTarget = powderInfo.gameObject;
                         break;
                     }
                 }
@@ -122,9 +122,9 @@ public class LaundryDraggingPowder : MonoBehaviour
 	private void OnPowderDropped()
 	{
         canStartDragging = true;
-        foreach (LaundryPowderInfo retval in powderParent.GetComponentsInChildren<LaundryPowderInfo>())
+        foreach (LaundryPowderInfo powderInfo in powderParent.GetComponentsInChildren<LaundryPowderInfo>())
         {
-            retval.originalPos = retval.gameObject.transform.position;
+            powderInfo.originalPos = powderInfo.gameObject.transform.position;
         }
         EnablePowderDragging(true);
 	}
@@ -140,7 +140,7 @@ public class LaundryDraggingPowder : MonoBehaviour
         param.onCompleteTarget = this.gameObject;
         param.onComplete = "OnDrawerOut";
         iTween.MoveTo(drawer.gameObject, param.ToHash());
-        pouringScuceed = true;
+        pouringSucceeded = true;
     }
 	
 	private void PlayDrawerInAnimation()
@@ -152,7 +152,7 @@ public class LaundryDraggingPowder : MonoBehaviour
 		// The drawer-in tween ends by calling the caller's callback by name, which finishes this
 		// step.
 		param.onCompleteTarget = draggingPowderFinishedCallTarget;
-		param.onComplete = draggingPowerFinshedCallFuncName;
+		param.onComplete = draggingPowderFinishedCallFuncName;
 		iTween.MoveTo(drawer.gameObject, param.ToHash());
 	}
     #endregion
@@ -162,23 +162,23 @@ public class LaundryDraggingPowder : MonoBehaviour
     /// </summary>
     private void OnDragStart(Object sender)
     {
-        selectePowderDrag = sender as Drag;
+        selectedPowderDrag = sender as Drag;
 
-        Vector3 draggingPos = selectePowderDrag.transform.position;
+        Vector3 draggingPos = selectedPowderDrag.transform.position;
         draggingPos.z = -10;
-        selectePowderDrag.gameObject.transform.position = draggingPos;
-        LaundryPowderInfo info = selectePowderDrag.gameObject.GetComponent<LaundryPowderInfo>();
+        selectedPowderDrag.gameObject.transform.position = draggingPos;
+        LaundryPowderInfo info = selectedPowderDrag.gameObject.GetComponent<LaundryPowderInfo>();
         // A wrong pick shakes the first box of the other type, which is the right one in a
         // two-type setup, as a hint.
         if (!((info.type == LaundryPowderType.White && clothType == ClothType.White)
             || (info.type == LaundryPowderType.Colored && clothType == ClothType.Colored)))
         {
             GameObject shakingTarget = null;
-            foreach (LaundryPowderInfo retval in powderParent.GetComponentsInChildren<LaundryPowderInfo>())
+            foreach (LaundryPowderInfo powderInfo in powderParent.GetComponentsInChildren<LaundryPowderInfo>())
             {
-                if (retval.type != info.type)
+                if (powderInfo.type != info.type)
                 {
-                    shakingTarget = retval.gameObject;
+                    shakingTarget = powderInfo.gameObject;
                     break;
                 }
             }
@@ -207,13 +207,13 @@ public class LaundryDraggingPowder : MonoBehaviour
     /// </summary>
     private void OnDragEnd()
     {
-        if (selectePowderDrag != null)
+        if (selectedPowderDrag != null)
         {
             Ray ray = Camera.mainCamera.ScreenPointToRay(LaundryCommon.GetTouchPosition());
             RaycastHit hitInfo;
             if (drawer.collider.Raycast(ray, out hitInfo, float.PositiveInfinity))
             {
-                LaundryPowderInfo info = selectePowderDrag.gameObject.GetComponent<LaundryPowderInfo>();
+                LaundryPowderInfo info = selectedPowderDrag.gameObject.GetComponent<LaundryPowderInfo>();
                 if ((info.type == LaundryPowderType.White && clothType == ClothType.White)
                     || (info.type == LaundryPowderType.Colored  && clothType == ClothType.Colored))
                 {
@@ -257,7 +257,7 @@ public class LaundryDraggingPowder : MonoBehaviour
 	private void PlayPouringPowderAnimation()
 	{
         PlaySound(pouringPowderSound);
-        selectePowderDrag.gameObject.transform.position = powderBoxPouringPos.position;
+        selectedPowderDrag.gameObject.transform.position = powderBoxPouringPos.position;
         PlayPowderBoxRotateAnimation(true);
 	}
 
@@ -268,7 +268,7 @@ public class LaundryDraggingPowder : MonoBehaviour
     private void PlayPowderBoxRotateAnimation(bool isForward)
     {
         iTweenParams param = new iTweenParams();
-        param.rotation = selectePowderDrag.gameObject.transform.rotation.eulerAngles;
+        param.rotation = selectedPowderDrag.gameObject.transform.rotation.eulerAngles;
         param.time = 0.2f;
         if (isForward)
         {
@@ -280,7 +280,7 @@ public class LaundryDraggingPowder : MonoBehaviour
         {
             param.rotation.z = 0;
         }
-        iTween.RotateTo(selectePowderDrag.gameObject, param.ToHash());
+        iTween.RotateTo(selectedPowderDrag.gameObject, param.ToHash());
     }
 	
 	private void PlayPowderAppearAnimation()
@@ -292,7 +292,7 @@ public class LaundryDraggingPowder : MonoBehaviour
         param.time = 1.1f;
         param.onCompleteTarget = this.gameObject;
         param.onComplete = "PowderAppeared";
-        LaundryPowderInfo info = selectePowderDrag.gameObject.GetComponent<LaundryPowderInfo>();
+        LaundryPowderInfo info = selectedPowderDrag.gameObject.GetComponent<LaundryPowderInfo>();
         GameObject powderInbox = whitePowderInBox;
         if (info.type == LaundryPowderType.Colored)
         {
@@ -357,17 +357,17 @@ public class LaundryDraggingPowder : MonoBehaviour
 		param.easeType = iTween.EaseType.easeInBounce;
         param.onCompleteTarget = this.gameObject;
         param.onComplete = "OnShakingEnd";
-        iTween.ShakePosition(selectePowderDrag.gameObject, param.ToHash());
+        iTween.ShakePosition(selectedPowderDrag.gameObject, param.ToHash());
 	}
 
     private void MovePowerBack(GameObject callTarget, string funcName)
     {
         iTweenParams param = new iTweenParams();
-        param.position = selectePowderDrag.gameObject.GetComponent<LaundryPowderInfo>().originalPos;
+        param.position = selectedPowderDrag.gameObject.GetComponent<LaundryPowderInfo>().originalPos;
         param.time = 0.4f;
         param.onCompleteTarget = callTarget;
         param.onComplete = funcName;
-        iTween.MoveTo(selectePowderDrag.gameObject, param.ToHash());
+        iTween.MoveTo(selectedPowderDrag.gameObject, param.ToHash());
     }
     #endregion
 
@@ -391,7 +391,7 @@ public class LaundryDraggingPowder : MonoBehaviour
     /// </summary>
     private void OnMovingBackComplete()
     {
-        if (!pouringScuceed)
+        if (!pouringSucceeded)
         {
             EnablePowderDragging(true);
         }

@@ -12,12 +12,12 @@ public class LaundryWashingMachine : MonoBehaviour
 	private GameObject washingFinishedCallTarget;
 	private string washingFinishedCallFuncName;
 	
-	public void StartWork(GameObject clothes, GameObject finishedCalllTarget, string callFancName)
+	public void StartWork(GameObject clothes, GameObject finishedCallTarget, string callFuncName)
 	{
 		canWork = true;
 		clothesToRotate = clothes;
-		washingFinishedCallTarget = finishedCalllTarget;
-		washingFinishedCallFuncName = callFancName;
+		washingFinishedCallTarget = finishedCallTarget;
+		washingFinishedCallFuncName = callFuncName;
 		
 		Shake();
 	}
