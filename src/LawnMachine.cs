@@ -55,19 +55,19 @@ public class LawnMachine : DispatchingMonoBehaviour {
 			return;
 		}
 
-		Vector3 dis = new Vector3 (transform.position.x, transform.position.y, 0);
+		Vector3 position = new Vector3 (transform.position.x, transform.position.y, 0);
 		Vector3 target = new Vector3 (mTargetList [0].position.x, mTargetList [0].position.y, 0);
-		Vector3 direce = target - dis;
+		Vector3 direction = target - position;
 				
 		// A target that needs both x and y movement is diagonal; the mower snaps to its current
 		// cell and drops the whole queue.
-		if (direce.x * direce.y != 0) {
+		if (direction.x * direction.y != 0) {
 			LawnMazeCell cell = maze.getCellAtPosition (transform.position);
 			transform.position = cell.transform.position;
 			CleanList ();
 		}
 		//Destination is 0
-		else if (Vector3.Magnitude (direce) < 0.0001f){
+		else if (Vector3.Magnitude (direction) < 0.0001f){
 			LawnMazeCell cell = maze.getCellAtPosition (transform.position);
 			if(cell!=null){
 				transform.position = cell.transform.position;

@@ -117,35 +117,35 @@ public class LawnMazeManager : DispatchingMonoBehaviour {
 				// Gives +1 or -1. Touching the mower's own cell divides 0 by 0 (NaN), the loop is
 				// skipped, and the current cell is returned.
 				float stepY = (targetCell.ID.y - cur.ID.y)/Mathf.Abs(targetCell.ID.y - cur.ID.y);			
-				Vector2 tmp = cur.ID;
+				Vector2 cellID = cur.ID;
 				
-				while(tmp.y!=targetCell.ID.y)
+				while(cellID.y!=targetCell.ID.y)
 				{
 					// The start cell itself is checked too, so if it is shown, the cell one step
 					// back from it is looked up.
-					if(mMazeCellList[getListIndex(tmp)].isShow)
+					if(mMazeCellList[getListIndex(cellID)].isShow)
 					{
-						return mMazeCellList[getListIndex(new Vector2(tmp.x,tmp.y-stepY))];
+						return mMazeCellList[getListIndex(new Vector2(cellID.x,cellID.y-stepY))];
 					}
-					tmp.y+=stepY;
+					cellID.y+=stepY;
 				}
-				return mMazeCellList[getListIndex(tmp)];
+				return mMazeCellList[getListIndex(cellID)];
 			}
 			//Horizontal
 			else if(cur.ID.y == targetCell.ID.y)
 			{
 				float stepX = (targetCell.ID.x - cur.ID.x)/Mathf.Abs(targetCell.ID.x - cur.ID.x);			
-				Vector2 tmp = cur.ID;
+				Vector2 cellID = cur.ID;
 				
-				while(tmp.x!=targetCell.ID.x)
+				while(cellID.x!=targetCell.ID.x)
 				{
-					if(mMazeCellList[getListIndex(tmp)].isShow)
+					if(mMazeCellList[getListIndex(cellID)].isShow)
 					{
-						return mMazeCellList[getListIndex(new Vector2(tmp.x-stepX,tmp.y))];
+						return mMazeCellList[getListIndex(new Vector2(cellID.x-stepX,cellID.y))];
 					}
-					tmp.x+=stepX;
+					cellID.x+=stepX;
 				}
-				return mMazeCellList[getListIndex(tmp)];
+				return mMazeCellList[getListIndex(cellID)];
 			}
 		}
 		return null;		
@@ -219,9 +219,9 @@ public class LawnMazeManager : DispatchingMonoBehaviour {
 		{
 			if(mMazeCellList[i].isShow)
 			{
-				float f = UnityEngine.Random.Range(0,1f);
-				Debug.Log(f);
-				if(f<percentage)
+				float randomValue = UnityEngine.Random.Range(0,1f);
+				Debug.Log(randomValue);
+				if(randomValue<percentage)
 				{
 					mMazeCellList[i].Show(false);
 				}
@@ -340,10 +340,10 @@ public class LawnMazeManager : DispatchingMonoBehaviour {
 	
 	private void RandomSetEdgeCell(LawnMazeCell cell)
 	{
-		float f = UnityEngine.Random.Range(0,1f);
+		float randomValue = UnityEngine.Random.Range(0,1f);
 		if(cell.ID == mMazeCellList[0].ID)
 		cell.Show(true);
-		else if(f<0.5f)
+		else if(randomValue<0.5f)
 			cell.Show(false);
 		else 
 			cell.Show(true);
@@ -365,10 +365,10 @@ public class LawnMazeManager : DispatchingMonoBehaviour {
 		{
 			for(int x = 0;x<mazeSize.x;x++)
 			{
-				Vector2 vec = new Vector2(x+1,y+1);
-				if(IsValidCell(vec))
+				Vector2 cellID = new Vector2(x+1,y+1);
+				if(IsValidCell(cellID))
 				{
-					LawnMazeCell newCell = GenerateACell(vec,width,height);
+					LawnMazeCell newCell = GenerateACell(cellID,width,height);
 					newCell.AddEventListener(this.gameObject);
 					mMazeCellList.Add(newCell);
 				}
