@@ -45,11 +45,11 @@ public class Game8Step1 : MonoBehaviour
 		// apply lightmap info
 		LightmapSettings.lightProbes = lightProbes;
 		// The lightmaps are replaced with a single far and near pair for this scene.
-		LightmapData[] oriLightmaps = new LightmapData[1];
-		oriLightmaps[0] = new LightmapData();
-		oriLightmaps[0].lightmapFar = lightmapFar;
-		oriLightmaps[0].lightmapNear = lightmapNear;
-		LightmapSettings.lightmaps = oriLightmaps;
+		LightmapData[] lightmaps = new LightmapData[1];
+		lightmaps[0] = new LightmapData();
+		lightmaps[0].lightmapFar = lightmapFar;
+		lightmaps[0].lightmapNear = lightmapNear;
+		LightmapSettings.lightmaps = lightmaps;
 	}
 	
 	// Update is called once per frame

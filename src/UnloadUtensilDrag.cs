@@ -111,10 +111,10 @@ public class UnloadUtensilDrag : DispatchingMonoBehaviour {
 		originPosition = transform.position;
 		originRotation = transform.rotation;
 		
-		Vector3 v = transform.position;
-		v.y += 0.3f;
+		Vector3 raisedPosition = transform.position;
+		raisedPosition.y += 0.3f;
 		
-		transform.position = v;
+		transform.position = raisedPosition;
 
 		dragging = true;
 		
@@ -141,9 +141,9 @@ public class UnloadUtensilDrag : DispatchingMonoBehaviour {
 		// First leg: keep the current height and slide back along the tilt of the original
 		// rotation. For example, at 0.3 above the origin with a 45° x tilt, the offset is
 		// tan(45°)·0.3 = 0.3 on x.
-		float z = transform.position.y - originPosition.y;
-	    float x = Mathf.Tan(Mathf.Deg2Rad * originRotation.eulerAngles.x) * z;
-		p.position.x -= x;
+		float height = transform.position.y - originPosition.y;
+	    float offsetX = Mathf.Tan(Mathf.Deg2Rad * originRotation.eulerAngles.x) * height;
+		p.position.x -= offsetX;
 		p.position.y = transform.position.y;
 		p.speed = 5;
 		p.onComplete = "ResetToOrigin";

@@ -126,8 +126,8 @@ public class WashingMachineDraggingUtencils : MonoBehaviour
 	
 	private void OnMovedUtencilsToTarget(Object sender)
 	{
-		var obj = sender as GameObject;
-		var info = obj.GetComponent<WashingMachineUtencilsInfo>();
+		var utensil = sender as GameObject;
+		var info = utensil.GetComponent<WashingMachineUtencilsInfo>();
 		if (info.type == UtencilsType.Plates)
 		{
 			PlaySound(placePlate);

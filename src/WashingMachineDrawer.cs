@@ -42,18 +42,18 @@ public class WashingMachineDrawer : MonoBehaviour
 		// ClampForever keeps the final pose after the clip ends; an event at the clip's length
 		// reports completion.
 		animation["close"].wrapMode = WrapMode.ClampForever;
-		AnimationEvent closeAnimaionFinishedCallback = new AnimationEvent();
-		closeAnimaionFinishedCallback.time = animation["close"].clip.length;
-		closeAnimaionFinishedCallback.functionName = "OnCloseAnimationFinished";
+		AnimationEvent closeAnimationFinishedCallback = new AnimationEvent();
+		closeAnimationFinishedCallback.time = animation["close"].clip.length;
+		closeAnimationFinishedCallback.functionName = "OnCloseAnimationFinished";
 		// AddEvent changes the shared clip, so each Start adds one more event to it; the finish
 		// handlers send the callback once per push.
-		animation["close"].clip.AddEvent(closeAnimaionFinishedCallback);
+		animation["close"].clip.AddEvent(closeAnimationFinishedCallback);
 		
 		animation["open"].wrapMode = WrapMode.ClampForever;
-		AnimationEvent animaionFinishedCallback = new AnimationEvent();
-		animaionFinishedCallback.time = animation["open"].clip.length;
-		animaionFinishedCallback.functionName = "OnOpenAnimationFinished";
-		animation["open"].clip.AddEvent(animaionFinishedCallback);
+		AnimationEvent openAnimationFinishedCallback = new AnimationEvent();
+		openAnimationFinishedCallback.time = animation["open"].clip.length;
+		openAnimationFinishedCallback.functionName = "OnOpenAnimationFinished";
+		animation["open"].clip.AddEvent(openAnimationFinishedCallback);
 	}
 	
 	private void OnDoorClicked()

@@ -6,7 +6,7 @@ public class WashingMachinePowerButton : MonoBehaviour
 	private bool canBePushed = false;
 	
 	private GameObject pressPowerButtonFinishedCallTarget;
-	private string pressPowerButtonrFinishedCallFuncName;
+	private string pressPowerButtonFinishedCallFuncName;
 	
 	private float hoverInterval = 0.3f;
 	
@@ -26,7 +26,7 @@ public class WashingMachinePowerButton : MonoBehaviour
 	{
 		canBePushed = true;
 		pressPowerButtonFinishedCallTarget = finishedCallbackTarget;
-		pressPowerButtonrFinishedCallFuncName = funcName;
+		pressPowerButtonFinishedCallFuncName = funcName;
 		
 		// The first toggle of the hover highlight comes hoverInterval seconds after pressing is
 		// enabled.
@@ -58,7 +58,7 @@ public class WashingMachinePowerButton : MonoBehaviour
 			canBePushed = false;
 			hoverPowerButton.SetActive(false);
 
-			pressPowerButtonFinishedCallTarget.SendMessage(pressPowerButtonrFinishedCallFuncName);
+			pressPowerButtonFinishedCallTarget.SendMessage(pressPowerButtonFinishedCallFuncName);
 		}
 	}
 	

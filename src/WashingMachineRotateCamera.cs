@@ -11,7 +11,7 @@ public class WashingMachineRotateCamera : MonoBehaviour
 	private float accRotateTime;
 	
 	private GameObject finishCallbackTarget;
-	private string targetFuncName;
+	private string finishCallbackFuncName;
 
 	public void StartRotate(Transform targetTrans, float duration, GameObject callBackTarget = null, string funcName = null)
 	{
@@ -24,13 +24,13 @@ public class WashingMachineRotateCamera : MonoBehaviour
 		startPosition = transform.position;
 		
 		finishCallbackTarget = callBackTarget;
-		targetFuncName = funcName;
+		finishCallbackFuncName = funcName;
 		
 		// With a duration of zero or less, the callback (if any) fires at once and Update does not
 		// move the camera.
 		if (duration <= 0 && finishCallbackTarget != null)
 		{
-			finishCallbackTarget.SendMessage(targetFuncName);
+			finishCallbackTarget.SendMessage(finishCallbackFuncName);
 		}
 	}
 
@@ -52,13 +52,13 @@ public class WashingMachineRotateCamera : MonoBehaviour
 				accRotateTime = 0;
 				if (finishCallbackTarget != null)
 				{
-					finishCallbackTarget.SendMessage(targetFuncName);	
+					finishCallbackTarget.SendMessage(finishCallbackFuncName);	
 					finishCallbackTarget = null;
 				}
 			}
 			
-			// t runs from 0 to 1 as the countdown rises from -rotateTime to 0; with rotateTime 1
-			// and a countdown of -0.25, t is 0.75. The first Lerp argument is the target, so t at
+			// t falls from 1 to 0 as the countdown rises from -rotateTime to 0; with rotateTime 1
+			// and a countdown of -0.25, t is 0.25. The first Lerp argument is the target, so t at
 			// 0 sits on the target.
 			float t = 1 - (accRotateTime + rotateTime) / rotateTime;
 			transform.position = Vector3.Lerp(targetTransform.position, startPosition, t);
