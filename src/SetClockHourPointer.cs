@@ -13,7 +13,7 @@ public class SetClockHourPointer : DispatchingMonoBehaviour {
 	private GameObject sixPoint;
 	
 	void Start () {
-		hourPointSound = (GameObject.Find("MoveHourPointerSound")as GameObject).audio;
+		hourPointSound = GameObject.Find("MoveHourPointerSound").audio;
 		
 		sixPoint = GameObject.Find ("SixPoint");
 		sevenPoint = GameObject.Find ("SevenPoint");
@@ -52,11 +52,11 @@ public class SetClockHourPointer : DispatchingMonoBehaviour {
 	/// </summary>
 	void OnTouchAnywhere (UnityInputDetectorTouch touch) {
 		Vector3 origin = Camera.main.ScreenToWorldPoint((Vector3)touch.position);
-		RaycastHit[] all = Physics.RaycastAll(origin, Vector3.forward);
+		RaycastHit[] hits = Physics.RaycastAll(origin, Vector3.forward);
 
 		bool touchClock = false;
-		for (int i=0; i<all.Length; i++) {
-			RaycastHit hit = all[i];
+		for (int i=0; i<hits.Length; i++) {
+			RaycastHit hit = hits[i];
 			if (hit.transform.GetComponent<SetClockAlarmClockCollider>()) {
 				touchClock = true;
 			}

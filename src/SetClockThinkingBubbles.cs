@@ -27,19 +27,19 @@ public class SetClockThinkingBubbles : DispatchingMonoBehaviour {
 	private void InstantiateRandomNumber () {
 		// The integer Range excludes its upper bound, so any index from 0 to Count minus 1 can
 		// come up.
-		int number = UnityEngine.Random.Range(0, numbers.Count);
+		int index = UnityEngine.Random.Range(0, numbers.Count);
 		
 		SetClockCloudsBehaviour largeCloud = thinkingClouds.Find(delegate(SetClockCloudsBehaviour cloud) {
 			return cloud.type == SetClockCloudsBehaviour.CloudsType.LargeCloud;
 		});
 		
-		GameObject go = Instantiate(numbers[number]) as GameObject;
-		targetNumber = go.GetComponent<SetClockNumbersBehaviour>().number;
+		GameObject numberObject = Instantiate(numbers[index]) as GameObject;
+		targetNumber = numberObject.GetComponent<SetClockNumbersBehaviour>().number;
 		
-		go.transform.parent = largeCloud.transform;
+		numberObject.transform.parent = largeCloud.transform;
 		// The negative z places the number in front of the large cloud.
-		go.transform.localPosition = new Vector3(0, 0, -0.1f);
-		go.transform.localScale = Vector3.one;
+		numberObject.transform.localPosition = new Vector3(0, 0, -0.1f);
+		numberObject.transform.localScale = Vector3.one;
 	}
 	
 	/// <summary>
