@@ -51,10 +51,10 @@ public class WaterTheFlowerContainer : MonoBehaviour {
 		float max = 315;
 		float step = 45;
 		// Range(0, 8) on ints picks 0..7, giving a rotation in 45-degree steps from 0 to 315.
-		float result = UnityEngine.Random.Range(0,(int)((max-min)/step+1)) * step;
+		float angle = UnityEngine.Random.Range(0,(int)((max-min)/step+1)) * step;
 		
 		Quaternion newRot = flowerSprite.transform.rotation;
-		newRot.eulerAngles = new Vector3(0,0,result);
+		newRot.eulerAngles = new Vector3(0,0,angle);
 		flowerSprite.transform.rotation = newRot;
 		
 		

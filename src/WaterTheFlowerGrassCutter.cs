@@ -14,7 +14,7 @@ public class WaterTheFlowerGrassCutter : DispatchingMonoBehaviour {
 	private float remainingPixels;
 	private float totalPixels;
 	
-	private int effetCleanPixelNum = 80;
+	private int effectCleanPixelNum = 80;
 	
 	// Use this for initialization
 	void Start () {
@@ -102,7 +102,7 @@ public class WaterTheFlowerGrassCutter : DispatchingMonoBehaviour {
 	{
 		int clearedPixels = painting.GetLastAmountClearedPixels();
 		
-		if(clearedPixels>effetCleanPixelNum&&isPainting)
+		if(clearedPixels>effectCleanPixelNum&&isPainting)
 		{
 			DispatchMessage("PlayGrassParticle",null);
 		}
