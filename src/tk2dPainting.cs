@@ -25,15 +25,12 @@ public class tk2dPainting : DispatchingMonoBehaviour
     }
 
     /// <summary>
-    /// The computed localPoint is not used. The stroke start is stored in sprite texel space
-    /// through WorldToTexelPoint.
+    /// The stroke start is stored in sprite texel space through WorldToTexelPoint.
     /// </summary>
     public void MoveTo(Vector3 worldMousePosition)
     {
         worldMousePosition.z    = transform.position.z;
-        Vector3               localPoint      = worldMousePosition - transform.position;
-        Vector3 texelPoint = WorldToTexelPoint(worldMousePosition);
-        lastPoint = texelPoint;
+        lastPoint = WorldToTexelPoint(worldMousePosition);
     }
 
     Vector3 WorldToTexelPoint(Vector3 worldMousePosition)
@@ -106,7 +103,7 @@ public class tk2dPainting : DispatchingMonoBehaviour
     /// </summary>
     public void ImageAtTexel(Texture2D texture, Vector2 texelPoint)
     {
-        drawer.DrawImage(new Vector2(texelPoint.x, texelPoint.y), texture, false, modifyAlpha);
+        drawer.DrawImage(texelPoint, texture, false, modifyAlpha);
     }
 
     /// <summary>
