@@ -22,12 +22,12 @@ public static class Program
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
-			string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			if (w.Length == 0) continue;
-			float[] n = Array.ConvertAll(w[1..], s => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0);
-			if (w[0] == "tap" && n.Length == 2) Touch(n[0], n[1], n[0], n[1]);
-			else if (w[0] == "drag" && n.Length == 4) Touch(n[0], n[1], n[2], n[3]);
-			else if (w[0] == "wait" && n.Length == 1) Host.Run(n[0]);
+			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			float[] numbers = Array.ConvertAll(words[1..], s => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0);
+			if (words[0] == "tap" && numbers.Length == 2) Touch(numbers[0], numbers[1], numbers[0], numbers[1]);
+			else if (words[0] == "drag" && numbers.Length == 4) Touch(numbers[0], numbers[1], numbers[2], numbers[3]);
+			else if (words[0] == "wait" && numbers.Length == 1) Host.Run(numbers[0]);
 			else if (line.Trim() == "key escape") { Host.KeyDown(KeyCode.Escape); Host.Step(); Host.KeyUp(KeyCode.Escape); Host.Step(); }
 			else { Console.WriteLine("? tap X Y | drag X1 Y1 X2 Y2 | wait SECONDS | key escape"); continue; }
 			Console.WriteLine("[scene " + Application.loadedLevelName + ", " + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + " s]");
