@@ -170,9 +170,9 @@ public class PaintingTests
 		HouseDayNightSkyGradientType gradient = gradients.GetSkyGradientByType(HouseTimePeriod.Morning);
 		sky.SetTopColor(gradient.GetTopColor());
 		sky.SetBottomColor(gradient.GetBottomColor());
-		Vector3[] v = skyMesh.mesh.vertices; Color[] c = skyMesh.mesh.colors;
-		Assert.Equal(4, c.Length);
-		for (int i = 0; i < v.Length; i++) Assert.Equal(v[i].y > 0 ? top : bottom, c[i]);
-		Assert.All(fillerMesh.mesh.colors, col => Assert.Equal(bottom, col));
+		Vector3[] vertices = skyMesh.mesh.vertices; Color[] colors = skyMesh.mesh.colors;
+		Assert.Equal(4, colors.Length);
+		for (int i = 0; i < vertices.Length; i++) Assert.Equal(vertices[i].y > 0 ? top : bottom, colors[i]);
+		Assert.All(fillerMesh.mesh.colors, color => Assert.Equal(bottom, color));
 	}
 }

@@ -18,7 +18,7 @@ public class ShopTests
 
 	static readonly string[] Toys = "Football Basketball Spinwheel Rabbit Donkey Cube Lego Bear Drum Penguin Guitar Racecar Violin Pandacar Policecar Sax Rocket Bus Duck Phone".Split(' ');
 	// The main camera's width in world units (orthographic size 5 on 1024 x 768).
-	static float W { get { return 10f * Screen.width / Screen.height; } }
+	static float ViewWidth { get { return 10f * Screen.width / Screen.height; } }
 
 	// A new process on a save holding the shop's string (coins, then the ids of the owned toys); the shop is
 	// opened as the house opens it and its loading ends.
@@ -55,9 +55,9 @@ public class ShopTests
 		ShopAssortmentBar bar = Kit.Add<ShopAssortmentBar>("Bar", prefabs);
 		bar.toySlotPrefab = slot;
 
-		GameObject pages = Kit.Box("PageScroller", null, new Vector3(0, 2.5f, 0), new Vector3(W, 4, 0.1f));
+		GameObject pages = Kit.Box("PageScroller", null, new Vector3(0, 2.5f, 0), new Vector3(ViewWidth, 4, 0.1f));
 		pages.AddComponent<PagedSwipeContainer>();
-		Transform pageContent = Kit.Box("contentcontainer", pages.transform, new Vector3(-W / 2, 2.5f, 0), new Vector3(1, 4, 0.1f)).transform;
+		Transform pageContent = Kit.Box("contentcontainer", pages.transform, new Vector3(-ViewWidth / 2, 2.5f, 0), new Vector3(1, 4, 0.1f)).transform;
 		RewardSystem system = Kit.Add<RewardSystem>("RewardSystem", pageContent);
 		system.camera = camera;
 		system.pagePrefab = page.gameObject;
@@ -167,15 +167,15 @@ public class ShopTests
 		PagedSwipeContainer pages = UnityObjectHelper.FindObjectByType<PagedSwipeContainer>();
 		Transform pageContent = pages.transform.Find("contentcontainer");
 		Assert.Equal(1, pages.GetCurrentPage());
-		Assert.Equal(-1.5f * W, pageContent.position.x, 3);
+		Assert.Equal(-1.5f * ViewWidth, pageContent.position.x, 3);
 		Kit.Drag(new Vector3(-4, 1, 0), new Vector3(4, 1, 0));
 		Host.Run(1);
 		Assert.Equal(0, pages.GetCurrentPage());
-		Assert.Equal(-0.5f * W, pageContent.position.x, 3);
+		Assert.Equal(-0.5f * ViewWidth, pageContent.position.x, 3);
 
 		Transform barContent = UnityObjectHelper.FindObjectByType<SwipeContainer>().transform.Find("contentcontainer");
 		Kit.Drag(new Vector3(4, -4.3f, 0), new Vector3(-2, -4.3f, 0));
-		Assert.Equal(-0.5f * W - 6, barContent.position.x, 3);
+		Assert.Equal(-0.5f * ViewWidth - 6, barContent.position.x, 3);
 		Assert.True(GameObject.Find("ScrollingSound").audio.isPlaying);
 	}
 
