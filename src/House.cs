@@ -527,10 +527,10 @@ public class House : DispatchingMonoBehaviour
 
 	private void OpenWorkListPanel(bool isLocked)
 	{
-		// The arrow shows only for the locked panel opened by the reward flow, and never once the
-		// day's cycle is over.
-		bool showArrow = !isGameCycleCompleted && isLocked;
-		workListPanel.OpenPanel(showArrow, isLocked);
+		// The locked panel opened by the reward flow shows the previous list, the set just finished,
+		// except once the day's cycle is over, when the period has not switched yet.
+		bool showPreviousList = !isGameCycleCompleted && isLocked;
+		workListPanel.OpenPanel(showPreviousList, isLocked);
 		workListOpenButton.HideButton();
 		houseCamera.Lock(true);
 	}
