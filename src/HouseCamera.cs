@@ -259,13 +259,13 @@ public class HouseCamera : DispatchingMonoBehaviour
         int targetFloorId = 0;
         if (Input.mousePosition.y > dragStartMouseScreenPosition.y)
         {
-            // Screen y grows upward, so dragging up targets the lower id, the floor above. Floor 1
-            // is the top.
+            // Screen y grows upward, so dragging up targets the lower id, the floor below. Floor 1
+            // is the bottom.
             targetFloorId = Mathf.Max(1, currentFloorId - 1);
         }
         else
         {
-            // This clamps to Count, so at the bottom floor the target equals the current floor.
+            // This clamps to Count, so at the top floor the target equals the current floor.
             targetFloorId = Mathf.Min(houseFloorDict.Count, currentFloorId + 1);
         }
 
@@ -336,15 +336,15 @@ public class HouseCamera : DispatchingMonoBehaviour
         float relativeDistance = normalizedDistance * (houseCamera.orthographicSize * 2.0f);
         float targetCameraYPosition = (this.transform.position.y + relativeDistance);
 
-        Vector3 topVisiblePosition = houseFloorDict[1].GetFloorCameraPosition();
-        Vector3 bottomVisiblePosition = houseFloorDict[houseFloorDict.Count].GetFloorCameraPosition();
+        Vector3 bottomVisiblePosition = houseFloorDict[1].GetFloorCameraPosition();
+        Vector3 topVisiblePosition = houseFloorDict[houseFloorDict.Count].GetFloorCameraPosition();
 
         // Floor 1 has the lowest camera y, and camera y increases toward the last floor.
-        bool outsideTopVisiblePosition = targetCameraYPosition < topVisiblePosition.y;
-        bool outsideBottomVisiblePostiion = targetCameraYPosition > bottomVisiblePosition.y;
+        bool outsideBottomVisiblePosition = targetCameraYPosition < bottomVisiblePosition.y;
+        bool outsideTopVisiblePosition = targetCameraYPosition > topVisiblePosition.y;
 
         // If we are approaching the top of the house or the bottom we don't let the camera move outside the bounds and also don't let it move the full amount
-        if (outsideTopVisiblePosition || outsideBottomVisiblePostiion)
+        if (outsideBottomVisiblePosition || outsideTopVisiblePosition)
         {
             // With 0, the camera clamps exactly to the edge floor. Otherwise only a fraction of
             // the drag is applied past the edge. For example, with 0.25, a 4-unit drag moves the
@@ -352,7 +352,7 @@ public class HouseCamera : DispatchingMonoBehaviour
             if (topBottomVisiblePercentage == 0.0f)
             {
                 relativeDistance = 0.0f;
-                this.transform.position = outsideTopVisiblePosition ? topVisiblePosition : bottomVisiblePosition;
+                this.transform.position = outsideBottomVisiblePosition ? bottomVisiblePosition : topVisiblePosition;
             } 
             else
             {
