@@ -71,20 +71,20 @@ public class HouseSwitchLightmap : MonoBehaviour
 			}
 		}
 		
-		// The names are swapped: "next" is the current period and "cur" is the one that follows
-		// (Evening wraps to index 0, which is Morning), the one the sunrise fade blends towards.
-		int nextLightmapIndex = (int)period - 1;
-		int curLightmapIndex = 0;
+		// The next period is the one the sunrise fade blends towards; Evening wraps to index 0,
+		// which is Morning.
+		int curLightmapIndex = (int)period - 1;
+		int nextLightmapIndex = 0;
 		if(period == HouseTimePeriod.Evening)
 		{
-			curLightmapIndex = 0;
+			nextLightmapIndex = 0;
 		}
 		else
 		{
-			curLightmapIndex = (int)period;
+			nextLightmapIndex = (int)period;
 		}
-		lightmapForPeriods[nextLightmapIndex] = LoadLightMaps(lightmapPath[nextLightmapIndex]);
 		lightmapForPeriods[curLightmapIndex] = LoadLightMaps(lightmapPath[curLightmapIndex]);
+		lightmapForPeriods[nextLightmapIndex] = LoadLightMaps(lightmapPath[nextLightmapIndex]);
 		
 		
 		Resources.UnloadUnusedAssets();
@@ -142,9 +142,9 @@ public class HouseSwitchLightmap : MonoBehaviour
 		houseDayNight.ShowDayNightPeriod(curPeriod);
 	}
 
-	public void SetCurPeroid(HouseTimePeriod newTimePeroid)
+	public void SetCurPeroid(HouseTimePeriod newTimePeriod)
 	{
-		curPeriod = newTimePeroid;
+		curPeriod = newTimePeriod;
 		SwitchLightmap();
 	}
 	
