@@ -119,16 +119,16 @@ public class HouseAnimalEyes : MonoBehaviour
     }
 
     /// <summary>
-    /// No new rotation starts while the bone already has a HouseRotate component. The return to
-    /// rest takes 2.5 seconds.
+    /// No new rotation starts while the bone already has a HouseRotate component. At a speed of
+    /// 2.5 the return to rest takes 0.4 seconds.
     /// </summary>
     private void RotateEyeBack(Transform eyeBone, Quaternion initialEyeRotation)
     {
         HouseRotate eyeHouseRotate = eyeBone.GetComponent<HouseRotate>();
         if (eyeHouseRotate == null)
         {
-            float duration = 2.5f;
-            HouseRotate.RotateTo(eyeBone.gameObject, initialEyeRotation, duration);
+            float rotateSpeed = 2.5f;
+            HouseRotate.RotateTo(eyeBone.gameObject, initialEyeRotation, rotateSpeed);
         }
     }
 

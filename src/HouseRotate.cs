@@ -8,8 +8,8 @@ public class HouseRotate : MonoBehaviour
 	private Quaternion originalRotation;
 	private Quaternion targetRotation;
 
-	private bool start;
-	private float accT;
+	private bool isRotating;
+	private float progress;
 	private float rotateSpeed;
 
 	public static void RotateTo(GameObject targetObj, Quaternion targetRotation, float speed)
@@ -28,19 +28,19 @@ public class HouseRotate : MonoBehaviour
 	{
 		originalRotation = transform.localRotation;
 		targetRotation = targetRt;
-		start = true;
+		isRotating = true;
 		rotateSpeed = speed;
-		accT = 0.0f;
+		progress = 0.0f;
 	}
 
 	private void Awake()
 	{
-		start = false;
+		isRotating = false;
 	}
 
 	private void LateUpdate()
 	{
-		if(start)
+		if(isRotating)
 		{
 			Rotate();
 		}
@@ -49,9 +49,9 @@ public class HouseRotate : MonoBehaviour
 	private void Rotate()
 	{
 		// Speed is in fractions per second: a speed of 2 finishes in 0.5 seconds.
-		accT += rotateSpeed * Time.deltaTime;
+		progress += rotateSpeed * Time.deltaTime;
 		
-		if(accT >= 1.0f)
+		if(progress >= 1.0f)
 		{
 			transform.localRotation = targetRotation;
 			// Destroy takes effect only after this frame, so the Slerp below still runs; with t
@@ -59,6 +59,6 @@ public class HouseRotate : MonoBehaviour
 			Destroy(this);
 		}
 		
-		transform.localRotation = Quaternion.Slerp(originalRotation, targetRotation, accT);
+		transform.localRotation = Quaternion.Slerp(originalRotation, targetRotation, progress);
 	}
 }
