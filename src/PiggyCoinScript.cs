@@ -12,7 +12,7 @@ public class PiggyCoinScript : DispatchingMonoBehaviour {
 
 	private Vector3 initialPosition;
 	private PiggyBankScript piggyBank;
-	private PiggyBankScreenScript gameStep;
+	private PiggyBankScreenScript piggyBankScreen;
 	private ParticleSystem sparkles;
 
 	private bool inPiggy;
@@ -36,10 +36,10 @@ public class PiggyCoinScript : DispatchingMonoBehaviour {
 		initialPosition = this.transform.position;
 		piggyBank = UnityObjectHelper.FindObjectByType<PiggyBankScript>();
 		sparkles = this.GetComponentInChildren<ParticleSystem>();
-		gameStep = UnityObjectHelper.FindObjectByType<PiggyBankScreenScript>();
+		piggyBankScreen = UnityObjectHelper.FindObjectByType<PiggyBankScreenScript>();
 		// Registers the screen script as a listener, so the "Hide" dispatch in OnCoinInBank
 		// reaches PiggyBankScreenScript.Hide.
-		AddEventListener(gameStep.gameObject);
+		AddEventListener(piggyBankScreen.gameObject);
 		
 		// These sound objects must exist, each with an AudioSource, or these lines throw.
 		coinDropSound = GameObject.Find("CoinDropSound").audio;

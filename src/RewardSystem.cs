@@ -100,9 +100,9 @@ public class RewardSystem : MonoBehaviour {
 		if(pos != Vector3.back) {
 			// Assumes the swiper's page index matches pageList order, which holds because pages
 			// are only appended.
-			RewardPage pg = pageList[pageSwiper.GetCurrentPage()];
+			RewardPage currentPage = pageList[pageSwiper.GetCurrentPage()];
 
-			if(pg.IsFull()) {
+			if(currentPage.IsFull()) {
 				if(!lastPage.IsFull()) {
 					lastPage.AddToySlot(toy, true, Vector3.back);
 				}
@@ -114,7 +114,7 @@ public class RewardSystem : MonoBehaviour {
 				MoveToLastPage();
 			}
 			else {
-				pg.AddToySlot(toy, true, pos);
+				currentPage.AddToySlot(toy, true, pos);
 			}
 		}
 		else {
@@ -137,21 +137,21 @@ public class RewardSystem : MonoBehaviour {
 	/// bounds stay in step.
 	/// </summary>
 	void CreatePage() {
-		GameObject pg = (GameObject)Instantiate(pagePrefab);
+		GameObject pageObject = (GameObject)Instantiate(pagePrefab);
 		
 		// (Re)Set page transform
-		pg.transform.parent = transform;
+		pageObject.transform.parent = transform;
 		// Uses the count before incrementing: the first page is at x = 0, the second at one screen
 		// width.
-		pg.transform.localPosition = new Vector3(pages*GetScreenWidth(),0, 0);
+		pageObject.transform.localPosition = new Vector3(pages*GetScreenWidth(),0, 0);
 		
 		// Create toy points and initialize page
-		RewardPage rpg = pg.GetComponent<RewardPage>();
-		rpg.Initialize();
+		RewardPage page = pageObject.GetComponent<RewardPage>();
+		page.Initialize();
 
 		// Add page to list and update pointers and counters
-		pageList.Add(rpg);
-		lastPage = rpg;
+		pageList.Add(page);
+		lastPage = page;
 		pages++;
 
 		// Swipe bounds grow with the page count, so they are refreshed after every new page.
