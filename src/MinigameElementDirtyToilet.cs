@@ -40,11 +40,11 @@ public class MinigameElementDirtyToilet : HouseFloorMinigameElement
 		SetToiletTexture(toiletDirtyTexture);
 	}
 	
-	private void SetToiletTexture(Texture2D sinkTexture)
+	private void SetToiletTexture(Texture2D toiletTexture)
 	{
 		// Assigning the shared material changes every object that uses it, and the change stays on
 		// the asset until it is reset.
-		renderer.sharedMaterial.mainTexture = sinkTexture;
+		renderer.sharedMaterial.mainTexture = toiletTexture;
 	}
 	
 	public void OnDestroy()

@@ -39,11 +39,11 @@ public class MinigameElementDirtyWindows : HouseFloorMinigameElement
 		SetWindowsTexture(windowsDirtyTexture);
 	}
 	
-	private void SetWindowsTexture(Texture2D sinkTexture)
+	private void SetWindowsTexture(Texture2D windowsTexture)
 	{
 		// The texture is set on the shared material, which every object using it shares, and it is
 		// put back to clean on destroy.
-		renderer.sharedMaterial.mainTexture = sinkTexture;
+		renderer.sharedMaterial.mainTexture = windowsTexture;
 	}
 	
 	public void OnDestroy()

@@ -39,11 +39,11 @@ public class MinigameElementFlowers : HouseFloorMinigameElement
 		SetFlowersTexture(flowersDryTexture);
 	}
 	
-	private void SetFlowersTexture(Texture2D sinkTexture)
+	private void SetFlowersTexture(Texture2D flowersTexture)
 	{
 		// This changes the shared material for all its users. OnDestroy restores the alive
 		// texture.
-		renderer.sharedMaterial.mainTexture = sinkTexture;
+		renderer.sharedMaterial.mainTexture = flowersTexture;
 	}
 	
 	public void OnDestroy()

@@ -46,14 +46,14 @@ public class MinigameElementGroceries : HouseFloorMinigameElement
 		iTween.ValueTo(gameObject, tweenParams.ToHash());
 	}
 	
-	public void OnUpdateGroceriesAlpha(float dirtAlpha)
+	public void OnUpdateGroceriesAlpha(float groceriesAlpha)
 	{
-		ToggleGroceriesAlpha(dirtAlpha);
+		ToggleGroceriesAlpha(groceriesAlpha);
 	}
 	
-	private void ToggleGroceriesAlpha(float dirtAlpha)
+	private void ToggleGroceriesAlpha(float groceriesAlpha)
 	{
-		Color newColor = new Color(baseColor.r, baseColor.g, baseColor.b, dirtAlpha);
+		Color newColor = new Color(baseColor.r, baseColor.g, baseColor.b, groceriesAlpha);
 		renderer.sharedMaterial.color = newColor;
 	}
 	
