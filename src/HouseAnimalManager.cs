@@ -17,11 +17,11 @@ public class HouseAnimalManager
 		// minigames are chosen.
 		minigameAnimalsDictionary = HouseSavingManager.LoadMinigameAnimals();
 
-		availableAnimalTypes = GetAvailabeAnimalTypes();
+		availableAnimalTypes = GetAvailableAnimalTypes();
 		randomAnimalTypes = new RandomList<AnimalType>(availableAnimalTypes);
 	}
 
-	private List<AnimalType> GetAvailabeAnimalTypes()
+	private List<AnimalType> GetAvailableAnimalTypes()
 	{
 		// Every enum value except None is a candidate animal.
 		List<AnimalType> availableAnimalTypes = new List<AnimalType>((AnimalType[])System.Enum.GetValues(typeof(AnimalType)));

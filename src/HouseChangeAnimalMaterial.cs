@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class HouseChangeAnimalMaterial : MonoBehaviour {
 
-    void ChangeShaderTo(string name) 
+    void ChangeShaderTo(string shaderName) 
     {
         // Renderer.materials returns instanced copies, so body shader changes affect only this
         // animal.
@@ -15,7 +15,7 @@ public class HouseChangeAnimalMaterial : MonoBehaviour {
         {
             foreach (Material material in animalPart.materials) 
             {
-                material.shader = Shader.Find(name);
+                material.shader = Shader.Find(shaderName);
             }
         }
 
@@ -27,12 +27,12 @@ public class HouseChangeAnimalMaterial : MonoBehaviour {
         {
             // The eyes use sharedMaterial, so this change affects every renderer sharing that eye
             // material.
-            eyeRenderer.sharedMaterial.shader = Shader.Find(name);
+            eyeRenderer.sharedMaterial.shader = Shader.Find(shaderName);
         }
         eyeRenderer = eyes.rightEyeBone.GetComponentInChildren<MeshRenderer>();
         if(null != eyeRenderer)
         {
-            eyeRenderer.sharedMaterial.shader = Shader.Find(name);
+            eyeRenderer.sharedMaterial.shader = Shader.Find(shaderName);
         }
     }
 

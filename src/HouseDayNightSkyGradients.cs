@@ -16,8 +16,8 @@ public class HouseDayNightSkyGradients : MonoBehaviour
     /// </summary>
     public HouseDayNightSkyGradientType GetSkyGradientByType(HouseTimePeriod timePeriod)
     {
-        HouseDayNightSkyGradientType gradientType = this.skyGradients.Find(gardient => {
-            return gardient.timePeriod == timePeriod;
+        HouseDayNightSkyGradientType gradientType = this.skyGradients.Find(gradient => {
+            return gradient.timePeriod == timePeriod;
         });
         return gradientType;
     }

@@ -46,8 +46,8 @@ public class HouseLightmapping : DispatchingMonoBehaviour {
 	}
 	
 	private void SetLightmapPercentage( float percentage ){
-		foreach( Transform obj in lightmapObjects ){
-			Renderer[] renderers = obj.GetComponentsInChildren<Renderer>();
+		foreach( Transform lightmapObject in lightmapObjects ){
+			Renderer[] renderers = lightmapObject.GetComponentsInChildren<Renderer>();
 			foreach( Renderer render in renderers ){
 				// Only renderers using the blend shader get the value; reading render.material
 				// makes a per-renderer material instance.
@@ -61,8 +61,8 @@ public class HouseLightmapping : DispatchingMonoBehaviour {
 	private void InitialLightmapObjcts(){
 		lightmapObjects = new List<Transform>();
 		House house = UnityObjectHelper.FindObjectByType<House>();
-		Renderer[] objects = house.gameObject.GetComponentsInChildren<Renderer>();
-		foreach( Renderer rend in objects ){
+		Renderer[] renderers = house.gameObject.GetComponentsInChildren<Renderer>();
+		foreach( Renderer rend in renderers ){
 			if( rend.material.shader == Shader.Find("Custom/Blend Lightmap") ){
 				lightmapObjects.Add( rend.transform );
 			}
@@ -70,13 +70,13 @@ public class HouseLightmapping : DispatchingMonoBehaviour {
 	}
 	
 	private void UpdateObjectLightmaps(){
-		foreach( Transform obj in lightmapObjects ){
+		foreach( Transform lightmapObject in lightmapObjects ){
 			// The second lightmap is picked by the renderer's own lightmap index, and blend is
 			// reset to 0 so the fade starts from the first map.
-			int lightmapIndex = obj.renderer.lightmapIndex;
+			int lightmapIndex = lightmapObject.renderer.lightmapIndex;
 			Texture2D lightmapTexture = lightmapSwitcher.GetLightMapTexture( lightmapIndex );
-			obj.renderer.sharedMaterial.SetTexture("_Lightmap1", lightmapTexture );
-			obj.renderer.sharedMaterial.SetFloat("_LightmapBlend", 0 );
+			lightmapObject.renderer.sharedMaterial.SetTexture("_Lightmap1", lightmapTexture );
+			lightmapObject.renderer.sharedMaterial.SetFloat("_LightmapBlend", 0 );
 		}
 	}
 }

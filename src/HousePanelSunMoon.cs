@@ -48,8 +48,8 @@ public class HousePanelSunMoon : MonoBehaviour
 	public void ShowSunMoon()
 	{
 		HouseTimePeriod timePeriod = HouseManager.GetManager().GetTimePeriod();
-		GameObject gameObject = timePeriod == HouseTimePeriod.Evening ? moon : sun;
-		MoveToPosition(gameObject, timePeriod);
+		GameObject sunOrMoon = timePeriod == HouseTimePeriod.Evening ? moon : sun;
+		MoveToPosition(sunOrMoon, timePeriod);
 	}
 
 	/// <summary>
