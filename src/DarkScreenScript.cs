@@ -47,7 +47,7 @@ public class DarkScreenScript : MonoBehaviour {
 
 		var tweenConfig = new iTweenParams();
 		tweenConfig.from = alpha;
-		tweenConfig.to = (float)0.0;
+		tweenConfig.to = 0.0f;
 		tweenConfig.time = 1.0f;
 		tweenConfig.onUpdate = "OnFadeUpdate";
 		tweenConfig.onUpdateTarget = this.gameObject;

@@ -52,7 +52,7 @@ public class HouseDayNight : DispatchingMonoBehaviour
     }
 
     /// <summary>
-    /// Likely called by an animation event on the sunrise clip, and forwarded to listeners.
+    /// Called by an animation event on the sunrise clip, and forwarded to listeners.
     /// </summary>
     public void OnSunrise() 
     {

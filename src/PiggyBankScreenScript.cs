@@ -22,7 +22,7 @@ public class PiggyBankScreenScript : DispatchingMonoBehaviour {
 	/// Triggers the sequence of steps through which the player is shown his reward
 	/// </summary>
 	public void Show() {
-		// The screen collider is enabled while the reward shows, presumably to catch touches meant
+		// The screen collider is enabled while the reward shows, to catch touches meant
 		// for the scene behind it.
 		this.screen.collider.enabled = true;
 		this.piggyBank.JumpIn();
