@@ -69,15 +69,15 @@ public class HouseDayNightCloud : DispatchingMonoBehaviour
 
     private void TweenCloudColor(Color newCloudColor, float animationTime)
     {
-        iTweenParams moveParams = new iTweenParams();
-        moveParams.from = this.cloudSprite.color;
-        moveParams.to = newCloudColor;
-        moveParams.time = animationTime;
-        moveParams.onUpdate = "UpdateCloudColor"; 
-        moveParams.onUpdateTarget = gameObject;
-        moveParams.easeType = iTween.EaseType.linear;
+        iTweenParams tweenParams = new iTweenParams();
+        tweenParams.from = this.cloudSprite.color;
+        tweenParams.to = newCloudColor;
+        tweenParams.time = animationTime;
+        tweenParams.onUpdate = "UpdateCloudColor"; 
+        tweenParams.onUpdateTarget = gameObject;
+        tweenParams.easeType = iTween.EaseType.linear;
         
-        iTween.ValueTo(gameObject, moveParams.ToHash());
+        iTween.ValueTo(gameObject, tweenParams.ToHash());
     }
 
     private void UpdateCloudColor(Color newCloudColor)

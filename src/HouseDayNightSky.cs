@@ -41,16 +41,16 @@ public class HouseDayNightSky : MonoBehaviour
 
     private void TweenSkyGradientColor (Color colorToChange, bool isTopColor, float time)
     {
-        iTweenParams moveParams = new iTweenParams();
-        moveParams.from = isTopColor ? this.gradientPlane.topColor : this.gradientPlane.bottomColor;
-        moveParams.to = colorToChange;
-        moveParams.time = time;
+        iTweenParams tweenParams = new iTweenParams();
+        tweenParams.from = isTopColor ? this.gradientPlane.topColor : this.gradientPlane.bottomColor;
+        tweenParams.to = colorToChange;
+        tweenParams.time = time;
         // The value tween calls these setters by name each update, so renaming SetTopColor or
         // SetBottomColor breaks the tween. Tweening the bottom colour also updates the filler.
-        moveParams.onUpdate = isTopColor ? "SetTopColor" : "SetBottomColor"; 
-        moveParams.onUpdateTarget = gameObject;
-        moveParams.easeType = iTween.EaseType.linear;
+        tweenParams.onUpdate = isTopColor ? "SetTopColor" : "SetBottomColor"; 
+        tweenParams.onUpdateTarget = gameObject;
+        tweenParams.easeType = iTween.EaseType.linear;
         
-        iTween.ValueTo(gameObject, moveParams.ToHash());
+        iTween.ValueTo(gameObject, tweenParams.ToHash());
     }
 }

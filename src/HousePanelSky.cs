@@ -38,16 +38,16 @@ public class HousePanelSky : MonoBehaviour
 
 	private void TweenSkyGradientColor(Color colorToChange, bool isTopColor)
 	{
-		iTweenParams iTweenParams = new iTweenParams();
-		iTweenParams.from = isTopColor ? skyGradient.topColor : skyGradient.bottomColor;
-		iTweenParams.to = colorToChange;
-		iTweenParams.time = 1.5f;
+		iTweenParams tweenParams = new iTweenParams();
+		tweenParams.from = isTopColor ? skyGradient.topColor : skyGradient.bottomColor;
+		tweenParams.to = colorToChange;
+		tweenParams.time = 1.5f;
 		// iTween calls these update methods by name, so renaming them silently stops the colour
 		// change.
-		iTweenParams.onUpdate = isTopColor ? "UpdateGradientColorTop" : "UpdateGradientColorBottom";
-		iTweenParams.onUpdateTarget = gameObject;
-		iTweenParams.easeType = iTween.EaseType.linear;
-		iTween.ValueTo(gameObject, iTweenParams.ToHash());
+		tweenParams.onUpdate = isTopColor ? "UpdateGradientColorTop" : "UpdateGradientColorBottom";
+		tweenParams.onUpdateTarget = gameObject;
+		tweenParams.easeType = iTween.EaseType.linear;
+		iTween.ValueTo(gameObject, tweenParams.ToHash());
 	}
 
 	private void UpdateGradientColorTop(Color topColor)

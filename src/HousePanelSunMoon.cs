@@ -65,14 +65,14 @@ public class HousePanelSunMoon : MonoBehaviour
 	private void MoveToPosition(GameObject objectToPut, HouseTimePeriod positionTimePeriod)
 	{
 		Vector3 position = GetPositionForTimePeriod(positionTimePeriod);
-		iTweenParams iTweenParams = new iTweenParams();
-		iTweenParams.position = position;
-		iTweenParams.time = 1.5f;
+		iTweenParams tweenParams = new iTweenParams();
+		tweenParams.position = position;
+		tweenParams.time = 1.5f;
 		// Marker positions are local, so the tween must be local too.
-		iTweenParams.isLocal = true;
-		iTweenParams.easeType = iTween.EaseType.easeOutCubic;
+		tweenParams.isLocal = true;
+		tweenParams.easeType = iTween.EaseType.easeOutCubic;
 
-		iTween.MoveTo(objectToPut, iTweenParams.ToHash());
+		iTween.MoveTo(objectToPut, tweenParams.ToHash());
 	}
 
 	private void PutInPosition(GameObject objectToPut, HouseTimePeriod positionTimePeriod)

@@ -50,20 +50,20 @@ public class HouseSkyStar : MonoBehaviour
 
 	private void TweenFadeOutStarAlpha(float fadeOutTime)
 	{
-		iTweenParams iTweenParams = new iTweenParams();
+		iTweenParams tweenParams = new iTweenParams();
 		// This alpha lives on the shared material, so the fade changes every renderer that shares
 		// it.
-		iTweenParams.from = starRenderer.sharedMaterial.GetFloat("_OverallAlpha");
-		iTweenParams.to = 0f;
-		iTweenParams.time = fadeOutTime;
-		iTweenParams.onUpdate = "ToggleStarAlpha";
-		iTweenParams.onUpdateTarget = gameObject;
+		tweenParams.from = starRenderer.sharedMaterial.GetFloat("_OverallAlpha");
+		tweenParams.to = 0f;
+		tweenParams.time = fadeOutTime;
+		tweenParams.onUpdate = "ToggleStarAlpha";
+		tweenParams.onUpdateTarget = gameObject;
 		// When the fade ends, HideStar is called by name to reset both animations and hide the
 		// renderer.
-		iTweenParams.onComplete = "HideStar";
-		iTweenParams.onCompleteTarget = gameObject;
+		tweenParams.onComplete = "HideStar";
+		tweenParams.onCompleteTarget = gameObject;
 
-		iTween.ValueTo(gameObject, iTweenParams.ToHash());
+		iTween.ValueTo(gameObject, tweenParams.ToHash());
 	}
 
 	private void ToggleStarAlpha(float starAlpha)
