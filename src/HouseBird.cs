@@ -8,12 +8,12 @@ public class HouseBird : MonoBehaviour
 	/// Static: built from the first bird to start, so all birds must share that bird's clip names.
 	/// </summary>
 	private static RandomList<string> birdRandomAnimationClipNames = null;
-	private AudioSource[] birdSound;
+	private AudioSource[] birdSounds;
 
 	private void Start()
 	{
 		birdAnimation = GetComponentInChildren<Animation>();
-		birdSound = GetComponentsInChildren<AudioSource>();
+		birdSounds = GetComponentsInChildren<AudioSource>();
 
 		InitializeRandomAnimationClipNames();
 		TryToAnimate();
@@ -106,11 +106,11 @@ public class HouseBird : MonoBehaviour
 	{
 		// The integer Range excludes the maximum, so the index is always valid. With no audio
 		// sources the indexing throws.
-		int birdSoundIndex = Random.Range(0, birdSound.Length);
-		if (birdSound[birdSoundIndex].isPlaying)
+		int birdSoundIndex = Random.Range(0, birdSounds.Length);
+		if (birdSounds[birdSoundIndex].isPlaying)
 		{
-			birdSound[birdSoundIndex].Stop();
+			birdSounds[birdSoundIndex].Stop();
 		}
-		birdSound[birdSoundIndex].Play();
+		birdSounds[birdSoundIndex].Play();
 	}
 }

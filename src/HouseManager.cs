@@ -168,8 +168,8 @@ public class HouseManager {
 		if( !completedMinigames.Contains( lastPlayedMinigame ) ){
 			// Plain count difference: at most one current minigame not yet completed means this
 			// play, if finished, completes the set.
-			int settableMinigamesNumber = currentMinigames.Count - completedMinigames.Count;
-			if( settableMinigamesNumber <= 1 ){
+			int remainingMinigamesNumber = currentMinigames.Count - completedMinigames.Count;
+			if( remainingMinigamesNumber <= 1 ){
 				isPlayingForUnlock = true;
 			}
 		}

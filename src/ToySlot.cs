@@ -304,12 +304,12 @@ public class ToySlot : MonoBehaviour {
 
 	void SetCollider() {
 		// Change to child toy
-		BoxCollider bCol = GetComponentInChildren<BoxCollider>();
-		bCol.GetComponent<ColliderEventListener>().AddEventListener(gameObject);
-		bCol.GetComponent<UnityInputDetectorBehaviour>().addExternalListener(gameObject);
+		BoxCollider toyCollider = GetComponentInChildren<BoxCollider>();
+		toyCollider.GetComponent<ColliderEventListener>().AddEventListener(gameObject);
+		toyCollider.GetComponent<UnityInputDetectorBehaviour>().addExternalListener(gameObject);
 		// Fixed tap area of 0.5 by 0.5, raised 0.2 so it sits over the toy.
-		bCol.size = new Vector3(0.5f, 0.5f, 0.2f);
-		bCol.center = new Vector3(0f, 0.2f, 0f);
+		toyCollider.size = new Vector3(0.5f, 0.5f, 0.2f);
+		toyCollider.center = new Vector3(0f, 0.2f, 0f);
 	}
 	
 	public void InitiateSlot(ToyScript toy, bool bought) {
