@@ -14,7 +14,7 @@ namespace UnityEngine {
 		// per frame, after Update and coroutines, before LateUpdate, while active (and enabled)
 		protected internal virtual void EngineUpdate(float dt) {}
 		// each time the component becomes active and enabled (first time right after Awake)
-		protected internal virtual void EngineAwake() {}
+		protected internal virtual void EngineEnable() {}
 
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Collider collider { get { return gameObject.collider; } }

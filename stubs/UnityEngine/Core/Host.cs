@@ -143,7 +143,7 @@ namespace UnityEngine {
 			bool want = c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
 			if (want == c.live) return;
 			c.live = want;
-			if (want) { c.EngineAwake(); Messages.CallLifecycle(c, "OnEnable"); }
+			if (want) { c.EngineEnable(); Messages.CallLifecycle(c, "OnEnable"); }
 			else Messages.CallLifecycle(c, "OnDisable");
 		}
 		internal static void RefreshTree(Transform t) {

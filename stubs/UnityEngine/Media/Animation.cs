@@ -94,7 +94,7 @@ namespace UnityEngine
 		/// <summary>Applies the current times; there is no pose to apply, so nothing happens.</summary>
 		public void Sample() { }
 
-		protected internal override void EngineAwake() { if (playAutomatically && defaultClip != null) Play(); }
+		protected internal override void EngineEnable() { if (playAutomatically && defaultClip != null) Play(); }
 
 		protected internal override void OnInstantiated()
 		{

@@ -33,7 +33,7 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { if (clip != null) oneShots.Add(clip.length); }
 		public void Stop() { playing = false; time = 0f; delay = 0f; oneShots.Clear(); }
 
-		protected internal override void EngineAwake() { if (playOnAwake) Play(); }
+		protected internal override void EngineEnable() { if (playOnAwake) Play(); }
 
 		protected internal override void OnInstantiated() { oneShots = new List<float>(oneShots); }
 

@@ -55,7 +55,7 @@ namespace UnityEngine
 			for (int i = 0; i < size && i < source.Length; i++) particles.Add(source[i]);
 		}
 
-		protected internal override void EngineAwake() { Play(false); }
+		protected internal override void EngineEnable() { Play(false); }
 
 		protected internal override void OnInstantiated() { particles = new List<Particle>(particles); }
 
