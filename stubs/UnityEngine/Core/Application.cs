@@ -37,7 +37,7 @@ namespace UnityEngine {
 		}
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) {
 			var op = new AsyncOperation();
-			Host.pendingLoads.Add(new KeyValuePair<string, AsyncOperation>(name, op));
+			Host.pendingAdditiveLoads.Add(new KeyValuePair<string, AsyncOperation>(name, op));
 			return op;
 		}
 	}

@@ -11,7 +11,7 @@ namespace UnityEngine {
 		internal static readonly List<Component> components = new List<Component>();    // creation order
 		internal static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		internal static readonly List<KeyValuePair<string, AsyncOperation>> pendingLoads = new List<KeyValuePair<string, AsyncOperation>>();
+		internal static readonly List<KeyValuePair<string, AsyncOperation>> pendingAdditiveLoads = new List<KeyValuePair<string, AsyncOperation>>();
 		internal static string pendingLevel;
 		internal static readonly List<AsyncOperation> pendingLevelOps = new List<AsyncOperation>();
 		static int deferDepth;
@@ -29,7 +29,7 @@ namespace UnityEngine {
 			components.Clear();
 			pendingDestroys.Clear();
 			scenes.Clear();
-			pendingLoads.Clear();
+			pendingAdditiveLoads.Clear();
 			pendingLevelOps.Clear();
 			pendingLevel = null;
 			deferDepth = 0;
@@ -119,8 +119,8 @@ namespace UnityEngine {
 				LoadScene(level);
 				foreach (AsyncOperation op in ops) op.isDone = true;
 			}
-			var loads = pendingLoads.ToList();
-			pendingLoads.Clear();
+			var loads = pendingAdditiveLoads.ToList();
+			pendingAdditiveLoads.Clear();
 			foreach (var l in loads) { LoadScene(l.Key); l.Value.isDone = true; }
 		}
 
