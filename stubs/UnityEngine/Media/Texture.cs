@@ -27,7 +27,7 @@ namespace UnityEngine
 		{
 			w = width; h = height;
 			pixels = new Color[w * h];
-			for (int i = 0; i < pixels.Length; i++) pixels[i] = new Color(1f, 1f, 1f, 1f);
+			for (int i = 0; i < pixels.Length; i++) pixels[i] = Color.white;
 		}
 
 		public override int width { get { return w; } }
