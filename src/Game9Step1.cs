@@ -12,8 +12,8 @@ public class Game9Step1 : MonoBehaviour
 	private PandaHand pandaHand;
 	private ToiletBrush toiletBrush;
 	private ToiletSpray spray;
-	private ToiletSwitch swith;
-	private Vector3 originPhysics;
+	private ToiletSwitch toiletSwitch;
+	private Vector3 originGravity;
 	
 	void StartStep(){
 		Invoke("MakePixelPerfect",0.2f);
@@ -32,11 +32,11 @@ public class Game9Step1 : MonoBehaviour
 		spray=base.GetComponentInChildren<ToiletSpray>();
 		spray.AddEventListener(gameObject);
 		
-		swith=base.GetComponentInChildren<ToiletSwitch>();
+		toiletSwitch=base.GetComponentInChildren<ToiletSwitch>();
 		
 		areaSparks.AddEventListener(gameObject);
 		
-		originPhysics=Physics.gravity;
+		originGravity=Physics.gravity;
 		// Gravity points along +z because this scene treats z as depth into the bowl, so sprayed
 		// germs fall toward the water. OnDestroy puts back the value saved just above.
 		Physics.gravity=new Vector3(0,0,20f);
@@ -50,7 +50,7 @@ public class Game9Step1 : MonoBehaviour
 	/// keep the +z pull.
 	/// </summary>
 	void OnDestroy(){
-		Physics.gravity=originPhysics;
+		Physics.gravity=originGravity;
 		ToiletGameEventManager.GameEnd -= OnCleanCompleted;
 	}
 	
@@ -76,7 +76,7 @@ public class Game9Step1 : MonoBehaviour
 	}
 	
 	void OnBrushMovedOut(ToiletBrush toiletBrush){
-		swith.Highlight();
+		toiletSwitch.Highlight();
 	}
 	
 	/// <summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 public class SinkFade : MonoBehaviour {
 	private Color curColor = Color.white;
 	private float targetAlpha;
-	private float fadeInTime;
+	private float fadeTime;
 
 	private float accFadingTime;
 
@@ -15,7 +15,7 @@ public class SinkFade : MonoBehaviour {
 	void Awake()
 	{
 		targetAlpha = 0f;
-		fadeInTime = 0f;
+		fadeTime = 0f;
 		targetRenderer = gameObject.GetComponent<SkinnedMeshRenderer>();
 		if (targetRenderer == null)
 		{
@@ -32,8 +32,8 @@ public class SinkFade : MonoBehaviour {
 		// Fading starts from the current alpha, so a new Play mid-fade continues without a jump.
 		originalAlpha = curColor.a;
 		targetAlpha = alpha;
-		fadeInTime = fadingTime;
-		accFadingTime = -fadeInTime;
+		fadeTime = fadingTime;
+		accFadingTime = -fadeTime;
 	}
 
 	void Update()
@@ -46,7 +46,7 @@ public class SinkFade : MonoBehaviour {
 				accFadingTime = 0f;
 			}
 			// t runs from 0 to 1: with a 0.5 s fade and -0.25 left, t is 0.5 and alpha is midway.
-			float t = (accFadingTime + fadeInTime)/fadeInTime;
+			float t = (accFadingTime + fadeTime)/fadeTime;
 			curColor.a = originalAlpha * (1f - t) + targetAlpha * t;
 			SetColor();
 		}

@@ -58,13 +58,13 @@ public class ToiletBacteria : MonoBehaviour {
 		ScaleToHeight();
 	}
 	
-	void OnCollisionEnter(Collision collider){
+	void OnCollisionEnter(Collision collision){
 		// Only the first contact with the water counts; later bounces do not play the idle
 		// animation again.
-		if(!isInWater && collider.transform==waterCollider.transform){
+		if(!isInWater && collision.transform==waterCollider.transform){
 			isInWater=true;
 			OnDrop();
-		}else if(collider.transform.name=="brush"){
+		}else if(collision.transform.name=="brush"){
 			PlayScreamSound(0.3f);
 		}
 	}

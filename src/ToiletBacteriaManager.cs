@@ -32,12 +32,12 @@ public class ToiletBacteriaManager : MonoBehaviour {
 			var bacteria= Instantiate(bacteriaPrefabs[i]) as Transform;
 			
 			var index = Random.Range(0,spawnPosition.Count);
-			var prefab = spawnPosition[index];
+			var spawnPoint = spawnPosition[index];
 			
 			//do the transform
-			bacteria.transform.position=prefab.position;
-			bacteria.transform.rotation=prefab.rotation;
-			bacteria.transform.localScale=prefab.localScale;
+			bacteria.transform.position=spawnPoint.position;
+			bacteria.transform.rotation=spawnPoint.rotation;
+			bacteria.transform.localScale=spawnPoint.localScale;
 			
 			//remove option from list
 			spawnPosition.RemoveAt(index);
