@@ -123,10 +123,10 @@ public class CategorizeBagManager : DispatchingMonoBehaviour
     {
         // Swaps each slot with a random position.
         for (int i = 0; i < array.Length; i++) {
-            int temp = UnityEngine.Random.Range(0, array.Length);
+            int randomIndex = UnityEngine.Random.Range(0, array.Length);
             int tempNum = array[i];
-            array[i] = array[temp];
-            array[temp] = tempNum;
+            array[i] = array[randomIndex];
+            array[randomIndex] = tempNum;
         }
     }
 

@@ -25,13 +25,13 @@ public class CleanupItemManager : MonoBehaviour {
 	void GetRandomExamples(CleanupItemType type) {
 		int count = 2;
 		// 100 only works as "none yet" while there are fewer than 101 items.
-		int lastInt = 100; //if there was no match, the int should be unequal to any other int
+		int lastIndex = 100; //if there was no match, the int should be unequal to any other int
 		while (count != 0) {
-			int tmpInt = Random.Range(0, roomItems.Count);
-			if (tmpInt != lastInt) { //check if last number got fetched again
-				if (roomItems[tmpInt].itemType.Equals(type)) {
-					lastInt = tmpInt; //mem last number, for checking if it gets fetched again
-					roomItems[tmpInt].PlaceItem(false);
+			int index = Random.Range(0, roomItems.Count);
+			if (index != lastIndex) { //check if last number got fetched again
+				if (roomItems[index].itemType.Equals(type)) {
+					lastIndex = index; //mem last number, for checking if it gets fetched again
+					roomItems[index].PlaceItem(false);
 					count--;
 				}
 			}

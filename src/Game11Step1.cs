@@ -47,9 +47,9 @@ public class Game11Step1 : DispatchingMonoBehaviour
 		
 		SpawnDirt();
 		
-		var dirtz = new List<DirtScript>(UnityObjectHelper.FindObjectsByTypeAsList<DirtScript>());
+		var dirts = new List<DirtScript>(UnityObjectHelper.FindObjectsByTypeAsList<DirtScript>());
 		
-		dirtz.ForEach((dirt) =>
+		dirts.ForEach((dirt) =>
 		              {
 			dirt.AddEventListener(gameObject);
 		});
@@ -138,8 +138,8 @@ public class Game11Step1 : DispatchingMonoBehaviour
 	{
 		for (int i = 0; i < dirtAmount; i++)
 		{
-			var temp = (GameObject)Instantiate(dirtPrefab);
-			temp.transform.parent = transform;
+			var dirt = (GameObject)Instantiate(dirtPrefab);
+			dirt.transform.parent = transform;
 		}
 	}
 	
@@ -157,9 +157,9 @@ public class Game11Step1 : DispatchingMonoBehaviour
 		{
 			clearedDirt = true;
 
-			var dirtz = new List<DirtScript>(UnityObjectHelper.FindObjectsByTypeAsList<DirtScript>());
+			var dirts = new List<DirtScript>(UnityObjectHelper.FindObjectsByTypeAsList<DirtScript>());
 
-			dirtz.ForEach((dirt) =>
+			dirts.ForEach((dirt) =>
 			              {
 				dirt.StartFadeAnimation();
 			});

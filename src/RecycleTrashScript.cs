@@ -71,12 +71,12 @@ public class RecycleTrashScript: DispatchingMonoBehaviour {
 	/// </summary>
 	private void MoveToBin() {
 		Vector3 pos =  targetBin.transform.FindChild("TopPoint").position;
-		iTweenParams iTweenParams = new iTweenParams();
-		iTweenParams.position = pos;
-		iTweenParams.time = 0.3f;
-		iTweenParams.onComplete = "MoveInBin";
-		iTweenParams.onCompleteTarget = gameObject;
-		iTween.MoveTo(gameObject, iTweenParams.ToHash());
+		iTweenParams tweenParams = new iTweenParams();
+		tweenParams.position = pos;
+		tweenParams.time = 0.3f;
+		tweenParams.onComplete = "MoveInBin";
+		tweenParams.onCompleteTarget = gameObject;
+		iTween.MoveTo(gameObject, tweenParams.ToHash());
 		iTween.RotateBy(gameObject, new Vector3(0.5f, 0.5f, 0.5f), 3f);
 		// Physics and dragging are switched off first so the tween is not fought by gravity or
 		// input.
@@ -87,11 +87,11 @@ public class RecycleTrashScript: DispatchingMonoBehaviour {
 		// Delayed 0.3s so the sound lines up with the bounce rather than the start of the fall.
 		Invoke("PlayPlacedSound", 0.3f);
 		Vector3 pos =  targetBin.transform.FindChild("BottomPoint").position;
-		iTweenParams iTweenParams = new iTweenParams();
-		iTweenParams.position = pos;
-		iTweenParams.time = 1f;
-		iTweenParams.easeType = iTween.EaseType.easeOutBounce;
-		iTween.MoveTo(gameObject, iTweenParams.ToHash());
+		iTweenParams tweenParams = new iTweenParams();
+		tweenParams.position = pos;
+		tweenParams.time = 1f;
+		tweenParams.easeType = iTween.EaseType.easeOutBounce;
+		iTween.MoveTo(gameObject, tweenParams.ToHash());
 	}
 	
 	private void PlayPlacedSound() {

@@ -222,10 +222,10 @@ public class SinkCutOutImage : MonoBehaviour {
 		xStart =Mathf.Min((int)(stampDimensions.x), xStart);
 		yStart = Mathf.Min((int)(stampDimensions.y), yStart);
 
-		bool stampBoolelValue;
+		bool stampBoolValue;
 		bool maskTexBoolValue;
 		int xPosStartInMainTex = (int)pos.x;
-		int yPostStartInMainTex = (int)pos.y;
+		int yPosStartInMainTex = (int)pos.y;
 		int oldRemaining = remaining;
 		int newX = 0;
 		int newY = 0;
@@ -234,13 +234,13 @@ public class SinkCutOutImage : MonoBehaviour {
 			for (int x = xStart; x < width; x++)
 			{
 
-				stampBoolelValue = stampMask[x,y];
+				stampBoolValue = stampMask[x,y];
 				
-				if (stampBoolelValue)
+				if (stampBoolValue)
 				{
 					// Main-texture coordinates are divided by the ratio to reach the mask pixel.
 					newX = (int)((xPosStartInMainTex + x) /xRatio);
-					newY = (int)((yPostStartInMainTex + y) /yRatio);
+					newY = (int)((yPosStartInMainTex + y) /yRatio);
 					maskTexBoolValue = maskTex.GetPixel(newX, newY).a > 0f;
 					if (maskTexBoolValue)
 					{

@@ -10,12 +10,12 @@ public class SinkVavle : MonoBehaviour {
 		// Dragging stays disabled during the return tween and is re-enabled by its completion
 		// callback.
 		drag.enabled = false;
-		var hts = new iTweenParams();
-		hts.position = pos;
-		hts.time = 0.3f;
-		hts.onCompleteTarget = gameObject;
-		hts.onComplete = "MoveBackFinished";
-		iTween.MoveTo(gameObject, hts.ToHash());
+		var ht = new iTweenParams();
+		ht.position = pos;
+		ht.time = 0.3f;
+		ht.onCompleteTarget = gameObject;
+		ht.onComplete = "MoveBackFinished";
+		iTween.MoveTo(gameObject, ht.ToHash());
 		
 	}
 	void MoveBackFinished()
