@@ -108,7 +108,7 @@ public class CategorizeBagManager : DispatchingMonoBehaviour
         while (returnValue == 100)
         {
             returnValue = UnityEngine.Random.Range(min, max);
-            for (int i = 0; i < 12; i++)
+            for (int i = 0; i < groceryAmount; i++)
             {
                 if (returnValue == spawnList[i])
                 {
@@ -145,7 +145,7 @@ public class CategorizeBagManager : DispatchingMonoBehaviour
             SpawnBag();
         }
 
-        else if(attached == 12)
+        else if(attached == groceryAmount)
         {
             DispatchMessage("StageCleared", null);
         }

@@ -37,7 +37,7 @@ public class CleanWindowClothScript : DispatchingMonoBehaviour {
         drawpointWet = transform.Find("DrawWetPoint");
         drawpointDry = transform.Find("DrawDryPoint");
         initPos = transform.localPosition;
-        stainImg = UnityObjectHelper.FindObjectByType<Painting3D>() as Painting3D;
+        stainImg = UnityObjectHelper.FindObjectByType<Painting3D>();
         // The painter starts at the wet draw point so the first LineTo does not streak from the
         // origin.
         stainImg.MoveTo(drawpointWet.position);

@@ -102,8 +102,7 @@ public class Game11Step1 : DispatchingMonoBehaviour
 		SetRigidBody(animal);
 		
 		
-		var moppingAnimal = animal.GetComponent<MoppingAnimalScript>();
-		return moppingAnimal;
+		return animal.GetComponent<MoppingAnimalScript>();
 	}
 	
 	private void InitTouchPoint(HouseAnimal animal)

@@ -53,8 +53,7 @@ public class Game17Step1 : MonoBehaviour {
 		// CleanupAnimal is added at runtime, so its Start runs on a later frame, after it is
 		// reparented.
 		houseAnimal.gameObject.AddComponent<CleanupAnimal>();
-        CleanupAnimal cleanupAnimal = houseAnimal.GetComponent<CleanupAnimal>();
-		return cleanupAnimal; 
+		return houseAnimal.GetComponent<CleanupAnimal>();
 	}
 		
     void CompleteStep() {

@@ -34,7 +34,6 @@ public class Game18Step1 : DispatchingMonoBehaviour {
     {
         float screenheight = 2.0f * usedCamera.orthographicSize;
         float screenwidth = screenheight * usedCamera.aspect;
-        float offset = usedCamera.ScreenToWorldPoint(new Vector3(screenwidth, 0, 0)).x;
-        return offset;
+        return usedCamera.ScreenToWorldPoint(new Vector3(screenwidth, 0, 0)).x;
     }
 }

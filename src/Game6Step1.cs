@@ -63,8 +63,7 @@ public class Game6Step1 : DispatchingMonoBehaviour {
 		houseAnimal.AddAnimationClips(animationList);
 		// The script is added at runtime and then fetched back so it can be returned.
 		houseAnimal.gameObject.AddComponent<CategorizeAnimalScript>();
-		CategorizeAnimalScript animScript = houseAnimal.GetComponent<CategorizeAnimalScript>();
-		return animScript;
+		return houseAnimal.GetComponent<CategorizeAnimalScript>();
 	}
 
 	private void ScaleAnimal(HouseAnimal animal) {

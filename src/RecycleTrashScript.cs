@@ -125,7 +125,7 @@ public class RecycleTrashScript: DispatchingMonoBehaviour {
 		RaycastHit[] hits = Physics.RaycastAll(pos, Vector3.forward);
 		bool hit = false;
 		foreach (RaycastHit item in hits) {
-			if(item.transform != null && ((bool)item.transform.GetComponent<RecycleTrashBinScript>())) {
+			if(item.transform != null && item.transform.GetComponent<RecycleTrashBinScript>()) {
 				RecycleTrashBinScript bin = item.transform.GetComponent<RecycleTrashBinScript>();
 				if(bin.category.Equals(category)) {
 					hit = true;
