@@ -146,7 +146,7 @@ public class CleanupRoomItem : DispatchingMonoBehaviour {
 	}
 
 	private void SetType(int id) {
-		// This helper is never called in the shown code, so the id ranges only hold if itemType is
+		// This helper is never called, so the id ranges only hold if itemType is
 		// set elsewhere to match.
 		if (id >= 0 && id <= 9) {
 			itemType = CleanupItemType.Shelf;

@@ -34,7 +34,6 @@ public class Game11Step1 : DispatchingMonoBehaviour
 	
 	
 	
-	// WORK
 	
 	private void PrepareStep()
 	{
