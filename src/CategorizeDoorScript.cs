@@ -46,12 +46,12 @@ public class CategorizeDoorScript : DispatchingMonoBehaviour
 	{
 		if(isDoorClosed)
 		{
-			float t = transform.localScale.x;
-			float s = Mathf.Sign(t);
-			float r = rotationAngleHorizontal;
+			float scaleX = transform.localScale.x;
+			float side = Mathf.Sign(scaleX);
+			float angle = rotationAngleHorizontal;
 
 			iTweenParams hash = new iTweenParams();
-			hash.rotation = new Vector3(0, s*r, 0);
+			hash.rotation = new Vector3(0, side*angle, 0);
 			hash.isLocal = true;
 			hash.time = 0.7f;
 			iTween.RotateTo(gameObject, hash.ToHash());
