@@ -35,8 +35,8 @@ public class BathDuckScript : DispatchingMonoBehaviour {
 	
 	private void CalculateDirection() {
 		// Local down ray picks the left/right DuckColliderScript under the duck.
-		Vector3 forward = transform.TransformDirection(Vector3.down);
-		RaycastHit[] hits = Physics.RaycastAll(transform.position, forward);
+		Vector3 down = transform.TransformDirection(Vector3.down);
+		RaycastHit[] hits = Physics.RaycastAll(transform.position, down);
 		foreach (RaycastHit item in hits) {
 			if((bool)item.transform.GetComponent<DuckColliderScript>()) {
 				DuckColliderScript duckCollider = item.transform.GetComponent<DuckColliderScript>();

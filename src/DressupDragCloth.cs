@@ -76,10 +76,10 @@ public class DressupDragCloth : DispatchingMonoBehaviour
 
 	private void UpdatePosition()
 	{
-		Vector3 screenPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+		Vector3 worldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		// Fixed z puts the dragged item in front of the scene.
-		screenPoint.z = dragZPosition;
-		transform.position = screenPoint;
+		worldPoint.z = dragZPosition;
+		transform.position = worldPoint;
 	}
 
 	private bool DetectAnimal()

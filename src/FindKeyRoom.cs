@@ -18,9 +18,9 @@ public class FindKeyRoom : MonoBehaviour {
 	}
 	
 	private void AttachKeyTargetToRandomSpot(){
-		List<FindKeyRoomSpot> SpotList=new List<FindKeyRoomSpot>(GetComponentsInChildren<FindKeyRoomSpot>());
-		RandomList<FindKeyRoomSpot> shopSpots=new RandomList<FindKeyRoomSpot>(SpotList);
-		shopSpots.GetAny().AttachTarget(keyTarget);
+		List<FindKeyRoomSpot> spots=new List<FindKeyRoomSpot>(GetComponentsInChildren<FindKeyRoomSpot>());
+		RandomList<FindKeyRoomSpot> randomSpots=new RandomList<FindKeyRoomSpot>(spots);
+		randomSpots.GetAny().AttachTarget(keyTarget);
 	}
 	
 	public FindKeyTarget GetKeyTarget () {

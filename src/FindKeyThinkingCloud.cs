@@ -26,12 +26,12 @@ public class FindKeyThinkingCloud : MonoBehaviour {
 	}
 
 	private void ToggleCloudVisibility(bool isVisible, bool isImmediately) {
-		const float FadeSpeed = 0.5f;
+		const float FadeTime = 0.5f;
 
 		Color color = isVisible ? Color.white : new Color(1, 1, 1, 0);
 		Hashtable hashParams = new Hashtable();
 		hashParams.Add("color", color);
-		hashParams.Add("time", isImmediately ? 0 : FadeSpeed);
+		hashParams.Add("time", isImmediately ? 0 : FadeTime);
 		hashParams.Add("easetype", isVisible ? iTween.EaseType.easeOutCubic : iTween.EaseType.easeInCubic);
 
 		cloudSprites.ForEach(sprite => iTween.ColorTo(sprite.gameObject, hashParams));
@@ -39,13 +39,13 @@ public class FindKeyThinkingCloud : MonoBehaviour {
 	}
 
 	private void ToggleCloudScale(bool isVisible, bool isImmediately) {
-		const float FadeSpeed = 0.5f;
+		const float FadeTime = 0.5f;
 
 		iTweenParams hash = new iTweenParams();
 		// When showing, ScaleFrom grows from 0.25 up to the current scale; when hiding, ScaleTo
 		// returns to 1.
 		hash.scale = isVisible ? new Vector3(0.25f, 0.25f, 1) : Vector3.one;
-		hash.time = isImmediately ? 0 : FadeSpeed;
+		hash.time = isImmediately ? 0 : FadeTime;
 		hash.isLocal = true;
 		hash.easeType = isVisible ? iTween.EaseType.easeOutCubic : iTween.EaseType.easeInCubic;
 

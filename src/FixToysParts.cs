@@ -58,8 +58,8 @@ public class FixToysParts : DispatchingMonoBehaviour
 		// Kinematic until the step drops the parts, so they stay on their triggers while the scene
 		// is set up.
 		rigidbody.isKinematic = true;
-		List<FixToysBehaviour> shadows = new List<FixToysBehaviour>(UnityObjectHelper.FindObjectsByTypeAsList<FixToysBehaviour>());
-		shadows.ForEach(body=>
+		List<FixToysBehaviour> toys = new List<FixToysBehaviour>(UnityObjectHelper.FindObjectsByTypeAsList<FixToysBehaviour>());
+		toys.ForEach(body=>
 		                {
 							AddEventListener(body.gameObject);
 						});
@@ -159,11 +159,11 @@ public class FixToysParts : DispatchingMonoBehaviour
 
 	public void MovePartToTrigger(Vector3 point)
 	{
-		Transform parent = transform.FindChild("AttachPoint");
+		Transform attachPoint = transform.FindChild("AttachPoint");
 		// Offsets by the AttachPoint child so that point, not the pivot, lands on the trigger;
 		// with AttachPoint at (0.3, 0.1) and trigger at (2, 1), the part goes to (1.7, 0.9).
-		Vector3 pos = new Vector3(point.x - parent.localPosition.x,
-								  point.y - parent.localPosition.y,
+		Vector3 pos = new Vector3(point.x - attachPoint.localPosition.x,
+								  point.y - attachPoint.localPosition.y,
 								  point.z);
 		// Drag is off until EndMovePart, so the tween cannot be interrupted by a touch.
 		DeactiveDrag();

@@ -12,7 +12,7 @@ public class Game19Step1 : DispatchingMonoBehaviour {
 	
 	private List<BathBubbleScript> bubbles;
 	private CompleteButton nextButton;
-	private GameStepManager gm;
+	private GameStepManager stepManager;
 	private BathAnimalScript animal;
 	private BathAnimalPoint animalPoint;
 	private HouseAnimalAnimationsHolder animationsHolder;
@@ -24,7 +24,7 @@ public class Game19Step1 : DispatchingMonoBehaviour {
 	public List<BathBubbleScript> notClearedBubbles = new List<BathBubbleScript>();
 	
 	private void StartStep() {
-		gm = UnityObjectHelper.FindObjectByType<GameStepManager>();
+		stepManager = UnityObjectHelper.FindObjectByType<GameStepManager>();
 		// Every bubble starts counted as cleared; soaping moves it into notClearedBubbles.
 		clearedBubbles = new List<BathBubbleScript>(UnityObjectHelper.FindObjectsByTypeAsList<BathBubbleScript>());
 		nextButton = UnityObjectHelper.FindObjectByType<CompleteButton>();
@@ -94,7 +94,7 @@ public class Game19Step1 : DispatchingMonoBehaviour {
 	}
 	
 	private void CompleteStep() {
-		gm.StepComplete();
+		stepManager.StepComplete();
 		Debug.Log("Step Completed");
 	}
 	
@@ -120,14 +120,14 @@ public class Game19Step1 : DispatchingMonoBehaviour {
 		float bubblesNotClearedCount = (float)notClearedBubbles.Count;
 		// Fraction still soapy, e.g. 6 of 20 gives 0.3: particles play from 0.2 and soaping counts
 		// as done at 0.5. With no bubbles this is 0/0, which gives NaN, and every test fails.
-		float clearedBubblesPercent = bubblesNotClearedCount / (notClearedBubbles.Count + clearedBubbles.Count + 0f);
-		if(clearedBubblesPercent >= 0.2f && !flyingbubbles.isPlaying) {
+		float notClearedBubblesPercent = bubblesNotClearedCount / (notClearedBubbles.Count + clearedBubbles.Count + 0f);
+		if(notClearedBubblesPercent >= 0.2f && !flyingbubbles.isPlaying) {
 			flyingbubbles.Play();
 		}
-		if(clearedBubblesPercent < 0.2f && flyingbubbles.isPlaying) {
+		if(notClearedBubblesPercent < 0.2f && flyingbubbles.isPlaying) {
 			flyingbubbles.Stop();
 		}
-		if(clearedBubblesPercent >= 0.5) {
+		if(notClearedBubblesPercent >= 0.5) {
 			soaped = true;
 		}
 		return soaped;
