@@ -46,8 +46,8 @@ public class BathBrushScript : DispatchingMonoBehaviour {
 			UnityObjectHelper.FindObjectByType<BathAnimalScript>().ShowSitIdle();
 		}
 		for(int i = 0; i < hits.Length; i++) {
-			RaycastHit hit1 = hits[i];
-			if(hit1.transform != null && ((bool)hit1.transform.GetComponent<BathAnimalScript>())) {
+			RaycastHit rayHit = hits[i];
+			if(rayHit.transform != null && ((bool)rayHit.transform.GetComponent<BathAnimalScript>())) {
 				hit = true;
 			}
 		}

@@ -158,9 +158,9 @@ public class BreakfastBowlBehaviour : DispatchingMonoBehaviour
 			// RaycastAll is used because the mouth can sit behind other colliders on the same ray.
 			foreach (RaycastHit hit in Physics.RaycastAll(transform.position, Vector3.forward)) {
 			
-				BreakfastAnimalMouth anMouth = hit.transform.GetComponent<BreakfastAnimalMouth> ();
+				BreakfastAnimalMouth animalMouth = hit.transform.GetComponent<BreakfastAnimalMouth> ();
 	
-				if (hit.transform != null && anMouth != null) {
+				if (hit.transform != null && animalMouth != null) {
 					if (isMilkInBowl) {
 
 						if(animal == null)
@@ -172,7 +172,7 @@ public class BreakfastBowlBehaviour : DispatchingMonoBehaviour
 						// eaten twice in a row.
 						if(animal.GetComponentInChildren<HouseAnimal>().IsPlayingAnimation("Eat") == false)
 						{
-							anMouth.EatItems (this);
+							animalMouth.EatItems (this);
 							// Emptying the bowl right after EatItems also clears the milk flag, so
 							// the bowl must be refilled with cereal and milk before the next feed.
 							SetBowlEmpty();

@@ -67,8 +67,8 @@ public class BreakfastBreadSliceBehaviour : DispatchingMonoBehaviour {
 		// While in the toaster the slice keeps the toaster's local X, so it moves with the
 		// machine.
 		if (InToaster) {
-			Vector3 PrevLocPos = transform.localPosition;
-			transform.localPosition = new Vector3 (toastMachine.transform.localPosition.x, PrevLocPos.y, PrevLocPos.z);
+			Vector3 prevLocalPos = transform.localPosition;
+			transform.localPosition = new Vector3 (toastMachine.transform.localPosition.x, prevLocalPos.y, prevLocalPos.z);
 		}
 	}
 
@@ -102,9 +102,9 @@ public class BreakfastBreadSliceBehaviour : DispatchingMonoBehaviour {
 		foreach(RaycastHit hit in Physics.RaycastAll(transform.position, Vector3.forward)) {
 			
 			
-			BreakfastAnimalMouth anMouth = hit.transform.GetComponent<BreakfastAnimalMouth>();
+			BreakfastAnimalMouth animalMouth = hit.transform.GetComponent<BreakfastAnimalMouth>();
 			
-			if(hit.transform != null && anMouth != null){
+			if(hit.transform != null && animalMouth != null){
 				if(animal == null)
 				{
 					animal = GetAnimal();
@@ -112,7 +112,7 @@ public class BreakfastBreadSliceBehaviour : DispatchingMonoBehaviour {
 
 				if(animal.GetComponentInChildren<HouseAnimal>().IsPlayingAnimation("Eat") == false)
 				{
-					anMouth.EatItems(this);
+					animalMouth.EatItems(this);
 					// EatItems can be called on every drag frame over the mouth; the flag makes
 					// the fade start only once.
 					if(isFading == false)

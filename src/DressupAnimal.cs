@@ -158,10 +158,10 @@ public class DressupAnimal : DispatchingMonoBehaviour
 		//randomize
 		for (int i = 0; i < randomIndex.Count; i++)
 		{
-			int index1 = UnityEngine.Random.Range(0, randomIndex.Count);
+			int swapIndex = UnityEngine.Random.Range(0, randomIndex.Count);
 			int temp = randomIndex[i];
-			randomIndex[i] = randomIndex[index1];
-			randomIndex[index1] = temp;
+			randomIndex[i] = randomIndex[swapIndex];
+			randomIndex[swapIndex] = temp;
 		}
 		
 		for (int i = 0; i < reactionAnimationIndex.Length; i++)

@@ -47,11 +47,11 @@ public class FeedRabbitsChangeStuff : MonoBehaviour
 
     public void ShowStuff(StuffType type)
     {
-        GameObject avaiStuff = GetAvailableStuff(type);
+        GameObject availableStuff = GetAvailableStuff(type);
 
         // if get the first stuff null, we will check the food is package? if the food is package,
         // that's mean we only one food now
-        if (avaiStuff == null)
+        if (availableStuff == null)
         {
             // With no spare package, the hand shows again what it holds; if it holds nothing, it
             // is logged below.

@@ -6,12 +6,12 @@ using UnityEngine;
 /// </summary>
 public class FindKeyAnimal : MonoBehaviour {
 
-	private FindKeyThinkingCloud thinklingCloud;
+	private FindKeyThinkingCloud thinkingCloud;
 	HouseAnimal houseAnimal;
 
 	// Use this for initialization
 	void Start () {
-		thinklingCloud = GetComponentInChildren<FindKeyThinkingCloud>();
+		thinkingCloud = GetComponentInChildren<FindKeyThinkingCloud>();
 		houseAnimal = GetHouseAnimal();
 		houseAnimal.DisableAnimalMouthCollider();
 		houseAnimal.AddEventListener(gameObject);
@@ -27,11 +27,11 @@ public class FindKeyAnimal : MonoBehaviour {
 	}
 	
 	public void ShowThinkingCloud() {
-		thinklingCloud.ShowCloud();	
+		thinkingCloud.ShowCloud();	
 	}
 	
 	public void HideThinkingCloud() {
-		thinklingCloud.HideCloud();
+		thinkingCloud.HideCloud();
 	}
 	
 	public void EnableAnimalCollider() {
