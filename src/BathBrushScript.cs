@@ -47,7 +47,7 @@ public class BathBrushScript : DispatchingMonoBehaviour {
 		}
 		for(int i = 0; i < hits.Length; i++) {
 			RaycastHit rayHit = hits[i];
-			if(rayHit.transform != null && ((bool)rayHit.transform.GetComponent<BathAnimalScript>())) {
+			if(rayHit.transform != null && rayHit.transform.GetComponent<BathAnimalScript>()) {
 				hit = true;
 			}
 		}

@@ -38,7 +38,7 @@ public class BathDuckScript : DispatchingMonoBehaviour {
 		Vector3 down = transform.TransformDirection(Vector3.down);
 		RaycastHit[] hits = Physics.RaycastAll(transform.position, down);
 		foreach (RaycastHit item in hits) {
-			if((bool)item.transform.GetComponent<DuckColliderScript>()) {
+			if(item.transform.GetComponent<DuckColliderScript>()) {
 				DuckColliderScript duckCollider = item.transform.GetComponent<DuckColliderScript>();
 				if(duckCollider.position.Equals("left")) {
 					pushOffset = 0.3f;

@@ -65,7 +65,7 @@ public class BathShowerScript : DispatchingMonoBehaviour {
 		Vector3 rayPosition = new Vector3(transform.position.x, transform.position.y, GameObject.Find("BathAnimalPoint").transform.position.z);
 		RaycastHit[] hits = Physics.RaycastAll(rayPosition, Vector3.down);
 		foreach (RaycastHit item in hits) {
-			if((bool)item.transform.GetComponent<HouseAnimal>()) {
+			if(item.transform.GetComponent<HouseAnimal>()) {
 				hit = true;
 			}
 		}

@@ -17,7 +17,7 @@ public class BathShowerWaterScript : MonoBehaviour {
 			BathBubbleScript bubble = other.transform.GetComponent<BathBubbleScript>();
 			// Only visible bubbles count, so each bubble moves between the lists once per soap
 			// cycle.
-			if((bool)bubble && bubble.GetComponentInChildren<tk2dSprite>().transform.localScale != Vector3.zero) {
+			if(bubble && bubble.GetComponentInChildren<tk2dSprite>().transform.localScale != Vector3.zero) {
 				step.notClearedBubbles.Remove(bubble);
 				step.clearedBubbles.Add(bubble);
 				bubble.ScaleBubble(Vector3.zero);

@@ -24,7 +24,7 @@ public class BathSoapScript : MonoBehaviour {
 		if(drag.IsDragging()) {
 			BathBubbleScript bubble = other.transform.GetComponent<BathBubbleScript>();
 			// Only hidden bubbles are soaped, which keeps a bubble in a single list at a time.
-			if((bool)bubble && bubble.GetComponentInChildren<tk2dSprite>().transform.localScale == Vector3.zero) {
+			if(bubble && bubble.GetComponentInChildren<tk2dSprite>().transform.localScale == Vector3.zero) {
 				step.clearedBubbles.Remove(bubble);
 				step.notClearedBubbles.Add(bubble);
 				bubble.ScaleBubble(Vector3.one);

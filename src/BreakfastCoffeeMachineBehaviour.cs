@@ -92,7 +92,7 @@ public class BreakfastCoffeeMachineBehaviour : DispatchingMonoBehaviour {
 		if (!coffeeCup.IsCupFull () && coffeeCup.DraggingCup () && coffeeCup.CanPlayAnimation()) {
 			coffeeCup.SetDraggingCupFalse ();
 			cupTrigger = other.GetComponent<BreakfastCupTrigger>();
-			if ((bool)cupTrigger) {
+			if (cupTrigger) {
 				touchMachineTrigger = true;
 				MoveCupToPos ();
 				coffeeCup.DisablePhysicDrag();
@@ -109,7 +109,7 @@ public class BreakfastCoffeeMachineBehaviour : DispatchingMonoBehaviour {
 	/// </summary>
 	private void OnTriggerExit (Collider other) {
 		cupTrigger = other.GetComponent<BreakfastCupTrigger>();
-		if ((bool)cupTrigger) {
+		if (cupTrigger) {
 			coffeeCup.SetCanPlayAnimationTrue();
 		}
 	}

@@ -36,10 +36,10 @@ public class BreakfastCubeSugarBehaviour : MonoBehaviour
 		sugarTrigger = other.GetComponent<BreakfastSugarCubeTrigger> ();		
 		sugarBowlTrigger = other.GetComponent<BreakfastSugarBowlTrigger> ();		
 		
-		if ((bool)sugarTrigger) {
+		if (sugarTrigger) {
 			coffeeCup.PlaySugarAnimation ();
 			Destroy (gameObject);
-		} else if ((bool)sugarBowlTrigger) {
+		} else if (sugarBowlTrigger) {
 			bowl.PlaySugarAnimation();
 			Destroy (gameObject);
 		}

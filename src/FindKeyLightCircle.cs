@@ -29,7 +29,7 @@ public class FindKeyLightCircle : DispatchingMonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		keyTarget = UnityObjectHelper.FindObjectByType<FindKeyTarget>() as FindKeyTarget;
+		keyTarget = UnityObjectHelper.FindObjectByType<FindKeyTarget>();
 		haloSprite = GetComponentInChildren<tk2dSprite>();
 		drag = GetComponent<Drag>();
 		sounds = GetComponentInChildren<FindKeySounds>();

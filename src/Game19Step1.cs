@@ -117,7 +117,7 @@ public class Game19Step1 : DispatchingMonoBehaviour {
 	
 	private bool Soaped() {
 		bool soaped = false;
-		float bubblesNotClearedCount = (float)notClearedBubbles.Count;
+		float bubblesNotClearedCount = notClearedBubbles.Count;
 		// Fraction still soapy, e.g. 6 of 20 gives 0.3: particles play from 0.2 and soaping counts
 		// as done at 0.5. With no bubbles this is 0/0, which gives NaN, and every test fails.
 		float notClearedBubblesPercent = bubblesNotClearedCount / (notClearedBubbles.Count + clearedBubbles.Count + 0f);
@@ -135,7 +135,7 @@ public class Game19Step1 : DispatchingMonoBehaviour {
 	
 	private bool Washed() {
 		bool washed = false;
-		float bubblesClearedCount = (float)clearedBubbles.Count;
+		float bubblesClearedCount = clearedBubbles.Count;
 		float clearedBubblesPercent = bubblesClearedCount / (notClearedBubbles.Count + clearedBubbles.Count + 0f);
 		// At 90% cleared, e.g. 18 of 20, the rest are cleared automatically.
 		if(clearedBubblesPercent >= 0.9f) {
