@@ -66,12 +66,10 @@ public class BathDuckFloatScript : MonoBehaviour {
 	}
 	
 	private Vector3 GetDownPosition(float distance) {
-		Vector3 downPosition = new Vector3(initPosition.x, initPosition.y - distance, initPosition.z);
-		return downPosition;
+		return new Vector3(initPosition.x, initPosition.y - distance, initPosition.z);
 	}
 	
 	private Vector3 GetUpPosition(float distance) {
-		Vector3 upPosition = new Vector3(initPosition.x, initPosition.y + distance, initPosition.z);
-		return upPosition;
+		return new Vector3(initPosition.x, initPosition.y + distance, initPosition.z);
 	}
 }

@@ -96,8 +96,7 @@ public class BathShowerScript : DispatchingMonoBehaviour {
 	}
 	
 	private BathAnimalScript GetAnimal() {
-		BathAnimalScript animal = UnityObjectHelper.FindObjectByType<BathAnimalScript>();
-		return animal;
+		return UnityObjectHelper.FindObjectByType<BathAnimalScript>();
 	}
 	
 	/// <summary>

@@ -90,10 +90,7 @@ public class BreakfastBowlBehaviour : DispatchingMonoBehaviour
 
 	private BreakfastAnimalBehaviour GetAnimal ()
 	{
-		
-		BreakfastAnimalBehaviour animalTemp = UnityObjectHelper.FindObjectByType<BreakfastAnimalBehaviour> ();
-
-		return animalTemp;
+		return UnityObjectHelper.FindObjectByType<BreakfastAnimalBehaviour> ();
 	}
 
 	void Initialize ()

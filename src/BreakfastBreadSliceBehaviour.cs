@@ -56,10 +56,7 @@ public class BreakfastBreadSliceBehaviour : DispatchingMonoBehaviour {
 
 	private BreakfastAnimalBehaviour GetAnimal ()
 	{
-		
-		BreakfastAnimalBehaviour animalTemp = UnityObjectHelper.FindObjectByType<BreakfastAnimalBehaviour> ();
-		
-		return animalTemp;
+		return UnityObjectHelper.FindObjectByType<BreakfastAnimalBehaviour> ();
 	}
 
 	void LateUpdate ()

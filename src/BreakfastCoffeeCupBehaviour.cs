@@ -107,8 +107,7 @@ public class BreakfastCoffeeCupBehaviour : DispatchingMonoBehaviour {
 	}
 
 	private BreakfastAnimalBehaviour GetAnimal(){
-		BreakfastAnimalBehaviour animal = UnityObjectHelper.FindObjectByType<BreakfastAnimalBehaviour>();
-		return animal;
+		return UnityObjectHelper.FindObjectByType<BreakfastAnimalBehaviour>();
 	}
 
 	private void InitiateTouchPoint () {

@@ -59,7 +59,6 @@ public class BreakfastDoorShelfBehaviour : DispatchingMonoBehaviour
 	/// </summary>
 	public void CloseDoor(){
 		if (!doorClosed) {
-			float localScaleX = transform.localScale.x;
 			iTween.RotateTo (gameObject, iTween.Hash ("rotation", new Vector3 (0, 0, 0), 
 			                                          "islocal", true,
 			                                          "time", openDoorTime));

@@ -40,8 +40,7 @@ public class BreakfastPutFoodOnSlot : DispatchingMonoBehaviour {
 
     private BreakfastAnimalBehaviour GetAnimal()
     {
-        BreakfastAnimalBehaviour animal = UnityObjectHelper.FindObjectByType<BreakfastAnimalBehaviour>();
-        return animal;
+        return UnityObjectHelper.FindObjectByType<BreakfastAnimalBehaviour>();
     }
     
     void LateUpdate() {

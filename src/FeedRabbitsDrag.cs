@@ -139,8 +139,6 @@ public class FeedRabbitsDrag : DispatchingMonoBehaviour
 		viewportPos.x = Mathf.Clamp(viewportPos.x, 0.01F, 0.99F);
 		viewportPos.y = Mathf.Clamp(viewportPos.y, 0.01F, 0.99F);
 		
-		Vector3 viewportWorldPos = currentCamera.ViewportToWorldPoint(viewportPos);
-		
-		return viewportWorldPos;
+		return currentCamera.ViewportToWorldPoint(viewportPos);
 	}
 }

@@ -116,8 +116,7 @@ public class FindKeyLightCircle : DispatchingMonoBehaviour {
 	}
 	
 	private Vector3 GetViewportPosition() {
-	    Vector3 p = cameraInUse.WorldToViewportPoint(transform.position);
-	    return p;
+	    return cameraInUse.WorldToViewportPoint(transform.position);
 	}
 	
 	private void EnableCircleRenderers() {

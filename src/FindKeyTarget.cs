@@ -124,8 +124,7 @@ public class FindKeyTarget : DispatchingMonoBehaviour {
 	}
 
 	public Vector3 GetViewportPosition() {
-		Vector3 viewportPoint = cameraInUse.WorldToViewportPoint(transform.position);
-		return viewportPoint;
+		return cameraInUse.WorldToViewportPoint(transform.position);
 	}
 
 	public void EnableDragging() {

@@ -89,8 +89,7 @@ public class Game19Step1 : DispatchingMonoBehaviour {
 		houseAnimal.AddAnimationClips(animations);
 		// Added at runtime, so each bathed animal gets its own BathAnimalScript.
 		houseAnimal.gameObject.AddComponent<BathAnimalScript>();
-		BathAnimalScript animal = houseAnimal.GetComponent<BathAnimalScript>();
-		return animal;
+		return houseAnimal.GetComponent<BathAnimalScript>();
 	}
 	
 	private void CompleteStep() {

@@ -81,9 +81,8 @@ public class Game2Step1 : DispatchingMonoBehaviour {
 		AttachAnimalAdditionalParts(animal, brushingArea, mouthWater);
 		
 		animal.gameObject.AddComponent<TeethAnimal>();
-		TeethAnimal animalBehaviour = animal.GetComponent<TeethAnimal>();
 		
-		return animalBehaviour;
+		return animal.GetComponent<TeethAnimal>();
 	}
 	
 	/// <summary>

@@ -125,9 +125,8 @@ public class Game3Step1 : MonoBehaviour
 		// this game's behaviour.
 		animal.gameObject.AddComponent<BreakfastAnimalBehaviour>();
 		animal.GetMouth().gameObject.AddComponent<BreakfastAnimalMouth>();
-		BreakfastAnimalBehaviour b = animal.GetComponent<BreakfastAnimalBehaviour>();
 		
-		return b;
+		return animal.GetComponent<BreakfastAnimalBehaviour>();
 	}
 	
 	private void ShowAnimalIdle()

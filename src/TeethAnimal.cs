@@ -80,8 +80,7 @@ public class TeethAnimal : DispatchingMonoBehaviour {
     /// scale 3 gives 0.3.
     /// </summary>
     public Vector3 GetMouthLocalPosition() {
-		Vector3 localPosition = GetHouseAnimal().GetMouthLocalPosition() * transform.localScale.x;
-		return localPosition;
+		return GetHouseAnimal().GetMouthLocalPosition() * transform.localScale.x;
 	}
 	
 	/// <summary>
