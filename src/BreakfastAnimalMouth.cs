@@ -24,7 +24,7 @@ public class BreakfastAnimalMouth : DispatchingMonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Drings the items.
+	/// Drinks the items.
 	/// </summary>
 	public void DringItems(MonoBehaviour script)
 	{

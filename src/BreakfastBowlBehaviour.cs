@@ -301,9 +301,9 @@ public class BreakfastBowlBehaviour : DispatchingMonoBehaviour
 
 		Vector3 bottomPointPos = Vector3.zero;
 
-		Transform bottomPointTemp = GetBottomPointTransform ();
+		Transform bottomPointTransform = GetBottomPointTransform ();
 
-		if (bottomPointTemp != null) {
+		if (bottomPointTransform != null) {
 
 						// Returns the local position, not the world one; Vector3.zero when no
 						// bottom point child exists.

@@ -135,8 +135,8 @@ public class DressupDragCloth : DispatchingMonoBehaviour
 
 	public void ToggleCollision(bool enable)
 	{
-		BoxCollider c = gameObject.GetComponent<BoxCollider> ();
-		c.enabled = enable;
+		BoxCollider boxCollider = gameObject.GetComponent<BoxCollider> ();
+		boxCollider.enabled = enable;
 	}
 
 	public void Reset()

@@ -129,10 +129,10 @@ public class FeedRabbitsFan : MonoBehaviour
 	{
 		iTweenParams itp = new iTweenParams();
 		
-		float fz = fan.gameObject.transform.localRotation.eulerAngles.z;
+		float fanAngleZ = fan.gameObject.transform.localRotation.eulerAngles.z;
 		// Half a turn backwards over 0.5 seconds as a spin-up before the continuous rotation
 		// starts.
-		itp.rotation = new Vector3(0f, 0f, fz - 180f);
+		itp.rotation = new Vector3(0f, 0f, fanAngleZ - 180f);
 		itp.isLocal = true;
 		itp.time = 0.5f;
 		itp.easeType = iTween.EaseType.easeInSine;
@@ -176,9 +176,9 @@ public class FeedRabbitsFan : MonoBehaviour
 
 		iTweenParams itp = new iTweenParams();
 		
-		float fz = fan.gameObject.transform.localRotation.eulerAngles.z;
+		float fanAngleZ = fan.gameObject.transform.localRotation.eulerAngles.z;
 		// 900 degrees is two and a half turns, spun down over one second.
-		itp.rotation = new Vector3(0f, 0f, fz - 900f);
+		itp.rotation = new Vector3(0f, 0f, fanAngleZ - 900f);
 		itp.isLocal = true;
 		itp.time = 1f;
 		itp.easeType = iTween.EaseType.easeOutSine;

@@ -28,11 +28,11 @@ public class FeedRabbitsHaySlot : FeedRabbitsSlot
 		return null;
 	}
 
-	public void ReleasePoint(Transform tf)
+	public void ReleasePoint(Transform point)
 	{
 		// Marks the point free again; a transform that is not one of the slot's points is added as
 		// a new key.
-		usingPoints[tf] = false;
+		usingPoints[point] = false;
 	}
 
 	private void Awake()

@@ -5,7 +5,7 @@ public class FixToysBehaviour : DispatchingMonoBehaviour {
     
     private System.Collections.Generic.List<FixToyPartTrigger> triggers;
     private Transform startingPoint;
-    private PhysicDrag[] physicDrag;
+    private PhysicDrag[] partDrags;
     
     public int count;
     
@@ -13,7 +13,7 @@ public class FixToysBehaviour : DispatchingMonoBehaviour {
     /// Drag is turned off in Awake, before any Start, so parts cannot be moved until enabled.
     /// </summary>
     void Awake() {
-        physicDrag = GetComponentsInChildren<PhysicDrag>();
+        partDrags = GetComponentsInChildren<PhysicDrag>();
         DisablePartsDrag();
     }
     
@@ -57,13 +57,13 @@ public class FixToysBehaviour : DispatchingMonoBehaviour {
     }
     
     public void EnablePartsDrag() {
-        foreach (PhysicDrag partDrag in physicDrag) {
+        foreach (PhysicDrag partDrag in partDrags) {
             partDrag.enabled = true;
         }
     }
     
     public void DisablePartsDrag() {
-        foreach (PhysicDrag partDrag in physicDrag) {
+        foreach (PhysicDrag partDrag in partDrags) {
             partDrag.enabled = false;
         }
     }

@@ -118,7 +118,7 @@ public class Game19Step1 : DispatchingMonoBehaviour {
 		bool soaped = false;
 		float bubblesNotClearedCount = notClearedBubbles.Count;
 		// Fraction still soapy, e.g. 6 of 20 gives 0.3: particles play from 0.2 and soaping counts
-		// as done at 0.5. With no bubbles this is 0/0, which gives NaN, and every test fails.
+		// as done at 0.5. With no bubbles this is 0/0, which gives NaN, and every comparison is false.
 		float notClearedBubblesPercent = bubblesNotClearedCount / (notClearedBubbles.Count + clearedBubbles.Count + 0f);
 		if(notClearedBubblesPercent >= 0.2f && !flyingbubbles.isPlaying) {
 			flyingbubbles.Play();
