@@ -12,7 +12,7 @@ public class IntroScript : DispatchingMonoBehaviour
     private ParticleSystem[] leafParticles;
     private IntroRaccoon raccoon;
     private IntroPig pig;
-    private IntroWindowCloth cleaner;
+    private IntroWindowCloth windowCloth;
 
     private bool isInitialized;
 
@@ -74,8 +74,8 @@ public class IntroScript : DispatchingMonoBehaviour
         pig = GetComponentInChildren<IntroPig>();
         pig.AddEventListener(gameObject);
 
-        cleaner = GetComponentInChildren<IntroWindowCloth>();
-        cleaner.AddEventListener(gameObject);
+        windowCloth = GetComponentInChildren<IntroWindowCloth>();
+        windowCloth.AddEventListener(gameObject);
 
         leafParticles = GetComponentsInChildren<ParticleSystem>();
     }
@@ -188,7 +188,7 @@ public class IntroScript : DispatchingMonoBehaviour
 
     public void OnStartClean()
     {
-        cleaner.StartClean();
+        windowCloth.StartClean();
     }
 
     public void OnWindowCleaned()

@@ -16,14 +16,14 @@ public class IntroWindowCloth : DispatchingMonoBehaviour
     private Plane dragPlane;
     private IntroWindowDirt windowDirty;
 
-    private bool isClean;
+    private bool isCleaning;
 
     private AudioSource cleaningSound;
 
     private void Awake()
     {
         originRotation = transform.rotation;
-        isClean = false;
+        isCleaning = false;
     }
 
     void Start()
@@ -42,7 +42,7 @@ public class IntroWindowCloth : DispatchingMonoBehaviour
         // Rotation is reset each frame so it is not inherited from anything.
         transform.rotation = originRotation;
         UpdatePosition();
-        if (isClean)
+        if (isCleaning)
         {
             OnClean();
         }
@@ -52,11 +52,11 @@ public class IntroWindowCloth : DispatchingMonoBehaviour
     {
         // Casts from the camera through the hand's screen point so the cloth appears under the
         // hand, yet stays on the plane.
-        Ray screenRay2 = Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(RaccoonHandPoint.position));
-        float dis2;
-        if (dragPlane.Raycast(screenRay2, out dis2))
+        Ray screenRay = Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(RaccoonHandPoint.position));
+        float distance;
+        if (dragPlane.Raycast(screenRay, out distance))
         {
-            transform.position = screenRay2.GetPoint(dis2);
+            transform.position = screenRay.GetPoint(distance);
         }
     }
 
@@ -69,7 +69,7 @@ public class IntroWindowCloth : DispatchingMonoBehaviour
     {
         MeshRenderer meshRender = GetComponentInChildren<MeshRenderer>();
         meshRender.enabled = true;
-        isClean = true;
+        isCleaning = true;
         cleaningSound.Play();
         // Cleaning runs a fixed 4 seconds, whatever has been wiped by then.
         Invoke("OnCleanComplete", 4.0f);
@@ -79,7 +79,7 @@ public class IntroWindowCloth : DispatchingMonoBehaviour
 	{
 	    MeshRenderer meshRender = GetComponentInChildren<MeshRenderer>();
         meshRender.enabled = false;
-        isClean = false;
+        isCleaning = false;
 	}
 
     private void OnClean()

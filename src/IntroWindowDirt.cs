@@ -46,9 +46,7 @@ public class IntroWindowDirt : DispatchingMonoBehaviour
             return;
         }
 
-        Vector3 relative = info.point - transform.position;
-        Vector3 k = (Vector3)info.textureCoord;
-        Vector3 point = (Vector3)k;
+        Vector3 point = info.textureCoord;
         // UVs are 0 to 1, so they are scaled to texels: u 0.5 on a 256-wide texture is x 128.
         point.x *= painting.renderer.sharedMaterial.mainTexture.width;
         point.y *= painting.renderer.sharedMaterial.mainTexture.height;
