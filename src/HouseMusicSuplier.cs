@@ -5,7 +5,7 @@ public class HouseMusicSuplier
 	/// <summary>
 	/// Round-robin state unused here; music is picked at random each call.
 	/// </summary>
-	private static Dictionary<string, int> ct; //Track count
+	private static Dictionary<string, int> trackCounts;
 	private static string lastSupplied = string.Empty;
 	
 	public static string SupplyMusicClipForScene(string sceneName)

@@ -29,11 +29,11 @@ public class MusicManager {
 		}
 		AudioClip musicClip = Resources.Load("music/" + clipName) as AudioClip;
 		
-		GameObject m = new GameObject("music");
+		GameObject musicObject = new GameObject("music");
 		// Survives scene loads so music keeps playing across scene changes.
-		GameObject.DontDestroyOnLoad(m);
+		GameObject.DontDestroyOnLoad(musicObject);
 		
-		var musicSource = m.AddComponent<AudioSource>();
+		var musicSource = musicObject.AddComponent<AudioSource>();
 		musicSource.playOnAwake = false;
 		musicSource.clip = musicClip;
 		// Starts silent so FadeIn ramps up from zero instead of jumping in at full volume.
@@ -41,7 +41,7 @@ public class MusicManager {
 		musicSource.loop = true;
 		musicSource.Play();
 		
-		AudioVolumeControl volCon = m.AddComponent<AudioVolumeControl>() as AudioVolumeControl;
+		AudioVolumeControl volCon = musicObject.AddComponent<AudioVolumeControl>();
 		volCon.isMusic = true;
 		volCon.maxVolume = MusicManager.maxVolume;
 		volCon.SetRelativeVolume (0.0f);
@@ -50,10 +50,10 @@ public class MusicManager {
 		// Old tracks fade out only after the new one is created, so the list still holds just the
 		// previous tracks; each is handed to FadeOut with true and dropped here, leaving the new
 		// track as the only entry.
-		activeMusic.ForEach ((g) => {
-			g.GetComponent<AudioVolumeControl>().FadeOut(FadeDuration,true);
+		activeMusic.ForEach ((music) => {
+			music.GetComponent<AudioVolumeControl>().FadeOut(FadeDuration,true);
 		});
 		activeMusic.Clear ();
-		activeMusic.Add (m);
+		activeMusic.Add (musicObject);
 	}
 }
