@@ -66,14 +66,14 @@ public class GameStaticSender: MonoBehaviour {
 	public void Sender (string minigameName, string playTime, string isCancel, string url)
 	{
 		if (minigameName.Length > 0 && playTime.Length > 0 && isCancel.Length > 0) {
-			GameInfo gi = new GameInfo ();
-			gi.minigameName = minigameName;
-			gi.playTimes = playTime;
-			gi.cancelled = isCancel;
-			gi.gameId = CrossPromotionScript2.gameId.ToString ();
-			gi.platform = PlatformChecker.GetPlatform ().ToString ();
-			gi.timestamp = DateTime.Now.ToString ("yyyy-MM-dd");
-			string jsonBase = JsonMapper.ToJson (gi);
+			GameInfo gameInfo = new GameInfo ();
+			gameInfo.minigameName = minigameName;
+			gameInfo.playTimes = playTime;
+			gameInfo.cancelled = isCancel;
+			gameInfo.gameId = CrossPromotionScript2.gameId.ToString ();
+			gameInfo.platform = PlatformChecker.GetPlatform ().ToString ();
+			gameInfo.timestamp = DateTime.Now.ToString ("yyyy-MM-dd");
+			string jsonBase = JsonMapper.ToJson (gameInfo);
 			sentRecord = jsonBase;
 			www = new WWW (url);
 
@@ -105,16 +105,16 @@ public class GameStaticSender: MonoBehaviour {
 
 			}
 					
-			string reclosureObject = leftObject + totalJsonData + rightObject;
+			string jsonArray = leftObject + totalJsonData + rightObject;
 					
-			string minigameData = "&minigamedata=" + reclosureObject;
+			string minigameData = "&minigamedata=" + jsonArray;
 
-			string urlToSever = url + minigameData;
+			string urlToServer = url + minigameData;
 			// Escapes the whole URL, so the JSON braces and quotes become query-safe.
-			urlToSever = Uri.EscapeUriString (urlToSever);
-			www = new WWW (urlToSever);
-			Debug.Log ("%%%%%%%%%%%%JsonData:" + reclosureObject);
-			Debug.Log ("&&&&&&&&&&&&&&&&& " + urlToSever);
+			urlToServer = Uri.EscapeUriString (urlToServer);
+			www = new WWW (urlToServer);
+			Debug.Log ("%%%%%%%%%%%%JsonData:" + jsonArray);
+			Debug.Log ("&&&&&&&&&&&&&&&&& " + urlToServer);
 		}
 
 	}
