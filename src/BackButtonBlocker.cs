@@ -10,10 +10,8 @@ public class BackButtonBlocker : MonoBehaviour {
 	
 	float GetCameraWidth()
 	{
-		float width;
 		// Orthographic size is half the view height, so size 5 gives height 10.
 		float height = 2.0f * usedCamera.orthographicSize;
-		width = height * usedCamera.aspect;
-		return width;
+		return height * usedCamera.aspect;
 	}
 }

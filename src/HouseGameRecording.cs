@@ -64,8 +64,8 @@ public class HouseGameRecording : MonoBehaviour
 			cameras.Add(null);
 		for(int i=0; i<floors.Length; ++i)
 		{
-			int floor_index = floors[i].GetFloorId()-1;
-			cameras[floor_index] = floors[i].GetFloorCamera();
+			int floorIndex = floors[i].GetFloorId()-1;
+			cameras[floorIndex] = floors[i].GetFloorCamera();
 		}
 	}
 	

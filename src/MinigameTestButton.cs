@@ -21,9 +21,9 @@ public class MinigameTestButton : MonoBehaviour {
 	/// <summary>
 	/// Raises the test animal selected event.
 	/// </summary>
-	/// <param name="animalTye">Animal tye.</param>
-	public void OnTestAnimalSelected(AnimalType animalTye) {
+	/// <param name="selectedAnimalType">Selected animal type.</param>
+	public void OnTestAnimalSelected(AnimalType selectedAnimalType) {
 		// Called by name through TestAnimalButton's message dispatch.
-		animalType = animalTye;
+		animalType = selectedAnimalType;
 	}
 }

@@ -49,8 +49,7 @@ public abstract class PositionedButton : DispatchingMonoBehaviour
 	{
 		bool isOverrideCamera = overrideCamera != null;
 		// An assigned overrideCamera wins; otherwise a child named "ButtonCamera" must exist.
-		Camera camera = isOverrideCamera ? overrideCamera : transform.Find("ButtonCamera").camera;
-		return camera;
+		return isOverrideCamera ? overrideCamera : transform.Find("ButtonCamera").camera;
 	}
 	
 	

@@ -63,8 +63,6 @@ using System.Collections.Generic;
 		
 		private AnimalType GetNextAnimalType(AnimalType animalType) {
 			
-			AnimalType newAnimalType = AnimalType.None;
-			
 			// Cycles through all AnimalType values except None, in declaration order, wrapping
 			// from the last back to the first.
 			List<AnimalType> animalTypes = new List<AnimalType> ((AnimalType[])System.Enum.GetValues(typeof(AnimalType)));
@@ -75,9 +73,7 @@ using System.Collections.Generic;
 			// With four animals, index 3 becomes 4, then 0.
 			animalTypeIndex%=animalTypes.Count;
 			
-			newAnimalType = animalTypes[animalTypeIndex];
-			
-			return newAnimalType;
+			return animalTypes[animalTypeIndex];
 		}
 		
 		private void MoveAnimalIconToEnd(AnimalType animalType) {
