@@ -26,12 +26,12 @@ public class AndroidFacebookLauncher
 	
 	private static bool StartViewForFacebookAppUrl(string url) {
 		
-		bool isSucess = false;
+		bool isSuccess = false;
 		
 		AndroidJavaObject uri = 
 			CreateUriFromUriString(url);
 		AndroidJavaObject intentForData = 
-			GetViewForData(uri);
+			CreateViewIntentForData(uri);
 		
 		AndroidJavaObject unityPlayerActivity = GetUnityPlayerActivity();
 
@@ -46,10 +46,10 @@ public class AndroidFacebookLauncher
 		
 		if(intentActivitiesSize > 0) {
 			unityPlayerActivity.Call("startActivity",intentForData);
-			isSucess = true;
+			isSuccess = true;
 		}
 		
-		return isSucess;
+		return isSuccess;
 	}
 	
 	private static int GetIntentActivitiesSize(AndroidJavaObject packageManager, AndroidJavaObject intentObject) {
@@ -57,33 +57,23 @@ public class AndroidFacebookLauncher
 			packageManager.Call<AndroidJavaObject>(
 			"queryIntentActivities", intentObject, 0);
 		
-		int intentActivitiesSize = 
-			activities.Call<int>("size");
-		
-		return intentActivitiesSize;
+		return activities.Call<int>("size");
 	}
 	
 	private static AndroidJavaObject CreateUriFromUriString(string uriString) {
-		AndroidJavaObject uriObject = 
-			new AndroidJavaClass("android.net.Uri").CallStatic<AndroidJavaObject>(
+		return new AndroidJavaClass("android.net.Uri").CallStatic<AndroidJavaObject>(
 					"parse" , uriString);
-		
-		return uriObject;
 	}
 	
-	private static AndroidJavaObject GetViewForData(AndroidJavaObject data) {
-		AndroidJavaObject viewForData = 
-			new AndroidJavaObject("android.content.Intent","android.intent.action.VIEW",data);
-		
-		return viewForData;
+	private static AndroidJavaObject CreateViewIntentForData(AndroidJavaObject data) {
+		return new AndroidJavaObject("android.content.Intent","android.intent.action.VIEW",data);
 	}
 
 
 
     private static AndroidJavaObject GetUnityPlayerActivity() {
         AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject unityPlayerActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-        return unityPlayerActivity;
+        return unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
     }
 
 
