@@ -77,8 +77,8 @@ public class GameStaticSender: MonoBehaviour {
 			sentRecord = jsonBase;
 			www = new WWW (url);
 
-			string leftObject = "[";
-			string rightObject = "]";
+			string arrayStart = "[";
+			string arrayEnd = "]";
 			string totalJsonData = string.Empty;
 			if (PlayerPrefs.HasKey ("playerJsonData")) 
 			{
@@ -105,7 +105,7 @@ public class GameStaticSender: MonoBehaviour {
 
 			}
 					
-			string jsonArray = leftObject + totalJsonData + rightObject;
+			string jsonArray = arrayStart + totalJsonData + arrayEnd;
 					
 			string minigameData = "&minigamedata=" + jsonArray;
 
