@@ -11,7 +11,7 @@ public class IntroWindowDirt : DispatchingMonoBehaviour
 
     public float fadeOutPercentage;
 
-    int effetCleanPixelNum = 80;
+    int effectCleanPixelNum = 80;
 
     private bool isPainting;
 
